@@ -1,0 +1,8 @@
+using UnityEngine;
+using Entitas;
+
+[Core]
+[Entitas.CodeGenerator.SingleEntity]
+public class GameOverComponent : IComponent {
+
+}

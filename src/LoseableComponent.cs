@@ -1,0 +1,7 @@
+using UnityEngine;
+using Entitas;
+
+[Core]
+[Entitas.CodeGenerator.SingleEntity]
+public class LoseableComponent : IComponent {
+}
