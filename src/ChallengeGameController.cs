@@ -1,7 +1,6 @@
 using UnityEngine;
 using Entitas;
 using System;
-using uTools;
 
 public class ChallengeGameController : MonoBehaviour
 {

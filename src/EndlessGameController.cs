@@ -1,11 +1,5 @@
 using Entitas;
-using Entitas.Unity;
 using BrataRen.Framework.Bridge;
-using BrataRen.Framework.Module.Cool;
-using BrataRen.Framework.Module.Data;
-using BrataRen.Framework.Module.IAP;
-using BrataRen.Framework.Module.UI;
-using GUIScript;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;

@@ -1,6 +1,4 @@
 using BrataRen.Framework.Services.GameService;
-using BrataRen.Framework.Types;
-using BrataRen.Framework.Utility;
 
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;

@@ -201,7 +201,18 @@ public class LevelEditor : MonoBehaviour {
 
     public string SaveLevelData()
     {
-        string str = string.Empty; 
+        LevelData data = new LevelData();
+        for (int i = 0; i < pieces.Count; i++)
+        {
+            PieceData pieceData = new PieceData();
+            pieceData.pieceID = pieces[i].PieceId;
+            pieceData.pieceType = pieces[i].PieceType;
+            pieceData.position = new CustomVector3(pieces[i].transform.position);
+            pieceData.scale = new CustomVector3(pieces[i].transform.localScale);
+            pieceData.eulerAngles = new CustomVector3(pieces[i].transform.localEulerAngles);
+            data.pieces.Add(pieceData);
+        }
+        string str = Newtonsoft.Json.JsonConvert.SerializeObject(data);
         Debug.Log (str);
         return str;
     }

@@ -37,6 +37,7 @@ public class Main : MonoBehaviour
   void Update()
   {
     if(Input.GetKeyDown(KeyCode.Escape) && !LoadingCircle.isVisible) {
+      menuManager.HandleBackButton();
     }
 
     // systems is built in Start, which Unity runs before the first Update, so it is set here.

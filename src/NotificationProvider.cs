@@ -2,7 +2,6 @@ using Area730.Notifications;
 using BrataRen.Framework;
 using BrataRen.Framework.SceneAttach;
 using BrataRen.Framework.Services;
-using BrataRen.Framework.Services.Notifications;
 using System;
 using System.Diagnostics;
 using UnityEngine;
@@ -10,7 +9,7 @@ using UnityEngine;
 /// <summary>
 /// Notification provider class, scheduling and cancelling local reminder notifications
 /// </summary>
-public class NotificationProvider : INotification
+public class NotificationProvider : Notification
 {
 	private bool _isEnabled;
     

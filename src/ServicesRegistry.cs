@@ -1,5 +1,4 @@
 using BrataRen.Framework.Core;
-using BrataRen.Framework.Extensions;
 using BrataRen.Framework.Services;
 using BrataRen.Framework.Services.Advertising;
 using BrataRen.Framework.Services.Analytics;

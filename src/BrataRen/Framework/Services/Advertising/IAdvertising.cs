@@ -1,5 +1,3 @@
-using Generic;
-using BrataRen.Framework.Core.DP;
 using BrataRen.Framework.Services.Analytics;
 using UnityEngine;
 
@@ -45,5 +43,30 @@ namespace BrataRen.Framework.Services.Advertising
         /// </summary>
         void AddListener(AdEvent eventType , System.Action<AdEvent, AdEventData<T>> callBack , bool singleFire = false);
         void RemoveListener(AdEvent eventType, System.Action<AdEvent, AdEventData<T>> callBack);
+    }
+
+    /// <summary>
+    /// The game's view of advertising: ad units are named by string ids ("REWARDED_VID",
+    /// "INTERSTITIAL"), and listeners receive the non-generic AdEventData.
+    /// </summary>
+    public interface IAdvertising : IProvider, IHasOPDependency<IAnalytics>
+    {
+        void ShowBanner();
+        void HideBanner();
+
+        void ShowInterstitial(string unitId, bool reloadAfterDismiss = false);
+        void PrepareInterstitial(string unitId);
+        bool IsInterstitialLoaded(string unitId);
+        bool IsInterstitialLoading(string unitId);
+        bool CanShowInterstitial(string unitId);
+
+        void PrepareRewardedVideo(string unitId);
+        void ShowRewardedVideo(string unitId, bool reloadAfterDismiss = false);
+        bool IsRewardedVideoLoaded(string unitId);
+        bool IsRewardedVideoLoading(string unitId);
+        bool CanShowRewardedVideo(string unitId);
+
+        void AddListener(AdEvent eventType, System.Action<AdEvent, AdEventData> callBack);
+        void RemoveListener(AdEvent eventType, System.Action<AdEvent, AdEventData> callBack);
     }
 }

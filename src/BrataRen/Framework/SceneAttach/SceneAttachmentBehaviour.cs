@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace BrataRen.Framework.SceneAttach
+{
+    /// <summary>
+    /// The component SceneAttachment puts on its persistent object.
+    /// </summary>
+    public class SceneAttachmentBehaviour : MonoBehaviour
+    {
+        internal readonly List<Action<bool>> pauseListeners = new List<Action<bool>>();
+
+        /// <summary>
+        /// Calls a copy of the listeners, so a listener may add or remove listeners.
+        /// </summary>
+        private void OnApplicationPause(bool paused)
+        {
+            foreach (Action<bool> listener in pauseListeners.ToArray())
+            {
+                listener(paused);
+            }
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace BrataRen.Framework.Services.GameService
+{
+    /// <summary>
+    /// The sign-in and leaderboard service.
+    /// </summary>
+    public interface IGameService : IProvider
+    {
+        bool isAuthenticated { get; }
+
+        void Authenticate();
+        void SignOut();
+        void SyncPlayerData();
+
+        void PostScore(long score);
+        void ShowLeaderboard();
+    }
+}

@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using BrataRen.Framework.Services.Database;
+using BrataRen.Six.Util;
+using Host;
+using MenuSystem;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class FrameworkTests : IDisposable
+{
+    private readonly string _dataDir = Path.Combine(Path.GetTempPath(), "framework-tests-" + Guid.NewGuid().ToString("N"));
+
+    public FrameworkTests()
+    {
+        EngineLoop.Reset();
+        Directory.CreateDirectory(_dataDir);
+        EngineLoop.DataPath = _dataDir;
+    }
+
+    public void Dispose()
+    {
+        EngineLoop.Reset();
+        try { Directory.Delete(_dataDir, true); } catch (IOException) { }
+    }
+
+    private static DataStore NewStore()
+    {
+        DataStore db = new DataStore(new IDataStoreAdapter[] { new PlayerPrefsAdapter() });
+        db.Awake();
+        return db;
+    }
+
+    /// <summary>
+    /// Starts the game on what this test saved, as a new launch does.
+    /// </summary>
+    private void StartGame()
+    {
+        EngineLoop.Reset();
+        Scenes.LoadGame(_dataDir);
+        Assert.True(new CommandRunner(new StringWriter()).WaitForMenu(MenuType.Main, 10));
+    }
+
+    [Fact]
+    public void SettingsKeysShareTheStoredKeysOfTheirStrings()
+    {
+        IDataStore db = NewStore();
+        db.SetBool("ads_enabled", false);
+        db.SetBool(SettingsType.SFX, false);
+        db.SetBool(SettingsType.NOTIFICATIONS_ENABLED, false);
+
+        Assert.False(db.GetBool(SettingsType.ADS_ENABLED, true));
+        Assert.False(db.GetBool("key_sndEnabled", true));
+        Assert.False(db.GetBool("notifications_enabled", true));
+    }
+
+    [Fact]
+    public void OneArgumentReadsOfMissingKeys()
+    {
+        IDataStore db = NewStore();
+
+        Assert.True(db.GetBool((object)SettingsType.SFX));
+        Assert.False(db.GetBool(GameConfig.TUTORIAL_KEY));
+        Assert.Equal(0, db.GetInt(GameConfig.STAR_KEY));
+    }
+
+    [Fact]
+    public void SavedValuesComeBackWithTheirTypesAfterARestart()
+    {
+        IDataStore db = NewStore();
+        db.SetInt(GameConfig.STAR_KEY, 12);
+        db.SetLong("n_day1timestamp", 1234567890123L);
+        db.SetFloat("volume", 0.25f);
+        db.SetString("skindata", "{}");
+        db.SetBool(SettingsType.ADS_ENABLED, false);
+        db.PersistData();
+
+        EngineLoop.Reset();
+        EngineLoop.DataPath = _dataDir;
+        IDataStore reloaded = NewStore();
+
+        Assert.Equal(12, reloaded.GetInt(GameConfig.STAR_KEY));
+        Assert.Equal(1234567890123L, reloaded.GetLong("n_day1timestamp", 0));
+        Assert.Equal(0.25f, reloaded.GetFloat("volume", 0));
+        Assert.Equal("{}", reloaded.GetString("skindata", null));
+        Assert.False(reloaded.GetBool(SettingsType.ADS_ENABLED, true));
+    }
+
+    [Fact]
+    public void ListenersHearEverySetOfTheirKeyUntilRemoved()
+    {
+        IDataStore db = NewStore();
+        List<object> heard = new List<object>();
+        Action<object, object> listener = (key, value) => heard.Add(key + "=" + value);
+        db.AddListener(SettingsType.ADS_ENABLED, listener);
+
+        db.SetBool(SettingsType.ADS_ENABLED, false);
+        db.SetBool("ads_enabled", true);
+        db.SetBool(SettingsType.SFX, false);
+        db.RemoveListener(SettingsType.ADS_ENABLED, listener);
+        db.SetBool(SettingsType.ADS_ENABLED, false);
+
+        Assert.Equal(new object[] { "ads_enabled=False", "ads_enabled=True" }, heard);
+    }
+
+    private static void SaveOldBackup(string keys, Dictionary<string, string> values)
+    {
+        PlayerPrefs.SetInt("usingBackup-Persistence", 1);
+        PlayerPrefs.SetString("keys-Persistence", keys);
+        foreach (KeyValuePair<string, string> entry in values)
+        {
+            PlayerPrefs.SetString(entry.Key, entry.Value);
+        }
+        PlayerPrefs.Save();
+    }
+
+    [Fact]
+    public void MigrationCopiesTheOldBackupOnceAndMarksItselfDone()
+    {
+        SaveOldBackup("highscore||ads_enabled||notifications_enabled", new Dictionary<string, string>
+        {
+            { "highscore", "42" }, { "ads_enabled", "False" }, { "notifications_enabled", "false" }
+        });
+        StartGame();
+        IDataStore db = GameServices.GetDB();
+        Assert.True(db.GetBool("beforeDALRARIODataMigrated", false));
+        Assert.Equal(42, db.GetInt(GameConfig.HIGH_SCORE_KEY));
+        Assert.False(db.GetBool(SettingsType.ADS_ENABLED, true));
+        Assert.False(db.GetBool(SettingsType.NOTIFICATIONS_ENABLED, true));
+
+        SaveOldBackup("star", new Dictionary<string, string> { { "star", "7" } });
+        StartGame();
+        Assert.Equal(0, GameServices.GetDB().GetInt(GameConfig.STAR_KEY));
+        Assert.Equal(42, GameServices.GetDB().GetInt(GameConfig.HIGH_SCORE_KEY));
+    }
+
+    private static T MigrationConstant<T>(string name)
+    {
+        return (T)typeof(BeforeDALRARIODataMigration).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+    }
+
+    private void WriteOldEncryptedFile(string name, string text)
+    {
+        using (Aes aes = Aes.Create())
+        {
+            aes.Key = Encoding.UTF8.GetBytes(MigrationConstant<string>("encryptionKey"));
+            byte[] iv = MigrationConstant<byte[]>("encryptionIV");
+            File.WriteAllBytes(Path.Combine(_dataDir, name), aes.EncryptCbc(Encoding.UTF8.GetBytes(text + "\n"), iv, PaddingMode.PKCS7));
+        }
+    }
+
+    [Fact]
+    public void AnOldFileWithAValidSignatureIsLeftAsItIs()
+    {
+        // The migration copies only from the backup, and only when the old file fails its
+        // signature; a file that reads back and matches its checksum is not migrated.
+        SaveOldBackup("highscore", new Dictionary<string, string> { { "highscore", "42" } });
+        string salt = MigrationConstant<string>("salt");
+        string line = "{\"highscore\":\"7\"}";
+        WriteOldEncryptedFile("persist", line);
+        WriteOldEncryptedFile("persign", Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(salt + line + salt))));
+
+        StartGame();
+
+        Assert.False(GameServices.GetDB().GetBool("beforeDALRARIODataMigrated", false));
+        Assert.Equal(0, GameServices.GetDB().GetInt(GameConfig.HIGH_SCORE_KEY));
+    }
+
+    [Fact]
+    public void JsonRoundTripsTheSaveTypes()
+    {
+        GameSaveData game = new GameSaveData
+        {
+            gameState = new GameStateData { score = 35, type = EndlessType.HARD, headStart = "stars" },
+            piecesData = new List<PieceData> { new PieceData { pieceID = 3, position = new CustomVector3(1, -2, 0) } }
+        };
+        GameSaveData gameBack = Json.Deserialize<GameSaveData>(Json.Serialize(game));
+        Assert.Equal(EndlessType.HARD, gameBack.gameState.type);
+        Assert.Equal("stars", gameBack.gameState.headStart);
+        Assert.Equal(-2f, gameBack.piecesData[0].position.y);
+
+        SkinSaveData skins = new SkinSaveData();
+        skins.savedData[4] = true;
+        Assert.True(Json.Deserialize<SkinSaveData>(Json.Serialize(skins)).savedData[4]);
+
+        ChallengeSaveData challenges = new ChallengeSaveData();
+        challenges.data["challenge5"] = 3;
+        Assert.Equal(3, Json.Deserialize<ChallengeSaveData>(Json.Serialize(challenges)).data["challenge5"]);
+
+        DateTime activation = new DateTime(2026, 1, 2, 3, 4, 5, DateTimeKind.Utc);
+        DailyChallengeState daily = new DailyChallengeState(activation, TimeSpan.FromHours(24));
+        Assert.Equal(daily.expirationTime, Json.Deserialize<DailyChallengeState>(Json.Serialize(daily)).expirationTime);
+        RewardedVideoState reward = Json.Deserialize<RewardedVideoState>(Json.Serialize(new RewardedVideoState(activation, TimeSpan.FromMinutes(30), 2)));
+        Assert.Equal(2, reward.multiplier);
+        Assert.Equal(activation.AddMinutes(30), reward.expirationTime);
+
+        Assert.Null(Json.Deserialize<ChallengeGenerator>(string.Empty));
+        Assert.Equal(default(DailyChallengeState), Json.Deserialize<DailyChallengeState>(null));
+    }
+}

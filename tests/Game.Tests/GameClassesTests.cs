@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Entitas;
+using Host;
+using MenuSystem;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class GameClassesTests
+{
+    [Fact]
+    public void TapOnClickablePieceExplodesItAndAddsFive()
+    {
+        using (GameHarness game = GameHarness.StartGame())
+        {
+            game.Click("PlayButton");
+            game.Wait(1);
+            Entity piece = Pools.core.GetGroup(CoreMatcher.Clickable).GetEntities().First();
+            Vector3 position = piece.view.gameObject.transform.position;
+            int score = Pools.ui.score.value;
+
+            game.Tap(position.x, position.y);
+
+            Assert.False(Pools.core.HasEntity(piece));
+            Assert.Equal(score + 5, Pools.ui.score.value);
+            Assert.Equal(1, Pools.core.gameState.data.blocksDestroyed);
+        }
+    }
+
+    [Fact]
+    public void PieceLeavingTheBorderIsRemoved()
+    {
+        using (GameHarness game = GameHarness.StartGame())
+        {
+            game.Click("PlayButton");
+            game.Wait(1);
+            Entity piece = Pools.core.GetGroup(CoreMatcher.Clickable).GetEntities().First();
+            GameObject pieceObject = piece.view.gameObject;
+            float cameraY = Camera.main.transform.position.y;
+
+            // Through the right border zone and out of it again.
+            pieceObject.transform.position = new Vector3(7, cameraY, 0);
+            game.Commands.RunFrames(2);
+            pieceObject.transform.position = new Vector3(30, cameraY, 0);
+            game.Commands.RunFrames(3);
+
+            Assert.False(Pools.core.HasEntity(piece));
+            Assert.False(pieceObject.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void ChallengeLoadsTheLevelsItNamesWithGroundBelow()
+    {
+        using (GameHarness game = GameHarness.StartGame())
+        {
+            ChallengeData challenge = GameServices.GetChallengeManager().GetChallengeGenerator().challengeData[0];
+            Main.GetInstance().StartChallengeGame(0, ChallengeType.NORMAL);
+            game.Commands.RunFrames(2);
+
+            List<string> expected = new List<string>();
+            for (int j = 0; j < challenge.challengePatternData.Count; j++)
+            {
+                ChallengePatternData pattern = challenge.challengePatternData[j];
+                foreach (PieceData piece in LevelManager.LoadEndlessLevel(pattern.challenge).pieces)
+                {
+                    float x = pattern.challengePattern == 1 ? -piece.position.x : piece.position.x;
+                    expected.Add(Point(x, piece.position.y + GameConfig.LEVEL_HEIGHT - j * GameConfig.LEVEL_HEIGHT));
+                }
+            }
+            List<string> loaded = Pools.core.GetGroup(CoreMatcher.Clickable).GetEntities()
+                .Select(e => Point(e.transform.position.x, e.transform.position.y)).ToList();
+
+            Assert.Equal(expected.OrderBy(p => p), loaded.OrderBy(p => p));
+            Assert.Equal(challenge.challengePatternData.Count, Pools.core.gameState.data.numberOfLoadedLevels);
+            Assert.Equal(challenge.id, Pools.core.gameState.data.level);
+            Ground ground = Main.GetInstance().GetGameModeGameObject().GetComponentInChildren<Ground>();
+            Assert.Equal(GameConfig.LEVEL_HEIGHT * (1 - challenge.challengePatternData.Count) - 0.5f, ground.transform.position.y, 3);
+            Assert.NotNull(Pools.core.targetEntity);
+        }
+    }
+
+    [Fact]
+    public void SavedRunGetsItsPiecesAndScoreBackWhenResumed()
+    {
+        using (GameHarness game = GameHarness.StartGame())
+        {
+            // A run is resumed only after the tutorial.
+            GameServices.GetDB().SetBool(GameConfig.TUTORIAL_KEY, true, false);
+            game.Click("PlayButton");
+            game.Wait(1);
+            Entity tapped = Pools.core.GetGroup(CoreMatcher.Clickable).GetEntities().First();
+            Vector3 tap = tapped.view.gameObject.transform.position;
+            game.Tap(tap.x, tap.y);
+
+            List<string> before = PiecesOf(Main.GetInstance().GetGameModeGameObject());
+            Main.GetInstance().GoToMainMenuFromGame();
+            game.Commands.RunFrames(CommandRunner.FramesAfterCommand);
+            game.Click("PlayButton");
+
+            List<string> restored = Pools.core.GetGroup(CoreMatcher.Transform).GetEntities()
+                .Where(e => e.hasPrefab && (e.prefab.name.StartsWith("piece") || e.prefab.name.StartsWith("target")))
+                .Select(e => e.prefab.name + " " + Point(e.transform.position.x, e.transform.position.y)).ToList();
+            Assert.Equal(5, Pools.ui.score.value);
+            Assert.NotEmpty(before);
+            Assert.All(before, piece => Assert.Contains(piece, restored));
+        }
+    }
+
+    [Fact]
+    public void EditorGravityRoundTripRestoresTheLayout()
+    {
+        using (GameHarness game = GameHarness.StartEditor())
+        {
+            LevelEditor editor = LevelEditor.Instance();
+            editor.LoadLevel(Resources.Load<TextAsset>("EndlessLevels/level_1").text);
+            List<string> layout = PiecesOf(editor.gameObject);
+
+            game.Key(KeyCode.G);
+            game.Wait(1);
+            Assert.NotEqual(layout, PiecesOf(editor.gameObject));
+            game.Key(KeyCode.G);
+
+            Assert.Equal(layout, PiecesOf(editor.gameObject));
+        }
+    }
+
+    [Fact]
+    public void MenuStackPresentsPopsAndKeepsTheRoot()
+    {
+        using (GameHarness game = GameHarness.StartGame())
+        {
+            MenuManager menuManager = Main.GetInstance().menuManager;
+
+            menuManager.PresentMenu(MenuType.Credits);
+            Assert.True(game.Commands.WaitForMenu(MenuType.Credits, 2));
+            Assert.Same(menuManager.rootMenu, menuManager.activeMenu.presentingMenu);
+
+            menuManager.Pop();
+            Assert.Same(menuManager.rootMenu, menuManager.activeMenu);
+
+            menuManager.PresentMenu(MenuType.Credits);
+            Assert.True(game.Commands.WaitForMenu(MenuType.Credits, 2));
+            game.Key(KeyCode.Escape);
+            Assert.Same(menuManager.rootMenu, menuManager.activeMenu);
+
+            // Neither back nor a pop takes the root menu off.
+            game.Key(KeyCode.Escape);
+            menuManager.Pop();
+            Assert.Same(menuManager.rootMenu, menuManager.activeMenu);
+            Assert.True(menuManager.rootMenu.gameObject.activeSelf);
+        }
+    }
+
+    private static string Point(float x, float y)
+    {
+        return Math.Round(x, 2).ToString("0.00") + "," + Math.Round(y, 2).ToString("0.00");
+    }
+
+    /// <summary>
+    /// The Piece children of an object, by pool key and position, in child order.
+    /// </summary>
+    private static List<string> PiecesOf(GameObject parent)
+    {
+        List<string> pieces = new List<string>();
+        foreach (Transform child in parent.transform)
+        {
+            Piece piece = child.GetComponent<Piece>();
+            if (piece != null && child.gameObject.activeSelf)
+            {
+                string key = (piece.PieceType == PieceType.PIECE ? "piece" : "target") + piece.PieceId;
+                pieces.Add(key + " " + Point(child.localPosition.x, child.localPosition.y));
+            }
+        }
+        return pieces;
+    }
+}

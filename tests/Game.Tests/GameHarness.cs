@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using Host;
+using MenuSystem;
+using UnityEngine;
+
+/// <summary>
+/// Starts the game the way the host does (Scenes.LoadGame) in a fresh data folder and drives it with the host's commands.
+/// Tests that use it belong to [Collection("Engine")].
+/// </summary>
+public sealed class GameHarness : IDisposable
+{
+    public readonly string DataDir;
+    public readonly CommandRunner Commands;
+    public readonly StringWriter Output = new StringWriter();
+
+    private GameHarness()
+    {
+        EngineLoop.Reset();
+        DataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Commands = new CommandRunner(Output);
+    }
+
+    /// <summary>
+    /// Resets the engine and runs the game until the main menu is up.
+    /// </summary>
+    public static GameHarness StartGame()
+    {
+        GameHarness harness = new GameHarness();
+        Scenes.LoadGame(harness.DataDir);
+        if (!harness.Commands.WaitForMenu(MenuType.Main, 10))
+        {
+            throw new InvalidOperationException("the main menu did not come up:\n" + string.Join("\n", EngineLoop.LogLines));
+        }
+        return harness;
+    }
+
+    public static GameHarness StartEditor()
+    {
+        GameHarness harness = new GameHarness();
+        Scenes.LoadEditor(harness.DataDir);
+        harness.Commands.RunFrames(CommandRunner.FramesAfterCommand);
+        return harness;
+    }
+
+    public void Click(string button) { Commands.Click(button); }
+    public void Tap(float x, float y) { Commands.Tap(x, y); }
+    public void Key(KeyCode key) { Commands.Key(key); }
+    public void Wait(float seconds) { Commands.Wait(seconds); }
+    public string Screen() { return Commands.ReadScreen(); }
+
+    public void Dispose()
+    {
+        EngineLoop.Reset();
+        try { Directory.Delete(DataDir, true); } catch (IOException) { }
+    }
+}
