@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using MenuSystem;
 using UnityEngine;
@@ -20,18 +21,17 @@ namespace Host
         public const int FramesAfterCommand = 5;
 
         private readonly TextWriter output;
-        private Vector3 mouse;
+        private Vector3 mouse = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
         private bool mouseHeld;
+        private GameObject pressed;
 
         public CommandRunner(TextWriter output)
         {
             this.output = output;
-            mouse = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
         }
 
         /// <summary>
-        /// Runs one typed command. Returns false on quit. A failing command or a throw from the game is written out, as the
-        /// engine logs an exception and goes on.
+        /// Runs one typed command; false on quit. A failure is written out, as the engine logs an exception and goes on.
         /// </summary>
         public bool Execute(string line)
         {
@@ -47,20 +47,31 @@ namespace Host
                 {
                     case "click": Click(argument); break;
                     case "tap": Tap(Number(words, 1), Number(words, 2)); break;
-                    case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), argument, true)); break;
+                    case "key": Key(KeyName(argument)); break;
                     case "back": Key(KeyCode.Escape); break;
                     case "wait": Wait(Number(words, 1)); break;
                     case "pause": Pause(true); break;
                     case "resume": Pause(false); break;
                     case "screen": output.Write(ReadScreen()); break;
                     case "down":
-                        if (words.Length == 3) { Down(Number(words, 1), Number(words, 2)); } else { Down(argument); }
+                        if (words.Length == 3)
+                        {
+                            Down(Number(words, 1), Number(words, 2));
+                        }
+                        else
+                        {
+                            Down(argument);
+                        }
                         break;
                     case "move": Move(Number(words, 1), Number(words, 2)); break;
                     case "up": Up(); break;
                     case "quit": EngineLoop.Quit(); return false;
                     default: output.WriteLine("unknown command: " + words[0]); break;
                 }
+            }
+            catch (CommandException exception)
+            {
+                output.WriteLine("error: " + exception.Message);
             }
             catch (Exception exception)
             {
@@ -78,13 +89,13 @@ namespace Host
         }
 
         /// <summary>
-        /// Runs frames until the MenuManager shows the menu of that type and has finished presenting it.
+        /// Runs frames until the MenuManager has finished presenting the menu of that type.
         /// </summary>
         public bool WaitForMenu(MenuType type, float maxSeconds)
         {
             for (float time = 0; time < maxSeconds; time += EngineLoop.FrameTime)
             {
-                MenuManager menuManager = FindActive<MenuManager>();
+                MenuManager menuManager = Active<MenuManager>().FirstOrDefault();
                 if (menuManager != null && menuManager.activeMenu != null && menuManager.activeMenu.type == type && !menuManager.isPresenting)
                 {
                     return true;
@@ -95,18 +106,22 @@ namespace Host
         }
 
         /// <summary>
-        /// Invokes the onClick of the active, interactable Button of that GameObject name; the top menu is searched first.
+        /// Invokes the active, interactable Button of that GameObject name in the top menu (a popup covers the menus under it)
+        /// or outside the menus.
         /// </summary>
         public void Click(string name)
         {
-            Button button = FindByName<Button>(name);
+            Menu top = TopMenu();
+            Button button = (top != null ? top.GetComponentsInChildren<Button>() : new Button[0])
+                .Concat(Active<Button>().Where(b => b.gameObject.GetComponentInParent<Menu>() == null))
+                .FirstOrDefault(b => b.gameObject.name == name);
             if (button == null)
             {
-                throw new InvalidOperationException("no active button " + name);
+                throw new CommandException("no active button " + name);
             }
             if (!button.interactable)
             {
-                throw new InvalidOperationException("button " + name + " is not interactable");
+                throw new CommandException("button " + name + " is not interactable");
             }
             button.onClick.Invoke();
             RunFrames(FramesAfterCommand);
@@ -121,9 +136,8 @@ namespace Host
             Input.SetMouse(mouse, true);
             EngineLoop.Frame();
             Input.SetMouse(mouse, false);
-            EngineLoop.Frame();
             mouseHeld = false;
-            RunFrames(FramesAfterCommand);
+            RunFrames(1 + FramesAfterCommand);
         }
 
         public void Key(KeyCode key)
@@ -131,8 +145,7 @@ namespace Host
             Input.SetKey(key, true);
             EngineLoop.Frame();
             Input.SetKey(key, false);
-            EngineLoop.Frame();
-            RunFrames(FramesAfterCommand);
+            RunFrames(1 + FramesAfterCommand);
         }
 
         public void Wait(float seconds)
@@ -147,28 +160,18 @@ namespace Host
         }
 
         /// <summary>
-        /// Pointer down on a palette button, found by its GameObject name or by the name of the prefab it spawns; the pointer
-        /// stays held until `up`.
+        /// Pointer down on a palette button, named by the prefab it makes, or on another pointer-down target by GameObject
+        /// name (the mode selector); held until `up`.
         /// </summary>
         public void Down(string name)
         {
-            IPointerDownHandler handler = null;
-            foreach (GameObject gameObject in ActiveObjects())
-            {
-                PieceButton pieceButton = gameObject.GetComponent<PieceButton>();
-                if (gameObject.name == name || (pieceButton != null && pieceButton.prefab != null && pieceButton.prefab.name == name))
-                {
-                    handler = gameObject.GetComponent<IPointerDownHandler>();
-                    if (handler != null)
-                    {
-                        break;
-                    }
-                }
-            }
+            IPointerDownHandler handler = Active<IPointerDownHandler>().FirstOrDefault(h =>
+                ((Component)h).gameObject.name == name || (h is PieceButton && ((PieceButton)h).prefab != null && ((PieceButton)h).prefab.name == name));
             if (handler == null)
             {
-                throw new InvalidOperationException("no active pointer-down target " + name);
+                throw new CommandException("no active pointer-down target " + name);
             }
+            pressed = ((Component)handler).gameObject;
             mouseHeld = true;
             Input.SetMouse(mouse, true);
             handler.OnPointerDown(new PointerEventData(null));
@@ -193,103 +196,82 @@ namespace Host
             RunFrames(FramesAfterCommand);
         }
 
+        /// <summary>
+        /// Releases the pointer; what `down <name>` pressed gets its pointer-up, as the event system sends it.
+        /// </summary>
         public void Up()
         {
             mouseHeld = false;
             Input.SetMouse(mouse, false);
+            IPointerUpHandler handler = pressed != null && pressed.activeInHierarchy ? pressed.GetComponent<IPointerUpHandler>() : null;
+            pressed = null;
+            if (handler != null)
+            {
+                handler.OnPointerUp(new PointerEventData(null));
+            }
             RunFrames(FramesAfterCommand);
         }
 
         /// <summary>
-        /// The top menu with its visible texts and buttons, the other menus still showing, and the world's objects with positions.
+        /// The top menu with its visible texts and buttons, the menus showing under it, the editor's palette, the camera and
+        /// the world's objects (pooled objects and bodies outside the menus).
         /// </summary>
         public string ReadScreen()
         {
             StringBuilder text = new StringBuilder();
-            MenuManager menuManager = FindActive<MenuManager>();
-            if (menuManager != null && menuManager.activeMenu != null)
+            Menu top = TopMenu();
+            text.AppendLine("menu: " + (top != null ? top.type + " (" + top.GetType().Name + ")" : "none"));
+            if (top != null)
             {
-                Menu top = menuManager.activeMenu;
-                text.AppendLine("menu: " + top.type + " (" + top.GetType().Name + ")");
-                AppendControls(text, top.gameObject);
-                foreach (Menu menu in menuManager.GetComponentsInChildren<Menu>())
+                foreach (Text label in top.GetComponentsInChildren<Text>())
                 {
-                    if (menu != top)
-                    {
-                        text.AppendLine("under it: " + menu.type + " (" + menu.GetType().Name + ")");
-                    }
+                    text.AppendLine("  text " + label.gameObject.name + ": \"" + label.text + "\"");
+                }
+                foreach (Button button in top.GetComponentsInChildren<Button>())
+                {
+                    text.AppendLine("  button " + button.gameObject.name + (button.interactable ? "" : " (not interactable)"));
                 }
             }
-            else
+            foreach (Menu menu in Active<Menu>().Where(m => m != top))
             {
-                text.AppendLine("menu: none");
+                text.AppendLine("under it: " + menu.type + " (" + menu.GetType().Name + ")");
             }
-            foreach (GameObject root in EngineLoop.Roots)
+            foreach (PieceButton button in Active<PieceButton>())
             {
-                if (root.activeInHierarchy)
-                {
-                    AppendPalette(text, root);
-                }
+                text.AppendLine("  palette " + (button.prefab != null ? button.prefab.name : button.gameObject.name));
             }
             if (Camera.main != null)
             {
-                text.AppendLine("camera " + Position(Camera.main.transform));
+                text.AppendLine("camera " + Pair(Camera.main.transform.position.x, Camera.main.transform.position.y));
             }
             text.AppendLine("world:");
             foreach (GameObject root in EngineLoop.Roots)
             {
-                AppendWorld(text, root.transform);
+                if (root.GetComponent(typeof(MenuManager)) == null)
+                {
+                    AppendWorld(text, root.transform);
+                }
             }
             return text.ToString();
         }
 
-        private void AppendControls(StringBuilder text, GameObject menu)
-        {
-            foreach (Text label in menu.GetComponentsInChildren<Text>())
-            {
-                text.AppendLine("  text " + label.gameObject.name + ": \"" + label.text + "\"");
-            }
-            foreach (Button button in menu.GetComponentsInChildren<Button>())
-            {
-                text.AppendLine("  button " + button.gameObject.name + (button.interactable ? "" : " (not interactable)"));
-            }
-        }
-
-        /// <summary>
-        /// The editor's palette buttons, by the prefab each one spawns.
-        /// </summary>
-        private void AppendPalette(StringBuilder text, GameObject root)
-        {
-            foreach (PieceButton button in root.GetComponentsInChildren<PieceButton>())
-            {
-                text.AppendLine("  palette " + (button.prefab != null ? button.prefab.name : button.gameObject.name));
-            }
-        }
-
-        /// <summary>
-        /// Pooled objects and bodies (pieces, targets, stars, rulers, ground) with their world position, scale and rotation.
-        /// </summary>
-        private void AppendWorld(StringBuilder text, Transform transform)
+        private static void AppendWorld(StringBuilder text, Transform transform)
         {
             if (!transform.gameObject.activeInHierarchy)
             {
                 return;
             }
-            if (transform.GetComponent<PooledObject>() != null || transform.GetComponent<Rigidbody2D>() != null)
+            // GetComponent(Type) does not complete placeholders, as GetComponent<T> does.
+            if (transform.gameObject.GetComponent(typeof(PooledObject)) != null || transform.gameObject.GetComponent(typeof(Rigidbody2D)) != null)
             {
-                text.AppendLine("  " + transform.gameObject.name + " " + Position(transform) + " scale " + Pair(transform.localScale.x, transform.localScale.y)
-                    + " rot " + transform.localEulerAngles.z.ToString("0.##", CultureInfo.InvariantCulture));
+                text.AppendLine("  " + transform.gameObject.name + " " + Pair(transform.position.x, transform.position.y) + " scale "
+                    + Pair(transform.localScale.x, transform.localScale.y) + " rot " + transform.localEulerAngles.z.ToString("0.##", CultureInfo.InvariantCulture));
                 return;
             }
             foreach (Transform child in transform)
             {
                 AppendWorld(text, child);
             }
-        }
-
-        private static string Position(Transform transform)
-        {
-            return Pair(transform.position.x, transform.position.y);
         }
 
         private static string Pair(float x, float y)
@@ -302,85 +284,53 @@ namespace Host
         /// </summary>
         private static Vector3 WorldToScreen(float x, float y)
         {
-            Camera camera = Camera.main;
-            Vector3 origin = camera.ScreenToWorldPoint(new Vector3(0, 0, 0));
-            Vector3 corner = camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
+            Vector3 origin = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0));
+            Vector3 corner = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
             return new Vector3((x - origin.x) / (corner.x - origin.x) * Screen.width, (y - origin.y) / (corner.y - origin.y) * Screen.height, 0);
         }
 
         private static float Number(string[] words, int index)
         {
-            if (index >= words.Length)
+            float number;
+            if (index >= words.Length || !float.TryParse(words[index], NumberStyles.Float, CultureInfo.InvariantCulture, out number))
             {
-                throw new ArgumentException("missing number");
+                throw new CommandException("a number is missing");
             }
-            return float.Parse(words[index], CultureInfo.InvariantCulture);
+            return number;
+        }
+
+        private static KeyCode KeyName(string name)
+        {
+            KeyCode key;
+            if (name == null || !Enum.TryParse(name, true, out key))
+            {
+                throw new CommandException("no KeyCode " + name);
+            }
+            return key;
+        }
+
+        private static Menu TopMenu()
+        {
+            MenuManager menuManager = Active<MenuManager>().FirstOrDefault();
+            return menuManager != null ? menuManager.activeMenu : null;
         }
 
         /// <summary>
-        /// The named component on an active object: under the top menu first, then anywhere in the scene.
+        /// The components of type T on active objects, in scene order.
         /// </summary>
-        private static T FindByName<T>(string name) where T : Component
+        private static IEnumerable<T> Active<T>()
         {
-            MenuManager menuManager = FindActive<MenuManager>();
-            if (menuManager != null && menuManager.activeMenu != null)
-            {
-                foreach (T component in menuManager.activeMenu.GetComponentsInChildren<T>())
-                {
-                    if (component.gameObject.name == name)
-                    {
-                        return component;
-                    }
-                }
-            }
-            foreach (GameObject gameObject in ActiveObjects())
-            {
-                T component = gameObject.GetComponent<T>();
-                if (gameObject.name == name && component != null)
-                {
-                    return component;
-                }
-            }
-            return null;
+            return EngineLoop.Roots.SelectMany(root => root.GetComponentsInChildren<T>());
         }
+    }
 
-        private static T FindActive<T>() where T : Component
+    /// <summary>
+    /// A command that cannot be carried out (no such button, a bad number).
+    /// </summary>
+    public class CommandException : Exception
+    {
+        public CommandException(string message) : base(message)
         {
-            foreach (GameObject root in EngineLoop.Roots)
-            {
-                if (root.activeInHierarchy)
-                {
-                    T component = root.GetComponentInChildren<T>();
-                    if (component != null)
-                    {
-                        return component;
-                    }
-                }
-            }
-            return null;
-        }
-
-        private static IEnumerable<GameObject> ActiveObjects()
-        {
-            List<GameObject> found = new List<GameObject>();
-            foreach (GameObject root in EngineLoop.Roots)
-            {
-                Collect(root.transform, found);
-            }
-            return found;
-        }
-
-        private static void Collect(Transform transform, List<GameObject> found)
-        {
-            if (!transform.gameObject.activeInHierarchy)
-            {
-                return;
-            }
-            found.Add(transform.gameObject);
-            foreach (Transform child in transform)
-            {
-                Collect(child, found);
-            }
         }
     }
 }

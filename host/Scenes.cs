@@ -14,16 +14,16 @@ namespace Host
 {
     public static class Scenes
     {
-        public const int InitScene = 0;
-        public const int GameScene = 1;
-        public const int EditorScene = 2;
-
         /// <summary>
         /// Where save data lives when no --data DIR is given: LocalApplicationData/GameHost (~/.local/share/GameHost on Linux).
         /// </summary>
         public static string DefaultDataDir
         {
-            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GameHost"); }
+            get
+            {
+                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData,
+                    Environment.SpecialFolderOption.DoNotVerify), "GameHost");
+            }
         }
 
         /// <summary>
@@ -50,19 +50,15 @@ namespace Host
         {
             Directory.CreateDirectory(dataDir);
             EngineLoop.DataPath = dataDir;
-            EngineLoop.SceneNames = new[] { "Init", "Game", "LevelEditor" };
+            EngineLoop.SceneNames = new[] { "Init", "Game" };
             EngineLoop.LoadSceneHandler = LoadScene;
         }
 
         private static void LoadScene(int index)
         {
-            if (index == GameScene)
+            if (index == 1)
             {
                 BuildGame();
-            }
-            else if (index == EditorScene)
-            {
-                BuildEditor();
             }
             else
             {
@@ -88,15 +84,22 @@ namespace Host
             // Main.Start must run before MenuManager.Start, which presents the main menu from the pools Main's systems fill.
             MenuManager menuManager = NewRoot("MenuManager", roots).AddComponent<MenuManager>();
             main.menuManager = menuManager;
-            Menu mainMenu = AddMenu<MainMenu>(menuManager, MenuType.Main, false);
-            AddMenu<InGameMenu>(menuManager, MenuType.InGame, false);
-            AddMenu<InGameSpeedMenu>(menuManager, MenuType.InGameSpeed, false);
-            AddMenu<EndScreen>(menuManager, MenuType.EndlessGameOver, false);
-            AddMenu<ChallengeMenu>(menuManager, MenuType.Challenge, false);
-            AddMenu<ChallengeInGameMenu>(menuManager, MenuType.ChallengeInGame, false);
-            AddMenu<LevelCompletedMenu>(menuManager, MenuType.LevelCompleted, false);
+            Menu mainMenu = AddMenu<MainMenu>(menuManager, MenuType.Main, false, "StarText");
+            // The menus that play their star animations (GetComponent<Animator>()) carry an Animator, as in the scene.
+            mainMenu.gameObject.AddComponent<Animator>();
+            AddModeSelector((MainMenu)mainMenu);
+            AddMenu<InGameMenu>(menuManager, MenuType.InGame, false, "ScoreText", "HighScoreText", "StarText");
+            AddMenu<InGameSpeedMenu>(menuManager, MenuType.InGameSpeed, false, "StarText");
+            AddMenu<EndScreen>(menuManager, MenuType.EndlessGameOver, false, "StarText").gameObject.AddComponent<Animator>();
+            AddMenu<ChallengeMenu>(menuManager, MenuType.Challenge, false, "StarText").gameObject.AddComponent<Animator>();
+            AddMenu<ChallengeInGameMenu>(menuManager, MenuType.ChallengeInGame, false, "StarText");
+            AddMenu<LevelCompletedMenu>(menuManager, MenuType.LevelCompleted, false, "StarText");
             AddMenu<LevelFailedMenu>(menuManager, MenuType.LevelFailed, false);
-            AddMenu<SkinShopMenu>(menuManager, MenuType.SkinShop, false);
+            SkinShopMenu skinShop = (SkinShopMenu)AddMenu<SkinShopMenu>(menuManager, MenuType.SkinShop, false, "StarText");
+            // The skin popup opens when a skin is tapped (SkinShopMenu), so the scene has it hidden.
+            skinShop.SkinPopup = new GameObject("SkinPopup");
+            skinShop.SkinPopup.SetActive(false);
+            skinShop.SkinPopup.transform.SetParent(skinShop.transform);
             AddMenu<PauseMenu>(menuManager, MenuType.Pause, true);
             AddMenu<SettingsMenu>(menuManager, MenuType.Settings, true);
             AddMenu<RemoveAdsMenu>(menuManager, MenuType.RemoveAds, true);
@@ -177,12 +180,46 @@ namespace Host
             zone.AddComponent<Border>();
         }
 
-        private static Menu AddMenu<T>(MenuManager menuManager, MenuType type, bool isOverlay) where T : Menu
+        /// <summary>
+        /// A menu under the MenuManager. The texts the menu counts up through AnimatedText carry it from the start, so it wakes
+        /// with its menu, as in the scene (a placeholder would get it only when first asked, maybe while hidden).
+        /// </summary>
+        private static Menu AddMenu<T>(MenuManager menuManager, MenuType type, bool isOverlay, params string[] animatedTexts) where T : Menu
         {
             T menu = NewChild<T>(menuManager.transform);
+            // A UI object: its placeholders get a RectTransform from the start, so a Transform the code keeps stays in the scene.
+            menu.gameObject.AddComponent<RectTransform>();
             SetField(menu, typeof(Menu), "_type", type);
             SetField(menu, typeof(Menu), "_isOverlay", isOverlay);
+            foreach (string field in animatedTexts)
+            {
+                GameObject text = new GameObject(field);
+                text.transform.SetParent(menu.transform);
+                typeof(T).GetField(field).SetValue(menu, text.AddComponent<Text>());
+                text.AddComponent<AnimatedText>();
+            }
             return menu;
+        }
+
+        /// <summary>
+        /// The endless mode selector in its container, which the main menu shows once the tutorial is done. Its panel is a canvas
+        /// strip over world x -2.7..2.7 (the range in which the indicator follows the pointer), 120 canvas units a world unit as on
+        /// the 1080-pixel-wide screen, with its left edge as the indicator's anchor: the indicator's anchored x counts its pages.
+        /// </summary>
+        private static void AddModeSelector(MainMenu menu)
+        {
+            menu.ModeContainer = new GameObject("ModeContainer");
+            menu.ModeContainer.transform.SetParent(menu.transform);
+            GameObject panel = new GameObject("ModePanel");
+            RectTransform panelRect = panel.AddComponent<RectTransform>();
+            panelRect.SetParent(menu.ModeContainer.transform);
+            panelRect.sizeDelta = new Vector2(648, 100);
+            panelRect.localScale = Vector3.one / 120f;
+            panelRect.position = new Vector3(-2.7f, 0, 0);
+            GameObject indicator = new GameObject("ModeSelectionIndicator");
+            indicator.AddComponent<RectTransform>().SetParent(panelRect, false);
+            menu.ModeSelectionIndicator = indicator.AddComponent<ModeSelectionIndicator>();
+            menu.ModeSelectionIndicator.panel = panelRect;
         }
 
         /// <summary>

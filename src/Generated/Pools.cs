@@ -1,5 +1,4 @@
-// Entitas generated layer for this project, kept in the shape of the Entitas code generator
-// output and following the component classes in src/ (no generator runs in this build).
+// Entitas generated layer for the components in src/, in the shape of the code generator's output.
 
 /// <summary>
 /// The project's two pools, each created on first use.
@@ -9,27 +8,6 @@ public static class Pools
     static Entitas.Pool _core;
     static Entitas.Pool _ui;
 
-    public static Entitas.Pool core
-    {
-        get
-        {
-            if (_core == null)
-            {
-                _core = new Entitas.Pool(CoreComponentIds.TotalComponents);
-            }
-            return _core;
-        }
-    }
-
-    public static Entitas.Pool ui
-    {
-        get
-        {
-            if (_ui == null)
-            {
-                _ui = new Entitas.Pool(UiComponentIds.TotalComponents);
-            }
-            return _ui;
-        }
-    }
+    public static Entitas.Pool core => _core ??= new Entitas.Pool(CoreComponentIds.TotalComponents);
+    public static Entitas.Pool ui => _ui ??= new Entitas.Pool(UiComponentIds.TotalComponents);
 }

@@ -6,45 +6,33 @@ namespace Entitas
 {
     /// <summary>
     /// Holds at most one component per index. Adding, removing and replacing raise the component
-    /// events, through which the owning pool keeps its groups up to date. The generated layer adds
-    /// the typed members (AddX, ReplaceX, hasX, x, isX, IsX).
+    /// events, through which the owning pool keeps its groups up to date. The generated layer
+    /// (src/Generated) adds the typed members (AddX, ReplaceX, hasX, x, isX, IsX) as extension
+    /// members in the global namespace, since a partial class cannot span the two assemblies.
     /// </summary>
-    public partial class Entity
+    public class Entity
     {
         public delegate void EntityChanged(Entity entity, int index, IComponent component);
         public delegate void ComponentReplaced(Entity entity, int index, IComponent previousComponent, IComponent newComponent);
         public delegate void EntityReleased(Entity entity);
 
-        public event EntityChanged OnComponentAdded;
-        public event EntityChanged OnComponentRemoved;
-        public event ComponentReplaced OnComponentReplaced;
-        public event EntityReleased OnEntityReleased;
+        internal event EntityChanged OnComponentAdded;
+        internal event EntityChanged OnComponentRemoved;
+        internal event ComponentReplaced OnComponentReplaced;
+        internal event EntityReleased OnEntityReleased;
 
         readonly IComponent[] _components;
         readonly HashSet<object> _owners = new HashSet<object>();
         readonly int _creationIndex;
         bool _isEnabled = true;
 
-        public Entity(int totalComponents, int creationIndex)
+        internal Entity(int totalComponents, int creationIndex)
         {
             _components = new IComponent[totalComponents];
             _creationIndex = creationIndex;
         }
 
-        public int creationIndex
-        {
-            get { return _creationIndex; }
-        }
-
-        /// <summary>
-        /// False once destroyed; a destroyed entity takes no more components.
-        /// </summary>
-        public bool isEnabled
-        {
-            get { return _isEnabled; }
-        }
-
-        public int retainCount
+        internal int retainCount
         {
             get { return _owners.Count; }
         }
@@ -137,7 +125,7 @@ namespace Entitas
             return _components[index] != null;
         }
 
-        public bool HasComponents(int[] indices)
+        internal bool HasComponents(int[] indices)
         {
             for (int i = 0; i < indices.Length; i++)
             {
@@ -149,7 +137,7 @@ namespace Entitas
             return true;
         }
 
-        public bool HasAnyComponent(int[] indices)
+        internal bool HasAnyComponent(int[] indices)
         {
             for (int i = 0; i < indices.Length; i++)
             {
@@ -161,7 +149,7 @@ namespace Entitas
             return false;
         }
 
-        public void RemoveAllComponents()
+        void RemoveAllComponents()
         {
             for (int i = 0; i < _components.Length; i++)
             {
@@ -174,7 +162,8 @@ namespace Entitas
 
         /// <summary>
         /// Removes every component (raising the removal events), drops the component events and
-        /// disables the entity. It stays in its pool until the pool destroys it.
+        /// disables the entity, which then takes no more components. It stays in its pool until the
+        /// pool destroys it.
         /// </summary>
         public void destroy()
         {

@@ -19,14 +19,9 @@ namespace Entitas
         readonly HashSet<Entity> _entitySet = new HashSet<Entity>();
         Entity[] _entitiesCache;
 
-        public Group(IMatcher matcher)
+        internal Group(IMatcher matcher)
         {
             _matcher = matcher;
-        }
-
-        public IMatcher matcher
-        {
-            get { return _matcher; }
         }
 
         public int count
@@ -37,7 +32,7 @@ namespace Entitas
         /// <summary>
         /// Adds a matching entity without raising events (used when the group is first filled).
         /// </summary>
-        public void HandleEntitySilently(Entity entity)
+        internal void HandleEntitySilently(Entity entity)
         {
             if (_matcher.Matches(entity))
             {
@@ -45,7 +40,7 @@ namespace Entitas
             }
         }
 
-        public void HandleEntity(Entity entity, int index, IComponent component)
+        internal void HandleEntity(Entity entity, int index, IComponent component)
         {
             if (_matcher.Matches(entity))
             {
@@ -64,7 +59,7 @@ namespace Entitas
         /// A replaced component of a member: removed with the previous component, then added with
         /// the new one.
         /// </summary>
-        public void UpdateEntity(Entity entity, int index, IComponent previousComponent, IComponent newComponent)
+        internal void UpdateEntity(Entity entity, int index, IComponent previousComponent, IComponent newComponent)
         {
             if (_entitySet.Contains(entity))
             {
@@ -79,15 +74,10 @@ namespace Entitas
             }
         }
 
-        public void RemoveAllEventHandlers()
+        internal void RemoveAllEventHandlers()
         {
             OnEntityAdded = null;
             OnEntityRemoved = null;
-        }
-
-        public bool ContainsEntity(Entity entity)
-        {
-            return _entitySet.Contains(entity);
         }
 
         public Entity[] GetEntities()

@@ -46,16 +46,6 @@ namespace Entitas
             get { return _indices; }
         }
 
-        public int[] allOfIndices
-        {
-            get { return _allOfIndices; }
-        }
-
-        public int[] noneOfIndices
-        {
-            get { return _noneOfIndices; }
-        }
-
         public static IAllOfMatcher AllOf(params int[] indices)
         {
             return new Matcher(indices, new int[0]);

@@ -5,10 +5,11 @@ namespace Entitas
 {
     /// <summary>
     /// Creates and destroys entities and keeps one group per matcher (equal matchers share it),
-    /// updating the groups whenever an entity's components change. The generated layer adds the
-    /// members for single-entity components (xEntity, x, hasX, ReplaceX, isX).
+    /// updating the groups whenever an entity's components change. The generated layer (src/Generated)
+    /// adds the members for single-entity components (xEntity, x, hasX, ReplaceX, isX) as extension
+    /// members in the global namespace, since a partial class cannot span the two assemblies.
     /// </summary>
-    public partial class Pool
+    public class Pool
     {
         readonly int _totalComponents;
         readonly List<Entity> _entities = new List<Entity>();
@@ -18,27 +19,10 @@ namespace Entitas
         readonly List<Group>[] _groupsForIndex;
         int _creationIndex;
 
-        readonly Entity.EntityChanged _cachedUpdateGroupsComponentAddedOrRemoved;
-        readonly Entity.ComponentReplaced _cachedUpdateGroupsComponentReplaced;
-        readonly Entity.EntityReleased _cachedOnEntityReleased;
-
         public Pool(int totalComponents)
         {
             _totalComponents = totalComponents;
             _groupsForIndex = new List<Group>[totalComponents];
-            _cachedUpdateGroupsComponentAddedOrRemoved = updateGroupsComponentAddedOrRemoved;
-            _cachedUpdateGroupsComponentReplaced = updateGroupsComponentReplaced;
-            _cachedOnEntityReleased = onEntityReleased;
-        }
-
-        public int totalComponents
-        {
-            get { return _totalComponents; }
-        }
-
-        public int count
-        {
-            get { return _entities.Count; }
         }
 
         public Entity CreateEntity()
@@ -47,10 +31,10 @@ namespace Entitas
             entity.Retain(this);
             _entities.Add(entity);
             _entitySet.Add(entity);
-            entity.OnComponentAdded += _cachedUpdateGroupsComponentAddedOrRemoved;
-            entity.OnComponentRemoved += _cachedUpdateGroupsComponentAddedOrRemoved;
-            entity.OnComponentReplaced += _cachedUpdateGroupsComponentReplaced;
-            entity.OnEntityReleased += _cachedOnEntityReleased;
+            entity.OnComponentAdded += updateGroupsComponentAddedOrRemoved;
+            entity.OnComponentRemoved += updateGroupsComponentAddedOrRemoved;
+            entity.OnComponentReplaced += updateGroupsComponentReplaced;
+            entity.OnEntityReleased += onEntityReleased;
             return entity;
         }
 
@@ -84,7 +68,7 @@ namespace Entitas
         /// Destroys every entity. Entities still retained by another owner are an error: it is
         /// thrown once all are destroyed, and the pool forgets them so the next reset starts clean.
         /// </summary>
-        public void DestroyAllEntities()
+        void DestroyAllEntities()
         {
             var entities = _entities.ToArray();
             for (int i = 0; i < entities.Length; i++)
@@ -134,7 +118,7 @@ namespace Entitas
         /// <summary>
         /// Forgets every group and removes all handlers subscribed to them.
         /// </summary>
-        public void ClearGroups()
+        void ClearGroups()
         {
             foreach (var group in _groups.Values)
             {
@@ -155,11 +139,6 @@ namespace Entitas
         {
         }
 
-        public void ResetCreationIndex()
-        {
-            _creationIndex = 0;
-        }
-
         /// <summary>
         /// Clears the groups (and so their handlers) first, so destroying the entities raises no
         /// group events; then destroys every entity and restarts the creation index.
@@ -167,7 +146,7 @@ namespace Entitas
         public void Reset()
         {
             ClearGroups();
-            ResetCreationIndex();
+            _creationIndex = 0;
             DestroyAllEntities();
         }
 

@@ -14,13 +14,13 @@ namespace Entitas
         readonly List<Entity> _collectedEntities = new List<Entity>();
         readonly HashSet<Entity> _collectedSet = new HashSet<Entity>();
 
-        public ReactiveSystem(Pool pool, IReactiveSystem subsystem)
+        internal ReactiveSystem(Pool pool, IReactiveSystem subsystem)
         {
             _subsystem = subsystem;
             pool.GetGroup(subsystem.trigger.trigger).OnEntityAdded += collectEntity;
         }
 
-        public IReactiveExecuteSystem subsystem
+        internal IReactiveExecuteSystem subsystem
         {
             get { return _subsystem; }
         }
@@ -38,7 +38,7 @@ namespace Entitas
         /// <summary>
         /// Forgets the collected entities.
         /// </summary>
-        public void Clear()
+        internal void Clear()
         {
             _collectedEntities.Clear();
             _collectedSet.Clear();

@@ -1,6 +1,6 @@
 // Stands in for Prime31's Google In-App Billing plugin (GoogleIAB, GoogleIABManager, GooglePurchase, GoogleSkuInfo).
 // No store is reached and nothing is paid: billing reports itself supported, an inventory query lists each asked
-// product id with its price and only what was bought in this run, and every purchase fails as cancelled by the user
+// product id with its price and only what was bought in this run, and every purchase fails as unpaid (a billing error)
 // unless a test itself sets GoogleIAB.testPurchasesSucceed. Answers come on the next engine frame, as the plugin's do.
 using System;
 using System.Collections.Generic;
@@ -92,8 +92,9 @@ namespace Prime31
 
     public class GoogleIAB
     {
-        // The plugin's response codes: the user cancelled (IabHelper), and the item is already owned (Play billing).
+        // The plugin's response codes: the user cancelled (IabHelper), a billing error (unpaid) and the item is already owned (Play billing).
         private const int ResponseUserCancelled = -1005;
+        private const int ResponseError = 6;
         private const int ResponseItemAlreadyOwned = 7;
 
         /// <summary>
@@ -168,7 +169,7 @@ namespace Prime31
             }
             if (!testPurchasesSucceed)
             {
-                GoogleIABManager.PurchaseFailed("User canceled", ResponseUserCancelled);
+                GoogleIABManager.PurchaseFailed("Payment not made", ResponseError);
                 return;
             }
             if (owned.ContainsKey(sku))

@@ -20,6 +20,7 @@ namespace UnityEngine
             if (source == null)
             {
                 Object copy = original.ShallowCopy();
+                CopyFields(original, copy, new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance));
                 copy.name = original.name + "(Clone)";
                 return copy;
             }
@@ -83,7 +84,7 @@ namespace UnityEngine
             return clone;
         }
 
-        private static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
+        private static void CopyFields(Object from, Object to, Dictionary<Object, Object> map)
         {
             for (Type t = from.GetType(); t != null && t != typeof(Object); t = t.BaseType)
             {

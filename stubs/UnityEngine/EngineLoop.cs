@@ -21,12 +21,10 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string), MethodInfo> _messages = new Dictionary<(Type, string), MethodInfo>();
         private static readonly List<string> _logLines = new List<string>();
         private static readonly List<Exception> _exceptions = new List<Exception>();
-        private static long _nextOrder;
         private static int _suspendActivation;
         private static float _fixedAccumulator;
         private static int? _pendingScene;
         private static LoadSceneMode _pendingSceneMode;
-        private static bool _inFrame;
         private static string _dataPath;
         private static string _resourcesRoot;
 
@@ -87,66 +85,58 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            _inFrame = true;
-            try
-            {
-                Time.Advance(FrameTime);
+            Time.Advance(FrameTime);
 
-                foreach (MonoBehaviour behaviour in _behaviours.ToArray())
+            foreach (MonoBehaviour behaviour in _behaviours.ToArray())
+            {
+                RunStart(behaviour);
+            }
+            foreach (MonoBehaviour behaviour in _behaviours.ToArray())
+            {
+                if (behaviour._started && behaviour.isActiveAndEnabled && !behaviour._destroyed)
                 {
-                    RunStart(behaviour);
+                    Send(behaviour, "Update");
                 }
+            }
+
+            _fixedAccumulator += Time.deltaTime;
+            while (_fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
+            {
+                _fixedAccumulator -= Time.fixedDeltaTime;
+                Time.BeginFixedStep();
                 foreach (MonoBehaviour behaviour in _behaviours.ToArray())
                 {
                     if (behaviour._started && behaviour.isActiveAndEnabled && !behaviour._destroyed)
                     {
-                        Send(behaviour, "Update");
+                        Send(behaviour, "FixedUpdate");
                     }
                 }
-
-                _fixedAccumulator += Time.deltaTime;
-                while (_fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
-                {
-                    _fixedAccumulator -= Time.fixedDeltaTime;
-                    Time.BeginFixedStep();
-                    foreach (MonoBehaviour behaviour in _behaviours.ToArray())
-                    {
-                        if (behaviour._started && behaviour.isActiveAndEnabled && !behaviour._destroyed)
-                        {
-                            Send(behaviour, "FixedUpdate");
-                        }
-                    }
-                    Physics2D.Step(Time.fixedDeltaTime);
-                    Time.EndFixedStep();
-                }
-
-                RunCoroutines(false);
-
-                foreach (MonoBehaviour behaviour in _behaviours.ToArray())
-                {
-                    if (behaviour._started && behaviour.isActiveAndEnabled && !behaviour._destroyed)
-                    {
-                        Send(behaviour, "LateUpdate");
-                    }
-                }
-
-                if (OnFrame != null)
-                {
-                    foreach (Action hook in OnFrame.GetInvocationList())
-                    {
-                        Guard(hook);
-                    }
-                }
-
-                RunCoroutines(true);
-                ProcessDestroys();
-                Input.EndFrame();
-                LoadPendingScene();
+                Physics2D.Step(Time.fixedDeltaTime);
+                Time.EndFixedStep();
             }
-            finally
+
+            RunCoroutines(false);
+
+            foreach (MonoBehaviour behaviour in _behaviours.ToArray())
             {
-                _inFrame = false;
+                if (behaviour._started && behaviour.isActiveAndEnabled && !behaviour._destroyed)
+                {
+                    Send(behaviour, "LateUpdate");
+                }
             }
+
+            if (OnFrame != null)
+            {
+                foreach (Action hook in OnFrame.GetInvocationList())
+                {
+                    Guard(hook);
+                }
+            }
+
+            RunCoroutines(true);
+            ProcessDestroys();
+            Input.EndFrame();
+            LoadPendingScene();
         }
 
         public static void Run(float seconds)
@@ -203,9 +193,9 @@ namespace UnityEngine
             }
         }
 
+        // The application is closing: OnApplicationQuit to every active MonoBehaviour, then PlayerPrefs are written.
         public static void Quit()
         {
-            QuitRequested = true;
             foreach (MonoBehaviour behaviour in _behaviours.ToArray())
             {
                 if (behaviour.isActiveAndEnabled && !behaviour._destroyed)
@@ -226,7 +216,6 @@ namespace UnityEngine
 
         internal static void Register(GameObject go)
         {
-            go._order = _nextOrder++;
             if (Resources.BuildingAsset > 0)
             {
                 go._isAsset = true;
@@ -771,31 +760,73 @@ namespace UnityEngine
             {
                 return;
             }
-            foreach (FieldInfo field in SerializedFields(component.GetType()))
+            FillFields(component, component._gameObject, "", depth);
+        }
+
+        // As a scene load leaves them: strings "", serializable class fields an instance, other arrays empty;
+        // engine object references a placeholder.
+        private static void FillFields(object target, GameObject owner, string prefix, int depth)
+        {
+            if (depth >= MaxPlaceholderDepth)
+            {
+                return;
+            }
+            foreach (FieldInfo field in SerializedFields(target.GetType()))
             {
                 Type type = field.FieldType;
-                object value = field.GetValue(component);
+                object value = field.GetValue(target);
+                string name = prefix + field.Name;
                 if (type.IsArray && IsPlaceholderType(type.GetElementType()))
                 {
                     Array array = value as Array;
                     if (array == null)
                     {
                         array = Array.CreateInstance(type.GetElementType(), 3);
-                        field.SetValue(component, array);
+                        field.SetValue(target, array);
                     }
                     for (int i = 0; i < array.Length; i++)
                     {
                         if (array.GetValue(i) as Object == null)
                         {
-                            array.SetValue(CreatePlaceholderValue(component._gameObject, field.Name + i, type.GetElementType(), depth + 1), i);
+                            array.SetValue(CreatePlaceholderValue(owner, name + i, type.GetElementType(), depth + 1), i);
                         }
                     }
                 }
-                else if (IsPlaceholderType(type) && value as Object == null)
+                else if (IsPlaceholderType(type))
                 {
-                    field.SetValue(component, CreatePlaceholderValue(component._gameObject, field.Name, type, depth + 1));
+                    if (value as Object == null)
+                    {
+                        field.SetValue(target, CreatePlaceholderValue(owner, name, type, depth + 1));
+                    }
+                }
+                else if (value != null)
+                {
+                    if (IsSerializableClass(type))
+                    {
+                        FillFields(value, owner, name + ".", depth + 1);
+                    }
+                }
+                else if (type == typeof(string))
+                {
+                    field.SetValue(target, "");
+                }
+                else if (type.IsArray)
+                {
+                    field.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+                }
+                else if (IsSerializableClass(type))
+                {
+                    object created = PrefabLoader.Create(type);
+                    field.SetValue(target, created);
+                    FillFields(created, owner, name + ".", depth + 1);
                 }
             }
+        }
+
+        private static bool IsSerializableClass(Type type)
+        {
+            return type.IsClass && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
+                && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly;
         }
 
         internal static IEnumerable<FieldInfo> SerializedFields(Type type)

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: UnityEngine.Events (runtime listeners only).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events

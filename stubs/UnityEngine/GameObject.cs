@@ -13,7 +13,6 @@ namespace UnityEngine
         [NotCloned] internal bool _persistent;
         [NotCloned] internal bool _isPlaceholder;
         [NotCloned] internal int _placeholderDepth;
-        [NotCloned] internal long _order;
         private string _tag = "Untagged";
 
         public int layer;
@@ -129,6 +128,12 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             T[] found = GetComponentsInChildren<T>(includeInactive);
+            if (found.Length == 0 && _isPlaceholder && !_destroyed && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
+            {
+                // A placeholder completes itself: the scene's object would have this component on a child.
+                EngineLoop.CreatePlaceholder(this, typeof(T).Name, typeof(T), _placeholderDepth + 1);
+                found = GetComponentsInChildren<T>(includeInactive);
+            }
             return found.Length > 0 ? found[0] : default(T);
         }
 

@@ -1,8 +1,6 @@
 // Stand-in for the Unity engine: Object, Component, Behaviour, MonoBehaviour, ScriptableObject and the attributes.
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {

@@ -89,6 +89,9 @@ namespace UnityEngine
 
         private const int SolverPasses = 8;
 
+        // Colliders this close count as touching (the engine's default contact offset), so resting contacts persist.
+        private const float ContactOffset = 0.01f;
+
         public static Vector2 gravity = DefaultGravity;
 
         internal static void Reset()
@@ -185,12 +188,14 @@ namespace UnityEngine
                     Rect boxB = b.Box;
                     float overlapX = Math.Min(boxA.xMax, boxB.xMax) - Math.Max(boxA.xMin, boxB.xMin);
                     float overlapY = Math.Min(boxA.yMax, boxB.yMax) - Math.Max(boxA.yMin, boxB.yMin);
-                    if (overlapX <= 0 || overlapY <= 0)
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    float margin = trigger ? 0f : -ContactOffset;
+                    if (overlapX <= margin || overlapY <= margin)
                     {
                         continue;
                     }
                     (Collider2D, Collider2D) pair = (a, b);
-                    if (a.isTrigger || b.isTrigger)
+                    if (trigger)
                     {
                         triggers.Add(pair);
                         if (!_triggerPairs.Contains(pair))
@@ -226,7 +231,8 @@ namespace UnityEngine
                     contacts.Add((a, bodyA, dynamicA, b, bodyB, dynamicB));
                 }
             }
-            // A few passes, so that stacks settle: each pass pushes overlapping pairs apart again.
+            // A few passes, bottom first, so that stacks settle: each pass pushes overlapping pairs apart again.
+            contacts.Sort((x, y) => Math.Min(x.Item1.Box.yMin, x.Item4.Box.yMin).CompareTo(Math.Min(y.Item1.Box.yMin, y.Item4.Box.yMin)));
             for (int pass = 0; pass < SolverPasses; pass++)
             {
                 foreach ((Collider2D a, Rigidbody2D bodyA, bool dynamicA, Collider2D b, Rigidbody2D bodyB, bool dynamicB) in contacts)

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: cameras, renderers, sprites, textures, materials, text assets, particles and audio.
 // Nothing is drawn or played: these keep what they are given, and a texture's pixels stay blank.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 

@@ -1,9 +1,9 @@
 // Stand-in for the Unity engine: Resources.Load over the files beside the build (src/Resources copied as Resources/),
-// with the prefab and asset JSON loader. Templates and assets are cached; a path with no file gives null.
+// with the prefab and asset JSON loader. Each file gives one cached object per kind (a prefab one inactive template,
+// which Instantiate clones); a path with no file gives null.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -27,42 +27,7 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
-            string key = path.Replace('\\', '/');
-            if (_cache.TryGetValue((key, systemTypeInstance), out Object cached) && cached != null)
-            {
-                return cached;
-            }
-            Object loaded = LoadFile(key, systemTypeInstance);
-            if (loaded != null)
-            {
-                _cache[(key, systemTypeInstance)] = loaded;
-            }
-            return loaded;
-        }
-
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            string folder = Path.Combine(EngineLoop.ResourcesRoot, path);
-            if (!Directory.Exists(folder))
-            {
-                return new T[0];
-            }
-            List<T> found = new List<T>();
-            foreach (string file in Directory.GetFiles(folder).OrderBy(f => f, StringComparer.Ordinal))
-            {
-                string relative = Path.GetRelativePath(EngineLoop.ResourcesRoot, file).Replace('\\', '/');
-                string withoutExtension = relative.Substring(0, relative.Length - Path.GetExtension(relative).Length);
-                if (Load(withoutExtension, typeof(T)) is T t && !found.Contains(t))
-                {
-                    found.Add(t);
-                }
-            }
-            return found.ToArray();
-        }
-
-        private static Object LoadFile(string path, Type type)
-        {
-            string basePath = Path.Combine(EngineLoop.ResourcesRoot, path);
+            string basePath = Path.Combine(EngineLoop.ResourcesRoot, path.Replace('\\', '/'));
             foreach (string extension in Extensions)
             {
                 string file = basePath + extension;
@@ -70,76 +35,78 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Object loaded = LoadAs(file, extension, Path.GetFileName(path), type);
-                if (loaded != null)
+                Type kind = Kind(extension, systemTypeInstance);
+                if (kind == null)
                 {
-                    return loaded;
+                    continue;
                 }
+                if (!_cache.TryGetValue((file, kind), out Object loaded) || loaded == null)
+                {
+                    loaded = Create(file, kind);
+                    loaded.name = Path.GetFileName(path);
+                    _cache[(file, kind)] = loaded;
+                }
+                if (loaded is GameObject template && typeof(Component).IsAssignableFrom(systemTypeInstance))
+                {
+                    return template.GetComponent(systemTypeInstance);
+                }
+                return loaded;
             }
             return null;
         }
 
-        private static Object LoadAs(string file, string extension, string name, Type type)
+        // What a file of that extension gives for the requested type, or null when it cannot give one.
+        private static Type Kind(string extension, Type type)
         {
-            Object loaded = null;
+            bool any = type == typeof(Object);
             switch (extension)
             {
                 case ".prefab":
-                    if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
-                    {
-                        GameObject template = PrefabLoader.LoadPrefab(File.ReadAllText(file));
-                        loaded = type == typeof(Object) || type == typeof(GameObject) ? template : template.GetComponent(type);
-                    }
-                    break;
+                    return any || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) ? typeof(GameObject) : null;
                 case ".asset":
                     if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
                     {
-                        ScriptableObject asset = ScriptableObject.CreateInstance(type);
-                        PrefabLoader.FillObject(asset, JsonDocument.Parse(File.ReadAllText(file)).RootElement, null);
-                        loaded = asset;
+                        return type;
                     }
-                    else if (type == typeof(Object) || type == typeof(TextAsset))
-                    {
-                        loaded = new TextAsset(File.ReadAllText(file));
-                    }
-                    break;
+                    return any || type == typeof(TextAsset) ? typeof(TextAsset) : null;
                 case ".json":
                 case ".txt":
                 case ".bytes":
-                    if (type == typeof(Object) || type == typeof(TextAsset))
-                    {
-                        loaded = new TextAsset(File.ReadAllText(file));
-                    }
-                    break;
+                    return any || type == typeof(TextAsset) ? typeof(TextAsset) : null;
                 case ".png":
                 case ".jpg":
-                    if (type == typeof(Object) || type == typeof(Texture2D) || type == typeof(Texture))
+                    if (type == typeof(Sprite))
                     {
-                        loaded = CreateBlank(typeof(Texture2D));
+                        return typeof(Sprite);
                     }
-                    else if (type == typeof(Sprite))
-                    {
-                        loaded = CreateBlank(typeof(Sprite));
-                    }
-                    break;
+                    return any || type == typeof(Texture2D) || type == typeof(Texture) ? typeof(Texture2D) : null;
                 case ".mat":
-                    if (type == typeof(Object) || type == typeof(Material))
-                    {
-                        loaded = new Material();
-                    }
-                    break;
+                    return any || type == typeof(Material) ? typeof(Material) : null;
                 default:
-                    if (type == typeof(Object) || type == typeof(AudioClip))
-                    {
-                        loaded = new AudioClip();
-                    }
-                    break;
+                    return any || type == typeof(AudioClip) ? typeof(AudioClip) : null;
             }
-            if (loaded != null && !(loaded is Component))
+        }
+
+        private static Object Create(string file, Type kind)
+        {
+            if (kind == typeof(GameObject))
             {
-                loaded.name = name;
+                return PrefabLoader.LoadPrefab(File.ReadAllText(file));
             }
-            return loaded;
+            if (typeof(ScriptableObject).IsAssignableFrom(kind))
+            {
+                ScriptableObject asset = ScriptableObject.CreateInstance(kind);
+                using (JsonDocument document = JsonDocument.Parse(File.ReadAllText(file)))
+                {
+                    PrefabLoader.FillObject(asset, document.RootElement, null);
+                }
+                return asset;
+            }
+            if (kind == typeof(TextAsset))
+            {
+                return new TextAsset(File.ReadAllText(file));
+            }
+            return CreateBlank(kind);
         }
 
         // A blank asset of an engine type (the empty art files and the placeholders).

@@ -163,6 +163,7 @@ namespace UnityEngine
         public static void Quit()
         {
             EngineLoop.Log("Application.Quit()");
+            EngineLoop.QuitRequested = true;
             EngineLoop.Quit();
         }
     }

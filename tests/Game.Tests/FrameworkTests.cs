@@ -64,7 +64,7 @@ public class FrameworkTests : IDisposable
     {
         IDataStore db = NewStore();
 
-        Assert.True(db.GetBool((object)SettingsType.SFX));
+        Assert.True(db.GetBool(SettingsType.SFX));
         Assert.False(db.GetBool(GameConfig.TUTORIAL_KEY));
         Assert.Equal(0, db.GetInt(GameConfig.STAR_KEY));
     }
@@ -108,6 +108,23 @@ public class FrameworkTests : IDisposable
         Assert.Equal(new object[] { "ads_enabled=False", "ads_enabled=True" }, heard);
     }
 
+    [Fact]
+    public void DelayedCallsRunWhileTheGameIsStoppedAndPauseReachesListeners()
+    {
+        List<string> calls = new List<string>();
+        Time.timeScale = 0;
+        Util.FrameDelayedCall(2, () => calls.Add("frames"));
+        Util.DelayedCall(0.1f, () => calls.Add("seconds"));
+        BrataRen.Framework.SceneAttach.SceneAttachment.AddPauseListener(paused => calls.Add("paused " + paused));
+
+        EngineLoop.Frame();
+        Assert.Empty(calls);
+        EngineLoop.Run(0.2f);
+        EngineLoop.SetApplicationPause(true);
+
+        Assert.Equal(new[] { "frames", "seconds", "paused True" }, calls);
+    }
+
     private static void SaveOldBackup(string keys, Dictionary<string, string> values)
     {
         PlayerPrefs.SetInt("usingBackup-Persistence", 1);
@@ -144,13 +161,18 @@ public class FrameworkTests : IDisposable
         return (T)typeof(BeforeDALRARIODataMigration).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
     }
 
-    private void WriteOldEncryptedFile(string name, string text)
+    /// <summary>
+    /// The paths are fixed when the migration class is first used, so in this test process they
+    /// may point into an earlier test's folder: the file goes where the migration will read it.
+    /// </summary>
+    private static void WriteOldEncryptedFile(string path, string text)
     {
         using (Aes aes = Aes.Create())
         {
             aes.Key = Encoding.UTF8.GetBytes(MigrationConstant<string>("encryptionKey"));
             byte[] iv = MigrationConstant<byte[]>("encryptionIV");
-            File.WriteAllBytes(Path.Combine(_dataDir, name), aes.EncryptCbc(Encoding.UTF8.GetBytes(text + "\n"), iv, PaddingMode.PKCS7));
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, aes.EncryptCbc(Encoding.UTF8.GetBytes(text + "\n"), iv, PaddingMode.PKCS7));
         }
     }
 
@@ -162,13 +184,22 @@ public class FrameworkTests : IDisposable
         SaveOldBackup("highscore", new Dictionary<string, string> { { "highscore", "42" } });
         string salt = MigrationConstant<string>("salt");
         string line = "{\"highscore\":\"7\"}";
-        WriteOldEncryptedFile("persist", line);
-        WriteOldEncryptedFile("persign", Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(salt + line + salt))));
+        string filePath = MigrationConstant<string>("filePath");
+        string signaturePath = MigrationConstant<string>("signaturePath");
+        WriteOldEncryptedFile(filePath, line);
+        WriteOldEncryptedFile(signaturePath, Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(salt + line + salt))));
+        try
+        {
+            StartGame();
 
-        StartGame();
-
-        Assert.False(GameServices.GetDB().GetBool("beforeDALRARIODataMigrated", false));
-        Assert.Equal(0, GameServices.GetDB().GetInt(GameConfig.HIGH_SCORE_KEY));
+            Assert.False(GameServices.GetDB().GetBool("beforeDALRARIODataMigrated", false));
+            Assert.Equal(0, GameServices.GetDB().GetInt(GameConfig.HIGH_SCORE_KEY));
+        }
+        finally
+        {
+            File.Delete(filePath);
+            File.Delete(signaturePath);
+        }
     }
 
     [Fact]

@@ -27,12 +27,27 @@ public sealed class GameHarness : IDisposable
     public static GameHarness StartGame()
     {
         GameHarness harness = new GameHarness();
-        Scenes.LoadGame(harness.DataDir);
-        if (!harness.Commands.WaitForMenu(MenuType.Main, 10))
+        harness.Load();
+        return harness;
+    }
+
+    /// <summary>
+    /// Closes the game and starts it again on the same save data, as a player reopening the app.
+    /// </summary>
+    public void Restart()
+    {
+        EngineLoop.Quit();
+        EngineLoop.Reset();
+        Load();
+    }
+
+    private void Load()
+    {
+        Scenes.LoadGame(DataDir);
+        if (!Commands.WaitForMenu(MenuType.Main, 10))
         {
             throw new InvalidOperationException("the main menu did not come up:\n" + string.Join("\n", EngineLoop.LogLines));
         }
-        return harness;
     }
 
     public static GameHarness StartEditor()

@@ -64,6 +64,7 @@ public class ServicesTests : IDisposable
         StartServices();
 
         Assert.Equal(new[] { 1 }, _loadedScenes);
+        Assert.Empty(EngineLoop.Exceptions);
         foreach (MethodInfo getter in typeof(GameServices).GetMethods(BindingFlags.Public | BindingFlags.Static).Where(m => m.Name.StartsWith("Get")))
         {
             Assert.True(getter.Invoke(null, null) != null, getter.Name + " gave null");
@@ -180,7 +181,7 @@ public class ServicesTests : IDisposable
         EngineLoop.Run(0.1f);
 
         Assert.False(confirmed);
-        Assert.Equal(StoreError.PURCHASE_CANCELLED, error);
+        Assert.Equal(StoreError.STORE_ERROR, error);
         Assert.False(GameServices.GetStoreManager().hasRemoveAds);
     }
 

@@ -1,5 +1,4 @@
-// Entitas generated layer for this project, kept in the shape of the Entitas code generator
-// output and following the component classes in src/ (no generator runs in this build).
+// Entitas generated layer for the components in src/, in the shape of the code generator's output.
 
 public static class ChallengeCompletedComponentGeneratedExtension
 {
@@ -7,23 +6,17 @@ public static class ChallengeCompletedComponentGeneratedExtension
 
     extension(Entitas.Entity entity)
     {
-        public bool isChallengeCompleted
-        {
-            get { return entity.HasComponent(CoreComponentIds.ChallengeCompleted); }
-        }
+        public bool isChallengeCompleted => entity.HasComponent(CoreComponentIds.ChallengeCompleted);
 
         public Entitas.Entity IsChallengeCompleted(bool value)
         {
-            if (value != entity.isChallengeCompleted)
+            if (value && !entity.isChallengeCompleted)
             {
-                if (value)
-                {
-                    entity.AddComponent(CoreComponentIds.ChallengeCompleted, challengeCompletedComponent);
-                }
-                else
-                {
-                    entity.RemoveComponent(CoreComponentIds.ChallengeCompleted);
-                }
+                entity.AddComponent(CoreComponentIds.ChallengeCompleted, challengeCompletedComponent);
+            }
+            else if (!value && entity.isChallengeCompleted)
+            {
+                entity.RemoveComponent(CoreComponentIds.ChallengeCompleted);
             }
             return entity;
         }
@@ -32,17 +25,5 @@ public static class ChallengeCompletedComponentGeneratedExtension
 
 public partial class CoreMatcher
 {
-    static Entitas.IMatcher _matcherChallengeCompleted;
-
-    public static Entitas.IMatcher ChallengeCompleted
-    {
-        get
-        {
-            if (_matcherChallengeCompleted == null)
-            {
-                _matcherChallengeCompleted = Entitas.Matcher.AllOf(CoreComponentIds.ChallengeCompleted);
-            }
-            return _matcherChallengeCompleted;
-        }
-    }
+    public static Entitas.IMatcher ChallengeCompleted { get; } = Entitas.Matcher.AllOf(CoreComponentIds.ChallengeCompleted);
 }

@@ -1,86 +1,28 @@
-// Entitas generated layer for this project, kept in the shape of the Entitas code generator
-// output and following the component classes in src/ (no generator runs in this build).
+// Entitas generated layer for the components in src/, in the shape of the code generator's output.
 
 public static class ChallengeInfoComponentGeneratedExtension
 {
     extension(Entitas.Entity entity)
     {
-        public ChallengeInfoComponent challengeInfo
-        {
-            get { return (ChallengeInfoComponent)entity.GetComponent(UiComponentIds.ChallengeInfo); }
-        }
-
-        public bool hasChallengeInfo
-        {
-            get { return entity.HasComponent(UiComponentIds.ChallengeInfo); }
-        }
-
-        public Entitas.Entity AddChallengeInfo(int newLevel, ChallengeType newType, int newStarCount)
-        {
-            var component = new ChallengeInfoComponent();
-            component.level = newLevel;
-            component.type = newType;
-            component.starCount = newStarCount;
-            return entity.AddComponent(UiComponentIds.ChallengeInfo, component);
-        }
-
-        public Entitas.Entity ReplaceChallengeInfo(int newLevel, ChallengeType newType, int newStarCount)
-        {
-            var component = new ChallengeInfoComponent();
-            component.level = newLevel;
-            component.type = newType;
-            component.starCount = newStarCount;
-            return entity.ReplaceComponent(UiComponentIds.ChallengeInfo, component);
-        }
-
-        public Entitas.Entity RemoveChallengeInfo()
-        {
-            return entity.RemoveComponent(UiComponentIds.ChallengeInfo);
-        }
+        public ChallengeInfoComponent challengeInfo => (ChallengeInfoComponent)entity.GetComponent(UiComponentIds.ChallengeInfo);
+        public Entitas.Entity AddChallengeInfo(int newLevel, ChallengeType newType, int newStarCount) => entity.AddComponent(UiComponentIds.ChallengeInfo, new ChallengeInfoComponent { level = newLevel, type = newType, starCount = newStarCount });
+        public Entitas.Entity ReplaceChallengeInfo(int newLevel, ChallengeType newType, int newStarCount) => entity.ReplaceComponent(UiComponentIds.ChallengeInfo, new ChallengeInfoComponent { level = newLevel, type = newType, starCount = newStarCount });
     }
 
     extension(Entitas.Pool pool)
     {
-        public Entitas.Entity challengeInfoEntity
-        {
-            get { return pool.GetGroup(UiMatcher.ChallengeInfo).GetSingleEntity(); }
-        }
-
-        public ChallengeInfoComponent challengeInfo
-        {
-            get { return pool.challengeInfoEntity.challengeInfo; }
-        }
-
-        public bool hasChallengeInfo
-        {
-            get { return pool.challengeInfoEntity != null; }
-        }
+        public Entitas.Entity challengeInfoEntity => pool.GetGroup(UiMatcher.ChallengeInfo).GetSingleEntity();
+        public ChallengeInfoComponent challengeInfo => pool.challengeInfoEntity.challengeInfo;
 
         public Entitas.Entity ReplaceChallengeInfo(int newLevel, ChallengeType newType, int newStarCount)
         {
             var entity = pool.challengeInfoEntity;
-            if (entity == null)
-            {
-                return pool.CreateEntity().AddChallengeInfo(newLevel, newType, newStarCount);
-            }
-            return entity.ReplaceChallengeInfo(newLevel, newType, newStarCount);
+            return entity == null ? pool.CreateEntity().AddChallengeInfo(newLevel, newType, newStarCount) : entity.ReplaceChallengeInfo(newLevel, newType, newStarCount);
         }
     }
 }
 
 public partial class UiMatcher
 {
-    static Entitas.IMatcher _matcherChallengeInfo;
-
-    public static Entitas.IMatcher ChallengeInfo
-    {
-        get
-        {
-            if (_matcherChallengeInfo == null)
-            {
-                _matcherChallengeInfo = Entitas.Matcher.AllOf(UiComponentIds.ChallengeInfo);
-            }
-            return _matcherChallengeInfo;
-        }
-    }
+    public static Entitas.IMatcher ChallengeInfo { get; } = Entitas.Matcher.AllOf(UiComponentIds.ChallengeInfo);
 }

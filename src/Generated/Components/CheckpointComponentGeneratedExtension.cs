@@ -1,58 +1,16 @@
-// Entitas generated layer for this project, kept in the shape of the Entitas code generator
-// output and following the component classes in src/ (no generator runs in this build).
+// Entitas generated layer for the components in src/, in the shape of the code generator's output.
 
 public static class CheckpointComponentGeneratedExtension
 {
     extension(Entitas.Entity entity)
     {
-        public CheckpointComponent checkpoint
-        {
-            get { return (CheckpointComponent)entity.GetComponent(CoreComponentIds.Checkpoint); }
-        }
-
-        public bool hasCheckpoint
-        {
-            get { return entity.HasComponent(CoreComponentIds.Checkpoint); }
-        }
-
-        public Entitas.Entity AddCheckpoint(int newId, int newDistance, int newReward)
-        {
-            var component = new CheckpointComponent();
-            component.id = newId;
-            component.distance = newDistance;
-            component.reward = newReward;
-            return entity.AddComponent(CoreComponentIds.Checkpoint, component);
-        }
-
-        public Entitas.Entity ReplaceCheckpoint(int newId, int newDistance, int newReward)
-        {
-            var component = new CheckpointComponent();
-            component.id = newId;
-            component.distance = newDistance;
-            component.reward = newReward;
-            return entity.ReplaceComponent(CoreComponentIds.Checkpoint, component);
-        }
-
-        public Entitas.Entity RemoveCheckpoint()
-        {
-            return entity.RemoveComponent(CoreComponentIds.Checkpoint);
-        }
+        public CheckpointComponent checkpoint => (CheckpointComponent)entity.GetComponent(CoreComponentIds.Checkpoint);
+        public bool hasCheckpoint => entity.HasComponent(CoreComponentIds.Checkpoint);
+        public Entitas.Entity AddCheckpoint(int newId, int newDistance, int newReward) => entity.AddComponent(CoreComponentIds.Checkpoint, new CheckpointComponent { id = newId, distance = newDistance, reward = newReward });
     }
 }
 
 public partial class CoreMatcher
 {
-    static Entitas.IMatcher _matcherCheckpoint;
-
-    public static Entitas.IMatcher Checkpoint
-    {
-        get
-        {
-            if (_matcherCheckpoint == null)
-            {
-                _matcherCheckpoint = Entitas.Matcher.AllOf(CoreComponentIds.Checkpoint);
-            }
-            return _matcherCheckpoint;
-        }
-    }
+    public static Entitas.IMatcher Checkpoint { get; } = Entitas.Matcher.AllOf(CoreComponentIds.Checkpoint);
 }

@@ -1,5 +1,4 @@
-// Entitas generated layer for this project, kept in the shape of the Entitas code generator
-// output and following the component classes in src/ (no generator runs in this build).
+// Entitas generated layer for the components in src/, in the shape of the code generator's output.
 
 public static class ClickableComponentGeneratedExtension
 {
@@ -7,23 +6,17 @@ public static class ClickableComponentGeneratedExtension
 
     extension(Entitas.Entity entity)
     {
-        public bool isClickable
-        {
-            get { return entity.HasComponent(CoreComponentIds.Clickable); }
-        }
+        public bool isClickable => entity.HasComponent(CoreComponentIds.Clickable);
 
         public Entitas.Entity IsClickable(bool value)
         {
-            if (value != entity.isClickable)
+            if (value && !entity.isClickable)
             {
-                if (value)
-                {
-                    entity.AddComponent(CoreComponentIds.Clickable, clickableComponent);
-                }
-                else
-                {
-                    entity.RemoveComponent(CoreComponentIds.Clickable);
-                }
+                entity.AddComponent(CoreComponentIds.Clickable, clickableComponent);
+            }
+            else if (!value && entity.isClickable)
+            {
+                entity.RemoveComponent(CoreComponentIds.Clickable);
             }
             return entity;
         }
@@ -32,17 +25,5 @@ public static class ClickableComponentGeneratedExtension
 
 public partial class CoreMatcher
 {
-    static Entitas.IMatcher _matcherClickable;
-
-    public static Entitas.IMatcher Clickable
-    {
-        get
-        {
-            if (_matcherClickable == null)
-            {
-                _matcherClickable = Entitas.Matcher.AllOf(CoreComponentIds.Clickable);
-            }
-            return _matcherClickable;
-        }
-    }
+    public static Entitas.IMatcher Clickable { get; } = Entitas.Matcher.AllOf(CoreComponentIds.Clickable);
 }

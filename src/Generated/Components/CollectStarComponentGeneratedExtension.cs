@@ -1,5 +1,4 @@
-// Entitas generated layer for this project, kept in the shape of the Entitas code generator
-// output and following the component classes in src/ (no generator runs in this build).
+// Entitas generated layer for the components in src/, in the shape of the code generator's output.
 
 public static class CollectStarComponentGeneratedExtension
 {
@@ -7,23 +6,17 @@ public static class CollectStarComponentGeneratedExtension
 
     extension(Entitas.Entity entity)
     {
-        public bool isCollectStar
-        {
-            get { return entity.HasComponent(CoreComponentIds.CollectStar); }
-        }
+        public bool isCollectStar => entity.HasComponent(CoreComponentIds.CollectStar);
 
         public Entitas.Entity IsCollectStar(bool value)
         {
-            if (value != entity.isCollectStar)
+            if (value && !entity.isCollectStar)
             {
-                if (value)
-                {
-                    entity.AddComponent(CoreComponentIds.CollectStar, collectStarComponent);
-                }
-                else
-                {
-                    entity.RemoveComponent(CoreComponentIds.CollectStar);
-                }
+                entity.AddComponent(CoreComponentIds.CollectStar, collectStarComponent);
+            }
+            else if (!value && entity.isCollectStar)
+            {
+                entity.RemoveComponent(CoreComponentIds.CollectStar);
             }
             return entity;
         }
@@ -32,17 +25,5 @@ public static class CollectStarComponentGeneratedExtension
 
 public partial class CoreMatcher
 {
-    static Entitas.IMatcher _matcherCollectStar;
-
-    public static Entitas.IMatcher CollectStar
-    {
-        get
-        {
-            if (_matcherCollectStar == null)
-            {
-                _matcherCollectStar = Entitas.Matcher.AllOf(CoreComponentIds.CollectStar);
-            }
-            return _matcherCollectStar;
-        }
-    }
+    public static Entitas.IMatcher CollectStar { get; } = Entitas.Matcher.AllOf(CoreComponentIds.CollectStar);
 }

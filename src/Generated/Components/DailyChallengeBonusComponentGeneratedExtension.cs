@@ -1,54 +1,15 @@
-// Entitas generated layer for this project, kept in the shape of the Entitas code generator
-// output and following the component classes in src/ (no generator runs in this build).
+// Entitas generated layer for the components in src/, in the shape of the code generator's output.
 
 public static class DailyChallengeBonusComponentGeneratedExtension
 {
     extension(Entitas.Entity entity)
     {
-        public DailyChallengeBonusComponent dailyChallengeBonus
-        {
-            get { return (DailyChallengeBonusComponent)entity.GetComponent(UiComponentIds.DailyChallengeBonus); }
-        }
-
-        public bool hasDailyChallengeBonus
-        {
-            get { return entity.HasComponent(UiComponentIds.DailyChallengeBonus); }
-        }
-
-        public Entitas.Entity AddDailyChallengeBonus(int newLevel)
-        {
-            var component = new DailyChallengeBonusComponent();
-            component.level = newLevel;
-            return entity.AddComponent(UiComponentIds.DailyChallengeBonus, component);
-        }
-
-        public Entitas.Entity ReplaceDailyChallengeBonus(int newLevel)
-        {
-            var component = new DailyChallengeBonusComponent();
-            component.level = newLevel;
-            return entity.ReplaceComponent(UiComponentIds.DailyChallengeBonus, component);
-        }
-
-        public Entitas.Entity RemoveDailyChallengeBonus()
-        {
-            return entity.RemoveComponent(UiComponentIds.DailyChallengeBonus);
-        }
+        public DailyChallengeBonusComponent dailyChallengeBonus => (DailyChallengeBonusComponent)entity.GetComponent(UiComponentIds.DailyChallengeBonus);
+        public Entitas.Entity AddDailyChallengeBonus(int newLevel) => entity.AddComponent(UiComponentIds.DailyChallengeBonus, new DailyChallengeBonusComponent { level = newLevel });
     }
 }
 
 public partial class UiMatcher
 {
-    static Entitas.IMatcher _matcherDailyChallengeBonus;
-
-    public static Entitas.IMatcher DailyChallengeBonus
-    {
-        get
-        {
-            if (_matcherDailyChallengeBonus == null)
-            {
-                _matcherDailyChallengeBonus = Entitas.Matcher.AllOf(UiComponentIds.DailyChallengeBonus);
-            }
-            return _matcherDailyChallengeBonus;
-        }
-    }
+    public static Entitas.IMatcher DailyChallengeBonus { get; } = Entitas.Matcher.AllOf(UiComponentIds.DailyChallengeBonus);
 }

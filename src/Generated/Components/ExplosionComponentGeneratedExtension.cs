@@ -1,5 +1,4 @@
-// Entitas generated layer for this project, kept in the shape of the Entitas code generator
-// output and following the component classes in src/ (no generator runs in this build).
+// Entitas generated layer for the components in src/, in the shape of the code generator's output.
 
 public static class ExplosionComponentGeneratedExtension
 {
@@ -7,23 +6,17 @@ public static class ExplosionComponentGeneratedExtension
 
     extension(Entitas.Entity entity)
     {
-        public bool isExplosion
-        {
-            get { return entity.HasComponent(CoreComponentIds.Explosion); }
-        }
+        public bool isExplosion => entity.HasComponent(CoreComponentIds.Explosion);
 
         public Entitas.Entity IsExplosion(bool value)
         {
-            if (value != entity.isExplosion)
+            if (value && !entity.isExplosion)
             {
-                if (value)
-                {
-                    entity.AddComponent(CoreComponentIds.Explosion, explosionComponent);
-                }
-                else
-                {
-                    entity.RemoveComponent(CoreComponentIds.Explosion);
-                }
+                entity.AddComponent(CoreComponentIds.Explosion, explosionComponent);
+            }
+            else if (!value && entity.isExplosion)
+            {
+                entity.RemoveComponent(CoreComponentIds.Explosion);
             }
             return entity;
         }
@@ -32,17 +25,5 @@ public static class ExplosionComponentGeneratedExtension
 
 public partial class CoreMatcher
 {
-    static Entitas.IMatcher _matcherExplosion;
-
-    public static Entitas.IMatcher Explosion
-    {
-        get
-        {
-            if (_matcherExplosion == null)
-            {
-                _matcherExplosion = Entitas.Matcher.AllOf(CoreComponentIds.Explosion);
-            }
-            return _matcherExplosion;
-        }
-    }
+    public static Entitas.IMatcher Explosion { get; } = Entitas.Matcher.AllOf(CoreComponentIds.Explosion);
 }

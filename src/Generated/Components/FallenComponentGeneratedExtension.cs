@@ -1,5 +1,4 @@
-// Entitas generated layer for this project, kept in the shape of the Entitas code generator
-// output and following the component classes in src/ (no generator runs in this build).
+// Entitas generated layer for the components in src/, in the shape of the code generator's output.
 
 public static class FallenComponentGeneratedExtension
 {
@@ -7,23 +6,17 @@ public static class FallenComponentGeneratedExtension
 
     extension(Entitas.Entity entity)
     {
-        public bool isFallen
-        {
-            get { return entity.HasComponent(CoreComponentIds.Fallen); }
-        }
+        public bool isFallen => entity.HasComponent(CoreComponentIds.Fallen);
 
         public Entitas.Entity IsFallen(bool value)
         {
-            if (value != entity.isFallen)
+            if (value && !entity.isFallen)
             {
-                if (value)
-                {
-                    entity.AddComponent(CoreComponentIds.Fallen, fallenComponent);
-                }
-                else
-                {
-                    entity.RemoveComponent(CoreComponentIds.Fallen);
-                }
+                entity.AddComponent(CoreComponentIds.Fallen, fallenComponent);
+            }
+            else if (!value && entity.isFallen)
+            {
+                entity.RemoveComponent(CoreComponentIds.Fallen);
             }
             return entity;
         }
@@ -32,17 +25,5 @@ public static class FallenComponentGeneratedExtension
 
 public partial class CoreMatcher
 {
-    static Entitas.IMatcher _matcherFallen;
-
-    public static Entitas.IMatcher Fallen
-    {
-        get
-        {
-            if (_matcherFallen == null)
-            {
-                _matcherFallen = Entitas.Matcher.AllOf(CoreComponentIds.Fallen);
-            }
-            return _matcherFallen;
-        }
-    }
+    public static Entitas.IMatcher Fallen { get; } = Entitas.Matcher.AllOf(CoreComponentIds.Fallen);
 }

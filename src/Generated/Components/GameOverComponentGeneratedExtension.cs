@@ -1,5 +1,4 @@
-// Entitas generated layer for this project, kept in the shape of the Entitas code generator
-// output and following the component classes in src/ (no generator runs in this build).
+// Entitas generated layer for the components in src/, in the shape of the code generator's output.
 
 public static class GameOverComponentGeneratedExtension
 {
@@ -7,23 +6,17 @@ public static class GameOverComponentGeneratedExtension
 
     extension(Entitas.Entity entity)
     {
-        public bool isGameOver
-        {
-            get { return entity.HasComponent(CoreComponentIds.GameOver); }
-        }
+        public bool isGameOver => entity.HasComponent(CoreComponentIds.GameOver);
 
         public Entitas.Entity IsGameOver(bool value)
         {
-            if (value != entity.isGameOver)
+            if (value && !entity.isGameOver)
             {
-                if (value)
-                {
-                    entity.AddComponent(CoreComponentIds.GameOver, gameOverComponent);
-                }
-                else
-                {
-                    entity.RemoveComponent(CoreComponentIds.GameOver);
-                }
+                entity.AddComponent(CoreComponentIds.GameOver, gameOverComponent);
+            }
+            else if (!value && entity.isGameOver)
+            {
+                entity.RemoveComponent(CoreComponentIds.GameOver);
             }
             return entity;
         }
@@ -31,31 +24,12 @@ public static class GameOverComponentGeneratedExtension
 
     extension(Entitas.Pool pool)
     {
-        public Entitas.Entity gameOverEntity
-        {
-            get { return pool.GetGroup(CoreMatcher.GameOver).GetSingleEntity(); }
-        }
-
-        public bool isGameOver
-        {
-            get { return pool.gameOverEntity != null; }
-        }
+        public Entitas.Entity gameOverEntity => pool.GetGroup(CoreMatcher.GameOver).GetSingleEntity();
+        public bool isGameOver => pool.gameOverEntity != null;
     }
 }
 
 public partial class CoreMatcher
 {
-    static Entitas.IMatcher _matcherGameOver;
-
-    public static Entitas.IMatcher GameOver
-    {
-        get
-        {
-            if (_matcherGameOver == null)
-            {
-                _matcherGameOver = Entitas.Matcher.AllOf(CoreComponentIds.GameOver);
-            }
-            return _matcherGameOver;
-        }
-    }
+    public static Entitas.IMatcher GameOver { get; } = Entitas.Matcher.AllOf(CoreComponentIds.GameOver);
 }

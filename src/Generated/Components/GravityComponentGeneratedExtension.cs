@@ -1,5 +1,4 @@
-// Entitas generated layer for this project, kept in the shape of the Entitas code generator
-// output and following the component classes in src/ (no generator runs in this build).
+// Entitas generated layer for the components in src/, in the shape of the code generator's output.
 
 public static class GravityComponentGeneratedExtension
 {
@@ -7,23 +6,17 @@ public static class GravityComponentGeneratedExtension
 
     extension(Entitas.Entity entity)
     {
-        public bool isGravity
-        {
-            get { return entity.HasComponent(CoreComponentIds.Gravity); }
-        }
+        public bool isGravity => entity.HasComponent(CoreComponentIds.Gravity);
 
         public Entitas.Entity IsGravity(bool value)
         {
-            if (value != entity.isGravity)
+            if (value && !entity.isGravity)
             {
-                if (value)
-                {
-                    entity.AddComponent(CoreComponentIds.Gravity, gravityComponent);
-                }
-                else
-                {
-                    entity.RemoveComponent(CoreComponentIds.Gravity);
-                }
+                entity.AddComponent(CoreComponentIds.Gravity, gravityComponent);
+            }
+            else if (!value && entity.isGravity)
+            {
+                entity.RemoveComponent(CoreComponentIds.Gravity);
             }
             return entity;
         }
@@ -32,17 +25,5 @@ public static class GravityComponentGeneratedExtension
 
 public partial class CoreMatcher
 {
-    static Entitas.IMatcher _matcherGravity;
-
-    public static Entitas.IMatcher Gravity
-    {
-        get
-        {
-            if (_matcherGravity == null)
-            {
-                _matcherGravity = Entitas.Matcher.AllOf(CoreComponentIds.Gravity);
-            }
-            return _matcherGravity;
-        }
-    }
+    public static Entitas.IMatcher Gravity { get; } = Entitas.Matcher.AllOf(CoreComponentIds.Gravity);
 }

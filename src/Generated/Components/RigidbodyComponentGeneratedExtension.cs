@@ -1,5 +1,4 @@
-// Entitas generated layer for this project, kept in the shape of the Entitas code generator
-// output and following the component classes in src/ (no generator runs in this build).
+// Entitas generated layer for the components in src/, in the shape of the code generator's output.
 
 using UnityEngine;
 
@@ -7,52 +6,12 @@ public static class RigidbodyComponentGeneratedExtension
 {
     extension(Entitas.Entity entity)
     {
-        public RigidbodyComponent rigidbody
-        {
-            get { return (RigidbodyComponent)entity.GetComponent(CoreComponentIds.Rigidbody); }
-        }
-
-        public bool hasRigidbody
-        {
-            get { return entity.HasComponent(CoreComponentIds.Rigidbody); }
-        }
-
-        public Entitas.Entity AddRigidbody(CustomVector3 newVelocity, float newAngularVelocity)
-        {
-            var component = new RigidbodyComponent();
-            component.velocity = newVelocity;
-            component.angularVelocity = newAngularVelocity;
-            return entity.AddComponent(CoreComponentIds.Rigidbody, component);
-        }
-
-        public Entitas.Entity ReplaceRigidbody(CustomVector3 newVelocity, float newAngularVelocity)
-        {
-            var component = new RigidbodyComponent();
-            component.velocity = newVelocity;
-            component.angularVelocity = newAngularVelocity;
-            return entity.ReplaceComponent(CoreComponentIds.Rigidbody, component);
-        }
-
-        public Entitas.Entity RemoveRigidbody()
-        {
-            return entity.RemoveComponent(CoreComponentIds.Rigidbody);
-        }
+        public RigidbodyComponent rigidbody => (RigidbodyComponent)entity.GetComponent(CoreComponentIds.Rigidbody);
+        public Entitas.Entity AddRigidbody(CustomVector3 newVelocity, float newAngularVelocity) => entity.AddComponent(CoreComponentIds.Rigidbody, new RigidbodyComponent { velocity = newVelocity, angularVelocity = newAngularVelocity });
     }
 }
 
 public partial class CoreMatcher
 {
-    static Entitas.IMatcher _matcherRigidbody;
-
-    public static Entitas.IMatcher Rigidbody
-    {
-        get
-        {
-            if (_matcherRigidbody == null)
-            {
-                _matcherRigidbody = Entitas.Matcher.AllOf(CoreComponentIds.Rigidbody);
-            }
-            return _matcherRigidbody;
-        }
-    }
+    public static Entitas.IMatcher Rigidbody { get; } = Entitas.Matcher.AllOf(CoreComponentIds.Rigidbody);
 }

@@ -1,5 +1,4 @@
-// Entitas generated layer for this project, kept in the shape of the Entitas code generator
-// output and following the component classes in src/ (no generator runs in this build).
+// Entitas generated layer for the components in src/, in the shape of the code generator's output.
 
 public static class SkinComponentGeneratedExtension
 {
@@ -7,23 +6,17 @@ public static class SkinComponentGeneratedExtension
 
     extension(Entitas.Entity entity)
     {
-        public bool isSkin
-        {
-            get { return entity.HasComponent(CoreComponentIds.Skin); }
-        }
+        public bool isSkin => entity.HasComponent(CoreComponentIds.Skin);
 
         public Entitas.Entity IsSkin(bool value)
         {
-            if (value != entity.isSkin)
+            if (value && !entity.isSkin)
             {
-                if (value)
-                {
-                    entity.AddComponent(CoreComponentIds.Skin, skinComponent);
-                }
-                else
-                {
-                    entity.RemoveComponent(CoreComponentIds.Skin);
-                }
+                entity.AddComponent(CoreComponentIds.Skin, skinComponent);
+            }
+            else if (!value && entity.isSkin)
+            {
+                entity.RemoveComponent(CoreComponentIds.Skin);
             }
             return entity;
         }
@@ -32,17 +25,5 @@ public static class SkinComponentGeneratedExtension
 
 public partial class CoreMatcher
 {
-    static Entitas.IMatcher _matcherSkin;
-
-    public static Entitas.IMatcher Skin
-    {
-        get
-        {
-            if (_matcherSkin == null)
-            {
-                _matcherSkin = Entitas.Matcher.AllOf(CoreComponentIds.Skin);
-            }
-            return _matcherSkin;
-        }
-    }
+    public static Entitas.IMatcher Skin { get; } = Entitas.Matcher.AllOf(CoreComponentIds.Skin);
 }

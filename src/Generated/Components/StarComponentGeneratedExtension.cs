@@ -1,82 +1,22 @@
-// Entitas generated layer for this project, kept in the shape of the Entitas code generator
-// output and following the component classes in src/ (no generator runs in this build).
+// Entitas generated layer for the components in src/, in the shape of the code generator's output.
 
 public static class StarComponentGeneratedExtension
 {
     extension(Entitas.Entity entity)
     {
-        public StarComponent star
-        {
-            get { return (StarComponent)entity.GetComponent(UiComponentIds.Star); }
-        }
-
-        public bool hasStar
-        {
-            get { return entity.HasComponent(UiComponentIds.Star); }
-        }
-
-        public Entitas.Entity AddStar(int newValue)
-        {
-            var component = new StarComponent();
-            component.value = newValue;
-            return entity.AddComponent(UiComponentIds.Star, component);
-        }
-
-        public Entitas.Entity ReplaceStar(int newValue)
-        {
-            var component = new StarComponent();
-            component.value = newValue;
-            return entity.ReplaceComponent(UiComponentIds.Star, component);
-        }
-
-        public Entitas.Entity RemoveStar()
-        {
-            return entity.RemoveComponent(UiComponentIds.Star);
-        }
+        public StarComponent star => (StarComponent)entity.GetComponent(UiComponentIds.Star);
+        public Entitas.Entity AddStar(int newValue) => entity.AddComponent(UiComponentIds.Star, new StarComponent { value = newValue });
+        public Entitas.Entity ReplaceStar(int newValue) => entity.ReplaceComponent(UiComponentIds.Star, new StarComponent { value = newValue });
     }
 
     extension(Entitas.Pool pool)
     {
-        public Entitas.Entity starEntity
-        {
-            get { return pool.GetGroup(UiMatcher.Star).GetSingleEntity(); }
-        }
-
-        public StarComponent star
-        {
-            get { return pool.starEntity.star; }
-        }
-
-        public bool hasStar
-        {
-            get { return pool.starEntity != null; }
-        }
-
-        public Entitas.Entity ReplaceStar(int newValue)
-        {
-            var entity = pool.starEntity;
-            if (entity == null)
-            {
-                return pool.CreateEntity().AddStar(newValue);
-            }
-            return entity.ReplaceStar(newValue);
-        }
+        public Entitas.Entity starEntity => pool.GetGroup(UiMatcher.Star).GetSingleEntity();
+        public StarComponent star => pool.starEntity.star;
     }
 }
 
 public partial class UiMatcher
 {
-    static Entitas.IMatcher _matcherStar;
-
-    public static Entitas.IMatcher Star
-    {
-        get
-        {
-            if (_matcherStar == null)
-            {
-                _matcherStar = Entitas.Matcher.AllOf(UiComponentIds.Star);
-            }
-            return _matcherStar;
-        }
-    }
+    public static Entitas.IMatcher Star { get; } = Entitas.Matcher.AllOf(UiComponentIds.Star);
 }

@@ -1,5 +1,4 @@
-// Entitas generated layer for this project, kept in the shape of the Entitas code generator
-// output and following the component classes in src/ (no generator runs in this build).
+// Entitas generated layer for the components in src/, in the shape of the code generator's output.
 
 using UnityEngine;
 
@@ -7,78 +6,19 @@ public static class TargetCameraComponentGeneratedExtension
 {
     extension(Entitas.Entity entity)
     {
-        public TargetCameraComponent targetCamera
-        {
-            get { return (TargetCameraComponent)entity.GetComponent(CoreComponentIds.TargetCamera); }
-        }
-
-        public bool hasTargetCamera
-        {
-            get { return entity.HasComponent(CoreComponentIds.TargetCamera); }
-        }
-
-        public Entitas.Entity AddTargetCamera(CustomVector3 newPosition)
-        {
-            var component = new TargetCameraComponent();
-            component.position = newPosition;
-            return entity.AddComponent(CoreComponentIds.TargetCamera, component);
-        }
-
-        public Entitas.Entity ReplaceTargetCamera(CustomVector3 newPosition)
-        {
-            var component = new TargetCameraComponent();
-            component.position = newPosition;
-            return entity.ReplaceComponent(CoreComponentIds.TargetCamera, component);
-        }
-
-        public Entitas.Entity RemoveTargetCamera()
-        {
-            return entity.RemoveComponent(CoreComponentIds.TargetCamera);
-        }
+        public TargetCameraComponent targetCamera => (TargetCameraComponent)entity.GetComponent(CoreComponentIds.TargetCamera);
+        public Entitas.Entity AddTargetCamera(CustomVector3 newPosition) => entity.AddComponent(CoreComponentIds.TargetCamera, new TargetCameraComponent { position = newPosition });
+        public Entitas.Entity ReplaceTargetCamera(CustomVector3 newPosition) => entity.ReplaceComponent(CoreComponentIds.TargetCamera, new TargetCameraComponent { position = newPosition });
     }
 
     extension(Entitas.Pool pool)
     {
-        public Entitas.Entity targetCameraEntity
-        {
-            get { return pool.GetGroup(CoreMatcher.TargetCamera).GetSingleEntity(); }
-        }
-
-        public TargetCameraComponent targetCamera
-        {
-            get { return pool.targetCameraEntity.targetCamera; }
-        }
-
-        public bool hasTargetCamera
-        {
-            get { return pool.targetCameraEntity != null; }
-        }
-
-        public Entitas.Entity ReplaceTargetCamera(CustomVector3 newPosition)
-        {
-            var entity = pool.targetCameraEntity;
-            if (entity == null)
-            {
-                return pool.CreateEntity().AddTargetCamera(newPosition);
-            }
-            return entity.ReplaceTargetCamera(newPosition);
-        }
+        public Entitas.Entity targetCameraEntity => pool.GetGroup(CoreMatcher.TargetCamera).GetSingleEntity();
+        public TargetCameraComponent targetCamera => pool.targetCameraEntity.targetCamera;
     }
 }
 
 public partial class CoreMatcher
 {
-    static Entitas.IMatcher _matcherTargetCamera;
-
-    public static Entitas.IMatcher TargetCamera
-    {
-        get
-        {
-            if (_matcherTargetCamera == null)
-            {
-                _matcherTargetCamera = Entitas.Matcher.AllOf(CoreComponentIds.TargetCamera);
-            }
-            return _matcherTargetCamera;
-        }
-    }
+    public static Entitas.IMatcher TargetCamera { get; } = Entitas.Matcher.AllOf(CoreComponentIds.TargetCamera);
 }

@@ -1,5 +1,4 @@
-// Entitas generated layer for this project, kept in the shape of the Entitas code generator
-// output and following the component classes in src/ (no generator runs in this build).
+// Entitas generated layer for the components in src/, in the shape of the code generator's output.
 
 public static class TargetComponentGeneratedExtension
 {
@@ -7,23 +6,17 @@ public static class TargetComponentGeneratedExtension
 
     extension(Entitas.Entity entity)
     {
-        public bool isTarget
-        {
-            get { return entity.HasComponent(CoreComponentIds.Target); }
-        }
+        public bool isTarget => entity.HasComponent(CoreComponentIds.Target);
 
         public Entitas.Entity IsTarget(bool value)
         {
-            if (value != entity.isTarget)
+            if (value && !entity.isTarget)
             {
-                if (value)
-                {
-                    entity.AddComponent(CoreComponentIds.Target, targetComponent);
-                }
-                else
-                {
-                    entity.RemoveComponent(CoreComponentIds.Target);
-                }
+                entity.AddComponent(CoreComponentIds.Target, targetComponent);
+            }
+            else if (!value && entity.isTarget)
+            {
+                entity.RemoveComponent(CoreComponentIds.Target);
             }
             return entity;
         }
@@ -31,31 +24,11 @@ public static class TargetComponentGeneratedExtension
 
     extension(Entitas.Pool pool)
     {
-        public Entitas.Entity targetEntity
-        {
-            get { return pool.GetGroup(CoreMatcher.Target).GetSingleEntity(); }
-        }
-
-        public bool isTarget
-        {
-            get { return pool.targetEntity != null; }
-        }
+        public Entitas.Entity targetEntity => pool.GetGroup(CoreMatcher.Target).GetSingleEntity();
     }
 }
 
 public partial class CoreMatcher
 {
-    static Entitas.IMatcher _matcherTarget;
-
-    public static Entitas.IMatcher Target
-    {
-        get
-        {
-            if (_matcherTarget == null)
-            {
-                _matcherTarget = Entitas.Matcher.AllOf(CoreComponentIds.Target);
-            }
-            return _matcherTarget;
-        }
-    }
+    public static Entitas.IMatcher Target { get; } = Entitas.Matcher.AllOf(CoreComponentIds.Target);
 }

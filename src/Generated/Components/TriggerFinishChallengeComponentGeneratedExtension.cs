@@ -1,5 +1,4 @@
-// Entitas generated layer for this project, kept in the shape of the Entitas code generator
-// output and following the component classes in src/ (no generator runs in this build).
+// Entitas generated layer for the components in src/, in the shape of the code generator's output.
 
 public static class TriggerFinishChallengeComponentGeneratedExtension
 {
@@ -7,23 +6,17 @@ public static class TriggerFinishChallengeComponentGeneratedExtension
 
     extension(Entitas.Entity entity)
     {
-        public bool isTriggerFinishChallenge
-        {
-            get { return entity.HasComponent(UiComponentIds.TriggerFinishChallenge); }
-        }
+        public bool isTriggerFinishChallenge => entity.HasComponent(UiComponentIds.TriggerFinishChallenge);
 
         public Entitas.Entity IsTriggerFinishChallenge(bool value)
         {
-            if (value != entity.isTriggerFinishChallenge)
+            if (value && !entity.isTriggerFinishChallenge)
             {
-                if (value)
-                {
-                    entity.AddComponent(UiComponentIds.TriggerFinishChallenge, triggerFinishChallengeComponent);
-                }
-                else
-                {
-                    entity.RemoveComponent(UiComponentIds.TriggerFinishChallenge);
-                }
+                entity.AddComponent(UiComponentIds.TriggerFinishChallenge, triggerFinishChallengeComponent);
+            }
+            else if (!value && entity.isTriggerFinishChallenge)
+            {
+                entity.RemoveComponent(UiComponentIds.TriggerFinishChallenge);
             }
             return entity;
         }
@@ -32,17 +25,5 @@ public static class TriggerFinishChallengeComponentGeneratedExtension
 
 public partial class UiMatcher
 {
-    static Entitas.IMatcher _matcherTriggerFinishChallenge;
-
-    public static Entitas.IMatcher TriggerFinishChallenge
-    {
-        get
-        {
-            if (_matcherTriggerFinishChallenge == null)
-            {
-                _matcherTriggerFinishChallenge = Entitas.Matcher.AllOf(UiComponentIds.TriggerFinishChallenge);
-            }
-            return _matcherTriggerFinishChallenge;
-        }
-    }
+    public static Entitas.IMatcher TriggerFinishChallenge { get; } = Entitas.Matcher.AllOf(UiComponentIds.TriggerFinishChallenge);
 }

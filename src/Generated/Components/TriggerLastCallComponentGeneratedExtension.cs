@@ -1,5 +1,4 @@
-// Entitas generated layer for this project, kept in the shape of the Entitas code generator
-// output and following the component classes in src/ (no generator runs in this build).
+// Entitas generated layer for the components in src/, in the shape of the code generator's output.
 
 public static class TriggerLastCallComponentGeneratedExtension
 {
@@ -7,23 +6,17 @@ public static class TriggerLastCallComponentGeneratedExtension
 
     extension(Entitas.Entity entity)
     {
-        public bool isTriggerLastCall
-        {
-            get { return entity.HasComponent(UiComponentIds.TriggerLastCall); }
-        }
+        public bool isTriggerLastCall => entity.HasComponent(UiComponentIds.TriggerLastCall);
 
         public Entitas.Entity IsTriggerLastCall(bool value)
         {
-            if (value != entity.isTriggerLastCall)
+            if (value && !entity.isTriggerLastCall)
             {
-                if (value)
-                {
-                    entity.AddComponent(UiComponentIds.TriggerLastCall, triggerLastCallComponent);
-                }
-                else
-                {
-                    entity.RemoveComponent(UiComponentIds.TriggerLastCall);
-                }
+                entity.AddComponent(UiComponentIds.TriggerLastCall, triggerLastCallComponent);
+            }
+            else if (!value && entity.isTriggerLastCall)
+            {
+                entity.RemoveComponent(UiComponentIds.TriggerLastCall);
             }
             return entity;
         }
@@ -32,17 +25,5 @@ public static class TriggerLastCallComponentGeneratedExtension
 
 public partial class UiMatcher
 {
-    static Entitas.IMatcher _matcherTriggerLastCall;
-
-    public static Entitas.IMatcher TriggerLastCall
-    {
-        get
-        {
-            if (_matcherTriggerLastCall == null)
-            {
-                _matcherTriggerLastCall = Entitas.Matcher.AllOf(UiComponentIds.TriggerLastCall);
-            }
-            return _matcherTriggerLastCall;
-        }
-    }
+    public static Entitas.IMatcher TriggerLastCall { get; } = Entitas.Matcher.AllOf(UiComponentIds.TriggerLastCall);
 }

@@ -1,5 +1,4 @@
-// Entitas generated layer for this project, kept in the shape of the Entitas code generator
-// output and following the component classes in src/ (no generator runs in this build).
+// Entitas generated layer for the components in src/, in the shape of the code generator's output.
 
 using UnityEngine;
 
@@ -7,50 +6,12 @@ public static class ViewComponentGeneratedExtension
 {
     extension(Entitas.Entity entity)
     {
-        public ViewComponent view
-        {
-            get { return (ViewComponent)entity.GetComponent(CoreComponentIds.View); }
-        }
-
-        public bool hasView
-        {
-            get { return entity.HasComponent(CoreComponentIds.View); }
-        }
-
-        public Entitas.Entity AddView(GameObject newGameObject)
-        {
-            var component = new ViewComponent();
-            component.gameObject = newGameObject;
-            return entity.AddComponent(CoreComponentIds.View, component);
-        }
-
-        public Entitas.Entity ReplaceView(GameObject newGameObject)
-        {
-            var component = new ViewComponent();
-            component.gameObject = newGameObject;
-            return entity.ReplaceComponent(CoreComponentIds.View, component);
-        }
-
-        public Entitas.Entity RemoveView()
-        {
-            return entity.RemoveComponent(CoreComponentIds.View);
-        }
+        public ViewComponent view => (ViewComponent)entity.GetComponent(CoreComponentIds.View);
+        public Entitas.Entity AddView(GameObject newGameObject) => entity.AddComponent(CoreComponentIds.View, new ViewComponent { gameObject = newGameObject });
     }
 }
 
 public partial class CoreMatcher
 {
-    static Entitas.IMatcher _matcherView;
-
-    public static Entitas.IMatcher View
-    {
-        get
-        {
-            if (_matcherView == null)
-            {
-                _matcherView = Entitas.Matcher.AllOf(CoreComponentIds.View);
-            }
-            return _matcherView;
-        }
-    }
+    public static Entitas.IMatcher View { get; } = Entitas.Matcher.AllOf(CoreComponentIds.View);
 }

@@ -1,0 +1,103 @@
+using System.Linq;
+using BrataRen.Framework.Services.Database;
+using MenuSystem;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 1 (start), 2 (endless mode selector), 16 (sign-in and leaderboard) and 20 (back button), played from the host's
+/// commands. Job 19 (migration) is covered through the start by ServicesTests and FrameworkTests.
+/// </summary>
+[Collection("Engine")]
+public class JobsStartTests
+{
+    [Fact]
+    public void StartSignsInRequestsTheBannerAndShowsTheMainMenu()
+    {
+        using (GameHarness game = GameHarness.StartGame())
+        {
+            Assert.Contains("menu: Main (MainMenu)", game.Screen());
+            Assert.True(MoPub.IsBannerShown);
+            Assert.True(Social.localUser.authenticated);
+            Assert.True(GameServices.GetDB().GetBool("beforeDALRARIODataMigrated", false));
+            // The mode selector waits for the finished tutorial.
+            Assert.DoesNotContain("buttons0", game.Screen());
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ModeSwipedOrTappedOnTheSelectorIsStoredShownAndRestored()
+    {
+        using (GameHarness game = GameHarness.StartGame())
+        {
+            IDataStore db = GameServices.GetDB();
+            db.SetBool(GameConfig.TUTORIAL_KEY, true, true);
+            db.SetInt(GameConfig.HARD_HIGH_SCORE_KEY, 70, true);
+            db.SetInt(GameConfig.SPEED_HIGH_SCORE_KEY, 40, true);
+            db.SetInt(GameConfig.SPEED_TEMP_SCORE_KEY, 15, true);
+            game.Restart();
+            Assert.Contains("button buttons2", game.Screen());
+
+            // A swipe over the selector's right third picks its third page.
+            game.Commands.Execute("down ModeSelectionIndicator");
+            game.Commands.Execute("move 2 3");
+            game.Commands.Execute("up");
+            Assert.Contains("text HighScoreText: \"40\"", game.Screen());
+            Assert.Equal((int)EndlessType.SPEED, GameServices.GetDB().GetInt(GameConfig.LAST_ENDLESS_MODE_KEY, -1));
+            Assert.Equal(15, Pools.ui.score.value);
+
+            game.Click("buttons0");
+            Assert.Contains("text HighScoreText: \"70\"", game.Screen());
+
+            game.Restart();
+            Assert.Contains("text HighScoreText: \"70\"", game.Screen());
+            Assert.Equal(EndlessType.HARD, Pools.ui.endlessInfo.type);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void SignInPostsTheHighScoreOpensTheLeaderboardAndTakesAHigherServiceScore()
+    {
+        using (GameHarness game = GameHarness.StartGame())
+        {
+            GameServices.GetDB().SetInt(GameConfig.HIGH_SCORE_KEY, 120, true);
+            game.Restart();
+            long posted = 0;
+            Social.LoadScores("YOUR_LEADERBOARD_ID", scores => posted = scores.Single().value);
+            Assert.Equal(120, posted);
+
+            game.Click("LeaderBoardButton");
+            Assert.Contains("[PlayGamesPlatform] Showing the leaderboard UI: YOUR_LEADERBOARD_ID.", EngineLoop.LogLines);
+
+            // Played on another device: the service holds more; signing in again brings it in.
+            Social.ReportScore(500, "YOUR_LEADERBOARD_ID", null);
+            GameServices.GetGameService().SignOut();
+            game.Click("LeaderBoardButton");
+            Assert.Contains("text HighScoreText: \"500\"", game.Screen());
+            Assert.Equal(500, GameServices.GetDB().GetInt(GameConfig.HIGH_SCORE_KEY, 0));
+        }
+    }
+
+    [Fact]
+    public void BackPopsTheMenusAndOnTheMainMenuSendsTheAppToTheBackground()
+    {
+        using (GameHarness game = GameHarness.StartGame())
+        {
+            game.Click("SettingsButton");
+            Assert.Contains("menu: Settings", game.Screen());
+            game.Key(KeyCode.Escape);
+            Assert.Contains("menu: Main", game.Screen());
+
+            game.Click("SkinShopButton");
+            game.Key(KeyCode.Escape);
+            Assert.Contains("menu: Main", game.Screen());
+
+            game.Key(KeyCode.Escape);
+            Assert.Contains("AndroidJavaObject(com.unity3d.player.UnityPlayer.currentActivity).moveTaskToBack(True)", EngineLoop.LogLines);
+            Assert.Contains("menu: Main", game.Screen());
+            Assert.False(EngineLoop.QuitRequested);
+        }
+    }
+}
