@@ -91,7 +91,11 @@ namespace Host
             AddMenu<InGameMenu>(menuManager, MenuType.InGame, false, "ScoreText", "HighScoreText", "StarText");
             AddMenu<InGameSpeedMenu>(menuManager, MenuType.InGameSpeed, false, "StarText");
             AddMenu<EndScreen>(menuManager, MenuType.EndlessGameOver, false, "StarText").gameObject.AddComponent<Animator>();
-            AddMenu<ChallengeMenu>(menuManager, MenuType.Challenge, false, "StarText").gameObject.AddComponent<Animator>();
+            ChallengeMenu challengeMenu = (ChallengeMenu)AddMenu<ChallengeMenu>(menuManager, MenuType.Challenge, false, "StarText");
+            challengeMenu.gameObject.AddComponent<Animator>();
+            // The classic and hard tabs call ChangeSelectedType(0|1) from their OnClick in the scene.
+            challengeMenu.normalModeTabButton = AddTab(challengeMenu, "normalModeTabButton", 0);
+            challengeMenu.hardModeTabButton = AddTab(challengeMenu, "hardModeTabButton", 1);
             AddMenu<ChallengeInGameMenu>(menuManager, MenuType.ChallengeInGame, false, "StarText");
             AddMenu<LevelCompletedMenu>(menuManager, MenuType.LevelCompleted, false, "StarText");
             AddMenu<LevelFailedMenu>(menuManager, MenuType.LevelFailed, false);
@@ -105,11 +109,11 @@ namespace Host
             AddMenu<RemoveAdsMenu>(menuManager, MenuType.RemoveAds, true);
             AddMenu<CustomPopupMenu>(menuManager, MenuType.CustomPopup, true);
             AddMenu<CreditsMenu>(menuManager, MenuType.Credits, true);
+            AddMenu<RVPopupMenu>(menuManager, MenuType.RVPopup, true);
             SetField(menuManager, typeof(MenuManager), "_rootMenu", mainMenu);
 
             // These popups have no MenuType, so the MenuManager cannot register them (its dictionary is keyed by type); they
             // stay hidden beside it.
-            NewChild<RVPopupMenu>(null);
             NewChild<NoVideoAvailablePopup>(null);
             NewChild<ShareScreenMenu>(null);
 
@@ -220,6 +224,16 @@ namespace Host
             indicator.AddComponent<RectTransform>().SetParent(panelRect, false);
             menu.ModeSelectionIndicator = indicator.AddComponent<ModeSelectionIndicator>();
             menu.ModeSelectionIndicator.panel = panelRect;
+        }
+
+        private static Button AddTab(ChallengeMenu menu, string name, int type)
+        {
+            GameObject tab = new GameObject(name);
+            tab.transform.SetParent(menu.transform);
+            tab.AddComponent<Image>();
+            Button button = tab.AddComponent<Button>();
+            button.onClick.AddListener(() => menu.ChangeSelectedType(type));
+            return button;
         }
 
         /// <summary>

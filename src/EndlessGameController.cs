@@ -97,6 +97,13 @@ public class EndlessGameController : MonoBehaviour
         Main.GetInstance().GetGameModeGameObject().GetComponent<SaveGameController>().SaveGame();
         Main.GetInstance().GetGameModeGameObject().GetComponent<SaveGameController>().SaveRewardGame();
         RewardedVideoManager rewardedVideoManager = GameServices.GetRewardedVideoManager();        
+        // While a video and the run's reward snapshot are there (once a run), the popup offers the continue; declining
+        // it ends the run the same way (RVPopupMenu.OnClose).
+        if (rewardedVideoManager.isVideoAvailable && GetComponent<SaveGameController>().IsRewardGame())
+        {
+            Main.GetInstance().menuManager.PresentMenu(MenuSystem.MenuType.RVPopup);
+            return;
+        }
         Pools.ui.CreateEntity().IsTriggerLastCall(true);
         Pools.core.gameStateEntity.gameState.data.lastCallTriggered = true;
         GameServices.GetSaveGameManager().DeleteSavedGame(Pools.ui.endlessInfo.type);

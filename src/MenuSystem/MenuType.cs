@@ -18,6 +18,7 @@ namespace MenuSystem
 		SkinShop,
 		RemoveAds,
 		CustomPopup,
-		Credits
+		Credits,
+		RVPopup
 	}
 }

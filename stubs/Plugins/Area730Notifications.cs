@@ -1,5 +1,5 @@
 // Stands in for the Area730 Android local notifications plugin (AndroidNotifications, NotificationBuilder). There is no
-// device: the notifications are kept in a list, a scheduled one counts as shown in the status bar once its delay has
+// device: the notifications are kept in a list (and logged), a scheduled one counts as shown in the status bar once its delay has
 // passed, cancelNotification removes one by id, and clearAll removes those already shown, as on the device.
 using System;
 using System.Collections.Generic;
@@ -124,11 +124,15 @@ namespace Area730.Notifications
             Current().RemoveAll(n => n.id == notification.id);
             notification.scheduledAt = DateTime.Now;
             notifications.Add(notification);
+            UnityEngine.Debug.Log("[AndroidNotifications] Scheduled " + notification.id + " in " + notification.delay.ToString(@"d\.hh\:mm") + ": " + notification.body);
         }
 
         public static void cancelNotification(int id)
         {
-            Current().RemoveAll(n => n.id == id);
+            if (Current().RemoveAll(n => n.id == id) > 0)
+            {
+                UnityEngine.Debug.Log("[AndroidNotifications] Cancelled " + id);
+            }
         }
 
         public static void clearAll()

@@ -85,6 +85,9 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            // What the host or a test did between frames (a click) belongs to the frame before, as a click runs in the
+            // engine's Update: its destroys take effect before the next frame, so a coroutine's `yield null` resumes after them.
+            ProcessDestroys();
             Time.Advance(FrameTime);
 
             foreach (MonoBehaviour behaviour in _behaviours.ToArray())

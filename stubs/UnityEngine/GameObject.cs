@@ -103,6 +103,12 @@ namespace UnityEngine
             {
                 object added = AddComponent(typeof(T));
                 EngineLoop.FillPlaceholders((Component)added, _placeholderDepth + 1);
+                // It stands for a component the scene held from load, whose Awake ran then.
+                if (added is MonoBehaviour behaviour && !behaviour._awoken)
+                {
+                    behaviour._awoken = true;
+                    EngineLoop.Send(behaviour, "Awake");
+                }
                 return (T)added;
             }
             return default(T);

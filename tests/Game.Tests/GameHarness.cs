@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using BrataRen.Framework.Bridge;
 using Host;
 using MenuSystem;
 using UnityEngine;
@@ -16,7 +18,7 @@ public sealed class GameHarness : IDisposable
 
     private GameHarness()
     {
-        EngineLoop.Reset();
+        ResetApp();
         DataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Commands = new CommandRunner(Output);
     }
@@ -37,8 +39,19 @@ public sealed class GameHarness : IDisposable
     public void Restart()
     {
         EngineLoop.Quit();
-        EngineLoop.Reset();
+        ResetApp();
         Load();
+    }
+
+    /// <summary>
+    /// What a new process starts without: the engine's state and the game's static event handlers (a menu destroyed while
+    /// showing, such as the end screen, keeps its EventBridge handlers, and the next game's publish would reach them first).
+    /// </summary>
+    private static void ResetApp()
+    {
+        EngineLoop.Reset();
+        object handlers = typeof(EventBridge<GameEvent>).GetField("_handlers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        ((System.Collections.IDictionary)handlers).Clear();
     }
 
     private void Load()

@@ -36,6 +36,9 @@ public class JobsAdsTests
     {
         using (GameHarness game = GameHarness.StartGame())
         {
+            // A player who has done the tutorial gets the mode selector; speed games end when the time is up.
+            GameServices.GetDB().SetBool(GameConfig.TUTORIAL_KEY, true, true);
+            game.Restart();
             int shown = 0;
             GameServices.GetAdvertising().AddListener(AdEvent.INTERSTITIAL_SHOWN, (adEvent, data) => shown++);
             game.Click("buttons2");

@@ -1,5 +1,7 @@
 using System;
-using MenuSystem;
+using System.Linq;
+using Area730.Notifications;
+using Prime31;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -10,6 +12,11 @@ using Xunit;
 [Collection("Engine")]
 public class JobsShopTests
 {
+    private static int[] NotificationIds()
+    {
+        return AndroidNotifications.Scheduled.Select(n => n.id).OrderBy(id => id).ToArray();
+    }
+
     private static string BackgroundSprite()
     {
         return GameObject.Find("Background").GetComponent<Image>().sprite.name;
@@ -63,6 +70,109 @@ public class JobsShopTests
             game.Commands.Pause(false);
             Assert.Equal(0, GameServices.GetSkinManager().GetSkinId());
             Assert.Equal("Background0", BackgroundSprite());
+        }
+    }
+
+    [Fact]
+    public void RemoveAdsAnsweredUnpaidShowsTheErrorPopupAndAPaidPurchaseStaysAfterARestart()
+    {
+        using (GameHarness game = GameHarness.StartGame())
+        {
+            try
+            {
+                game.Click("RemoveAdsButton");
+                Assert.Contains("text CurrencyText: \"$0.99 ?\"", game.Screen());
+                game.Click("BuyButton");
+                game.Wait(0.5f);
+
+                string popup = game.Screen();
+                Assert.Contains("menu: CustomPopup", popup);
+                Assert.Contains("text HeaderText: \"Error\"", popup);
+                Assert.False(GameServices.GetStoreManager().hasRemoveAds);
+                Assert.True(MoPub.IsBannerShown);
+
+                game.Click("CloseButton");
+                GoogleIAB.testPurchasesSucceed = true;
+                game.Click("BuyButton");
+                game.Wait(0.5f);
+                GoogleIAB.testPurchasesSucceed = false;
+                game.Restart();
+
+                Assert.True(GameServices.GetStoreManager().hasRemoveAds);
+                Assert.False(MoPub.IsBannerShown);
+            }
+            finally
+            {
+                GoogleIAB.testPurchasesSucceed = false;
+            }
+        }
+    }
+
+    [Fact]
+    public void SettingsTurnSoundAndRemindersOffAndOnOpenCreditsMailRateAndPrivacy()
+    {
+        using (GameHarness game = GameHarness.StartGame())
+        {
+            game.Click("SettingsButton");
+            game.Click("SoundButton");
+            int taps = EngineLoop.LogLines.Count(line => line.Contains("PlayOneShot(UI_TAP)"));
+            game.Click("NotificationButton");
+            Assert.Equal(taps, EngineLoop.LogLines.Count(line => line.Contains("PlayOneShot(UI_TAP)")));
+            Assert.False(GameServices.GetDB().GetBool(SettingsType.SFX, true));
+
+            game.Click("NotificationButton");
+            Assert.Equal(new[] { 1, 3, 7, 100 }, NotificationIds());
+            game.Click("NotificationButton");
+            Assert.Equal(new[] { 100 }, NotificationIds());
+
+            game.Click("ContactUsButton");
+            game.Click("RateUsButton");
+            game.Click("PrivacySettingsButton");
+            string[] urls = EngineLoop.LogLines.Where(line => line.Contains("Application.OpenURL(")).ToArray();
+            Assert.Equal(3, urls.Length);
+            Assert.Contains("mailto:", urls[0]);
+            Assert.Contains("User%20ID:%20" + GameServices.GetUserService().GetUserID(), urls[0]);
+            Assert.Contains("Version:%20" + AppSettings.version, urls[0]);
+            Assert.Contains("play.google.com/store/apps/details", urls[1]);
+
+            game.Click("AboutUsButton");
+            Assert.Contains("menu: Credits (CreditsMenu)", game.Screen());
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void RemindersAreScheduledInTheBackgroundClearedOnReturnAndNotSetOnceTurnedOff()
+    {
+        using (GameHarness game = GameHarness.StartGame())
+        {
+            Assert.Equal(new[] { 100 }, NotificationIds());
+
+            game.Commands.Pause(true);
+            Assert.Equal(new[] { 1, 3, 7, 100 }, NotificationIds());
+            Assert.Equal(3, Math.Round(AndroidNotifications.Scheduled.First(n => n.id == 3).delay.TotalDays));
+            game.Commands.Pause(false);
+            Assert.Equal(new[] { 100 }, NotificationIds());
+
+            game.Click("SettingsButton");
+            game.Click("NotificationButton");
+            game.Commands.Pause(true);
+            Assert.Equal(new[] { 100 }, NotificationIds());
+        }
+    }
+
+    [Fact]
+    public void ProbeStarsInGame()
+    {
+        using (GameHarness game = GameHarness.StartGame())
+        {
+            GameServices.GetDB().SetInt(GameConfig.STAR_KEY, 100, true);
+            game.Restart();
+            game.Click("PlayButton");
+            game.Wait(1);
+            Pools.ui.starEntity.ReplaceStar(Pools.ui.star.value + 1);
+            game.Wait(1);
+            Assert.Empty(EngineLoop.Exceptions);
         }
     }
 }

@@ -1,6 +1,5 @@
 using System.Linq;
 using BrataRen.Framework.Services.Database;
-using MenuSystem;
 using UnityEngine;
 using Xunit;
 
@@ -98,6 +97,14 @@ public class JobsStartTests
             Assert.Contains("AndroidJavaObject(com.unity3d.player.UnityPlayer.currentActivity).moveTaskToBack(True)", EngineLoop.LogLines);
             Assert.Contains("menu: Main", game.Screen());
             Assert.False(EngineLoop.QuitRequested);
+
+            // In a game, back pauses and back again resumes.
+            game.Click("PlayButton");
+            game.Key(KeyCode.Escape);
+            Assert.Contains("menu: Pause", game.Screen());
+            game.Key(KeyCode.Escape);
+            Assert.Contains("menu: InGame", game.Screen());
+            Assert.Equal(1f, Time.timeScale);
         }
     }
 }

@@ -12,7 +12,7 @@ public class SystemsTests
     [Fact]
     public void ScoreSystemRaisesOnlyTheChosenModesHighScoreAndSavesItUnderThatModesKey()
     {
-        using (GameHarness game = GameHarness.StartGame())
+        using (GameHarness game = StartWithModeSelector())
         {
             game.Click("buttons0");
             Assert.Equal(EndlessType.HARD, Pools.ui.endlessInfo.type);
@@ -85,9 +85,11 @@ public class SystemsTests
             Assert.True(Pools.core.speedMode.remainingTime <= 0f);
             Assert.Equal(1, gameOvers);
 
+            // The end screen comes after the game is torn down: every view unlinked, so the core pool resets cleanly.
             game.Wait(2f);
             Assert.Equal(1, gameOvers);
             Assert.Contains("menu: EndlessGameOver", game.Screen());
+            Assert.DoesNotContain(UnityEngine.EngineLoop.Exceptions, e => e is EntitasException);
         }
     }
 
@@ -122,9 +124,20 @@ public class SystemsTests
         }
     }
 
-    private static GameHarness StartSpeedGame()
+    /// <summary>
+    /// The main menu offers the mode selector once the tutorial is done.
+    /// </summary>
+    private static GameHarness StartWithModeSelector()
     {
         GameHarness game = GameHarness.StartGame();
+        GameServices.GetDB().SetBool(GameConfig.TUTORIAL_KEY, true);
+        game.Restart();
+        return game;
+    }
+
+    private static GameHarness StartSpeedGame()
+    {
+        GameHarness game = StartWithModeSelector();
         game.Click("buttons2");
         game.Click("PlayButton");
         return game;
