@@ -55,6 +55,6 @@ public class CustomPopupMenu : Menu
 
     internal override void Present(System.Action onComplete)
     {
-        
+        onComplete();
     }
 }

@@ -835,7 +835,8 @@ namespace UnityEngine
         internal static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
             List<FieldInfo> fields = new List<FieldInfo>();
-            for (Type t = type; t != null && t != typeof(Object) && t.Assembly != typeof(EngineLoop).Assembly; t = t.BaseType)
+            // The engine bases of a game component count too (a PagedScrollRect's ScrollRect.content is in the scene).
+            for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
             {
                 foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {

@@ -136,9 +136,13 @@ namespace UnityEngine
             T[] found = GetComponentsInChildren<T>(includeInactive);
             if (found.Length == 0 && _isPlaceholder && !_destroyed && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
             {
-                // A placeholder completes itself: the scene's object would have this component on a child.
-                EngineLoop.CreatePlaceholder(this, typeof(T).Name, typeof(T), _placeholderDepth + 1);
-                found = GetComponentsInChildren<T>(includeInactive);
+                // A placeholder completes itself: the scene's object has this component where the code finds it (also while its
+                // menu is hidden, as the game reaches it then), so it is made on a child once and found there.
+                if (GetComponentsInChildren<T>(true).Length == 0)
+                {
+                    EngineLoop.CreatePlaceholder(this, typeof(T).Name, typeof(T), _placeholderDepth + 1);
+                }
+                found = GetComponentsInChildren<T>(true);
             }
             return found.Length > 0 ? found[0] : default(T);
         }

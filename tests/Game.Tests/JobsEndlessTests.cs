@@ -49,6 +49,156 @@ public class JobsEndlessTests
         }
     }
 
+    [Fact]
+    public void HeadStartBoughtWithStarsClearsTheBandsUnderTheFallingTarget()
+    {
+        using (GameHarness game = StartAfterTutorial(60))
+        {
+            game.Click("PlayButton");
+            Assert.Contains("button BoosterStarButton", game.Screen());
+
+            game.Click("BoosterStarButton");
+            game.Wait(3);
+
+            Assert.Equal(30, GameServices.GetDB().GetInt(GameConfig.STAR_KEY, 0));
+            Assert.Equal("currency", Pools.core.gameState.data.headStart);
+            Assert.True(Pools.core.targetEntity.view.transform.position.y < GameConfig.START_POINT - 20);
+            Assert.DoesNotContain("BoosterStarButton", game.Screen());
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void PauseTogglesSoundResumesRestartsAndHomeSavesTheRunForTheNextPlay()
+    {
+        using (GameHarness game = StartAfterTutorial(0))
+        {
+            game.Click("PlayButton");
+            game.Wait(0.5f);
+            DigTo(game, GameConfig.START_POINT - 3);
+            game.Click("PauseButton");
+            Assert.Contains("menu: Pause (PauseMenu)", game.Screen());
+            Assert.Equal(0, Time.timeScale);
+            game.Click("SoundButton");
+            Assert.False(GameServices.GetDB().GetBool(SettingsType.SFX, true));
+            game.Click("SoundButton");
+            Assert.True(GameServices.GetDB().GetBool(SettingsType.SFX, true));
+            game.Click("ResumeButton");
+            Assert.Contains("menu: InGame (InGameMenu)", game.Screen());
+            Assert.Equal(1, Time.timeScale);
+
+            // The app going to the background pauses a started game too.
+            game.Commands.Pause(true);
+            game.Commands.Pause(false);
+            Assert.Contains("menu: Pause (PauseMenu)", game.Screen());
+            game.Click("RestartButton");
+            game.Wait(0.5f);
+            Assert.Contains("menu: InGame (InGameMenu)", game.Screen());
+            Assert.Equal(0, Pools.ui.score.value);
+            Assert.Equal(0, Pools.core.gameState.data.blocksDestroyed);
+            Assert.Contains("Target0Prefab(Clone)", game.Screen());
+
+            DigTo(game, GameConfig.START_POINT - 3);
+            int score = Pools.ui.score.value;
+            float targetY = Pools.core.targetEntity.view.transform.position.y;
+            game.Click("PauseButton");
+            game.Click("HomeButton");
+            Assert.Contains("menu: Main (MainMenu)", game.Screen());
+            Assert.Equal(score, GameServices.GetSaveGameManager().LoadGame(EndlessType.NORMAL).gameState.score);
+
+            game.Click("PlayButton");
+            Assert.Equal(score, Pools.ui.score.value);
+            Assert.Equal(targetY, Pools.core.targetEntity.view.transform.position.y, 1);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void GameOverOffersOneContinueByVideoFromTheRewardSnapshot()
+    {
+        using (GameHarness game = StartAfterTutorial(0))
+        {
+            game.Click("PlayButton");
+            // Two depth stars: the second makes the first one's snapshot the continue point.
+            DigTo(game, GameConfig.START_POINT - 23);
+            Assert.Equal(2, Pools.ui.star.value);
+            int score = Pools.ui.score.value;
+
+            CrossBorder(game);
+            Assert.Contains("menu: RVPopup (RVPopupMenu)", game.Screen());
+            game.Click("YesButton");
+            game.Wait(1);
+
+            Assert.Contains("menu: InGame (InGameMenu)", game.Screen());
+            Assert.Equal(score, Pools.ui.score.value);
+            Vector3 target = Pools.core.targetEntity.view.transform.position;
+            Assert.Equal(0, target.x);
+            Assert.InRange(target.y, GameConfig.START_POINT - 20, GameConfig.START_POINT - 8);
+
+            // One continue a run: the next loss goes straight to the end screen.
+            CrossBorder(game);
+            Assert.DoesNotContain("RVPopup", game.Screen());
+            Assert.True(game.Commands.WaitForMenu(MenuType.EndlessGameOver, 5), game.Screen());
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void EndScreenShowsThreeShareImagesSharesAndLeadsToShopChallengesRestartAndHome()
+    {
+        using (GameHarness game = StartAfterTutorial(0))
+        {
+            game.Click("PlayButton");
+            PlayToEndScreen(game);
+            EndScreen endScreen = (EndScreen)Main.GetInstance().menuManager.activeMenu;
+            Texture2D[] images = endScreen.ShareImages.Select(image => image.sprite.texture).ToArray();
+            Assert.Equal(3, images.Distinct().Count());
+            Assert.All(images, image => Assert.Equal(770, image.width));
+
+            game.Click("ShareButtons1");
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(game.DataDir, "share.png")));
+            Assert.Contains(EngineLoop.LogLines, line => line.Contains("startActivity"));
+
+            game.Click("SkinShopButton");
+            Assert.Contains("menu: SkinShop (SkinShopMenu)", game.Screen());
+            game.Key(KeyCode.Escape);
+            game.Click("PlayButton");
+            PlayToEndScreen(game);
+            game.Click("ChallengeButton");
+            Assert.Contains("menu: Challenge (ChallengeMenu)", game.Screen());
+            game.Key(KeyCode.Escape);
+            game.Click("PlayButton");
+            PlayToEndScreen(game);
+
+            game.Click("RestartButton");
+            Assert.Contains("menu: InGame (InGameMenu)", game.Screen());
+            Assert.Equal(0, Pools.ui.score.value);
+            PlayToEndScreen(game);
+            game.Click("MainMenuButton");
+            Assert.Contains("menu: Main (MainMenu)", game.Screen());
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    /// <summary>
+    /// A player past the tutorial, with that many stars.
+    /// </summary>
+    private static GameHarness StartAfterTutorial(int stars)
+    {
+        GameHarness game = GameHarness.StartGame();
+        GameServices.GetDB().SetBool(GameConfig.TUTORIAL_KEY, true, false);
+        GameServices.GetDB().SetInt(GameConfig.STAR_KEY, stars, true);
+        game.Restart();
+        return game;
+    }
+
+    private static void PlayToEndScreen(GameHarness game)
+    {
+        CrossBorder(game);
+        Assert.True(game.Commands.WaitForMenu(MenuType.EndlessGameOver, 5), game.Screen());
+        game.Wait(0.1f);
+    }
+
     private static void Tap(GameHarness game, Entity piece)
     {
         Vector3 position = piece.view.transform.position;

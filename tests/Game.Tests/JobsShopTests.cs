@@ -160,19 +160,4 @@ public class JobsShopTests
             Assert.Equal(new[] { 100 }, NotificationIds());
         }
     }
-
-    [Fact]
-    public void ProbeStarsInGame()
-    {
-        using (GameHarness game = GameHarness.StartGame())
-        {
-            GameServices.GetDB().SetInt(GameConfig.STAR_KEY, 100, true);
-            game.Restart();
-            game.Click("PlayButton");
-            game.Wait(1);
-            Pools.ui.starEntity.ReplaceStar(Pools.ui.star.value + 1);
-            game.Wait(1);
-            Assert.Empty(EngineLoop.Exceptions);
-        }
-    }
 }

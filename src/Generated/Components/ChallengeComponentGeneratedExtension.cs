@@ -5,23 +5,13 @@ public static class ChallengeComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public ChallengeComponent challenge => (ChallengeComponent)entity.GetComponent(CoreComponentIds.Challenge);
-        public bool hasChallenge => entity.HasComponent(CoreComponentIds.Challenge);
         public Entitas.Entity AddChallenge(ChallengeData newData, ChallengeType newType) => entity.AddComponent(CoreComponentIds.Challenge, new ChallengeComponent { data = newData, type = newType });
-        public Entitas.Entity ReplaceChallenge(ChallengeData newData, ChallengeType newType) => entity.ReplaceComponent(CoreComponentIds.Challenge, new ChallengeComponent { data = newData, type = newType });
-        public Entitas.Entity RemoveChallenge() => entity.RemoveComponent(CoreComponentIds.Challenge);
     }
 
     extension(Entitas.Pool pool)
     {
         public Entitas.Entity challengeEntity => pool.GetGroup(CoreMatcher.Challenge).GetSingleEntity();
         public ChallengeComponent challenge => pool.challengeEntity.challenge;
-        public bool hasChallenge => pool.challengeEntity != null;
-
-        public Entitas.Entity ReplaceChallenge(ChallengeData newData, ChallengeType newType)
-        {
-            var entity = pool.challengeEntity;
-            return entity == null ? pool.CreateEntity().AddChallenge(newData, newType) : entity.ReplaceChallenge(newData, newType);
-        }
     }
 }
 

@@ -5,17 +5,14 @@ public static class ChallengeInfoComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public ChallengeInfoComponent challengeInfo => (ChallengeInfoComponent)entity.GetComponent(UiComponentIds.ChallengeInfo);
-        public bool hasChallengeInfo => entity.HasComponent(UiComponentIds.ChallengeInfo);
         public Entitas.Entity AddChallengeInfo(int newLevel, ChallengeType newType, int newStarCount) => entity.AddComponent(UiComponentIds.ChallengeInfo, new ChallengeInfoComponent { level = newLevel, type = newType, starCount = newStarCount });
         public Entitas.Entity ReplaceChallengeInfo(int newLevel, ChallengeType newType, int newStarCount) => entity.ReplaceComponent(UiComponentIds.ChallengeInfo, new ChallengeInfoComponent { level = newLevel, type = newType, starCount = newStarCount });
-        public Entitas.Entity RemoveChallengeInfo() => entity.RemoveComponent(UiComponentIds.ChallengeInfo);
     }
 
     extension(Entitas.Pool pool)
     {
         public Entitas.Entity challengeInfoEntity => pool.GetGroup(UiMatcher.ChallengeInfo).GetSingleEntity();
         public ChallengeInfoComponent challengeInfo => pool.challengeInfoEntity.challengeInfo;
-        public bool hasChallengeInfo => pool.challengeInfoEntity != null;
 
         public Entitas.Entity ReplaceChallengeInfo(int newLevel, ChallengeType newType, int newStarCount)
         {

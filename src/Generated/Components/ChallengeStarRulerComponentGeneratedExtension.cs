@@ -5,10 +5,7 @@ public static class ChallengeStarRulerComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public ChallengeStarRulerComponent challengeStarRuler => (ChallengeStarRulerComponent)entity.GetComponent(CoreComponentIds.ChallengeStarRuler);
-        public bool hasChallengeStarRuler => entity.HasComponent(CoreComponentIds.ChallengeStarRuler);
         public Entitas.Entity AddChallengeStarRuler(int newDepth, bool newIsEnabled, int newCount) => entity.AddComponent(CoreComponentIds.ChallengeStarRuler, new ChallengeStarRulerComponent { depth = newDepth, isEnabled = newIsEnabled, count = newCount });
-        public Entitas.Entity ReplaceChallengeStarRuler(int newDepth, bool newIsEnabled, int newCount) => entity.ReplaceComponent(CoreComponentIds.ChallengeStarRuler, new ChallengeStarRulerComponent { depth = newDepth, isEnabled = newIsEnabled, count = newCount });
-        public Entitas.Entity RemoveChallengeStarRuler() => entity.RemoveComponent(CoreComponentIds.ChallengeStarRuler);
     }
 }
 

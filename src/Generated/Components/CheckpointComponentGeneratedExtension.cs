@@ -7,8 +7,6 @@ public static class CheckpointComponentGeneratedExtension
         public CheckpointComponent checkpoint => (CheckpointComponent)entity.GetComponent(CoreComponentIds.Checkpoint);
         public bool hasCheckpoint => entity.HasComponent(CoreComponentIds.Checkpoint);
         public Entitas.Entity AddCheckpoint(int newId, int newDistance, int newReward) => entity.AddComponent(CoreComponentIds.Checkpoint, new CheckpointComponent { id = newId, distance = newDistance, reward = newReward });
-        public Entitas.Entity ReplaceCheckpoint(int newId, int newDistance, int newReward) => entity.ReplaceComponent(CoreComponentIds.Checkpoint, new CheckpointComponent { id = newId, distance = newDistance, reward = newReward });
-        public Entitas.Entity RemoveCheckpoint() => entity.RemoveComponent(CoreComponentIds.Checkpoint);
     }
 }
 

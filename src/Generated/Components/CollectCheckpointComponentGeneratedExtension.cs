@@ -5,10 +5,7 @@ public static class CollectCheckpointComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public CollectCheckpointComponent collectCheckpoint => (CollectCheckpointComponent)entity.GetComponent(CoreComponentIds.CollectCheckpoint);
-        public bool hasCollectCheckpoint => entity.HasComponent(CoreComponentIds.CollectCheckpoint);
         public Entitas.Entity AddCollectCheckpoint(int newId) => entity.AddComponent(CoreComponentIds.CollectCheckpoint, new CollectCheckpointComponent { id = newId });
-        public Entitas.Entity ReplaceCollectCheckpoint(int newId) => entity.ReplaceComponent(CoreComponentIds.CollectCheckpoint, new CollectCheckpointComponent { id = newId });
-        public Entitas.Entity RemoveCollectCheckpoint() => entity.RemoveComponent(CoreComponentIds.CollectCheckpoint);
     }
 }
 

@@ -7,10 +7,7 @@ public static class ColorComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public ColorComponent color => (ColorComponent)entity.GetComponent(CoreComponentIds.Color);
-        public bool hasColor => entity.HasComponent(CoreComponentIds.Color);
         public Entitas.Entity AddColor(CustomVector3 newColor) => entity.AddComponent(CoreComponentIds.Color, new ColorComponent { color = newColor });
-        public Entitas.Entity ReplaceColor(CustomVector3 newColor) => entity.ReplaceComponent(CoreComponentIds.Color, new ColorComponent { color = newColor });
-        public Entitas.Entity RemoveColor() => entity.RemoveComponent(CoreComponentIds.Color);
     }
 }
 

@@ -5,17 +5,14 @@ public static class CustomPopupComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public CustomPopupComponent customPopup => (CustomPopupComponent)entity.GetComponent(UiComponentIds.CustomPopup);
-        public bool hasCustomPopup => entity.HasComponent(UiComponentIds.CustomPopup);
         public Entitas.Entity AddCustomPopup(string newHeader, string newContext) => entity.AddComponent(UiComponentIds.CustomPopup, new CustomPopupComponent { header = newHeader, context = newContext });
         public Entitas.Entity ReplaceCustomPopup(string newHeader, string newContext) => entity.ReplaceComponent(UiComponentIds.CustomPopup, new CustomPopupComponent { header = newHeader, context = newContext });
-        public Entitas.Entity RemoveCustomPopup() => entity.RemoveComponent(UiComponentIds.CustomPopup);
     }
 
     extension(Entitas.Pool pool)
     {
         public Entitas.Entity customPopupEntity => pool.GetGroup(UiMatcher.CustomPopup).GetSingleEntity();
         public CustomPopupComponent customPopup => pool.customPopupEntity.customPopup;
-        public bool hasCustomPopup => pool.customPopupEntity != null;
 
         public Entitas.Entity ReplaceCustomPopup(string newHeader, string newContext)
         {

@@ -5,17 +5,14 @@ public static class EndlessInfoComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public EndlessInfoComponent endlessInfo => (EndlessInfoComponent)entity.GetComponent(UiComponentIds.EndlessInfo);
-        public bool hasEndlessInfo => entity.HasComponent(UiComponentIds.EndlessInfo);
         public Entitas.Entity AddEndlessInfo(EndlessType newType) => entity.AddComponent(UiComponentIds.EndlessInfo, new EndlessInfoComponent { type = newType });
         public Entitas.Entity ReplaceEndlessInfo(EndlessType newType) => entity.ReplaceComponent(UiComponentIds.EndlessInfo, new EndlessInfoComponent { type = newType });
-        public Entitas.Entity RemoveEndlessInfo() => entity.RemoveComponent(UiComponentIds.EndlessInfo);
     }
 
     extension(Entitas.Pool pool)
     {
         public Entitas.Entity endlessInfoEntity => pool.GetGroup(UiMatcher.EndlessInfo).GetSingleEntity();
         public EndlessInfoComponent endlessInfo => pool.endlessInfoEntity.endlessInfo;
-        public bool hasEndlessInfo => pool.endlessInfoEntity != null;
 
         public Entitas.Entity ReplaceEndlessInfo(EndlessType newType)
         {

@@ -7,17 +7,14 @@ public static class GameStateComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public GameStateComponent gameState => (GameStateComponent)entity.GetComponent(CoreComponentIds.GameState);
-        public bool hasGameState => entity.HasComponent(CoreComponentIds.GameState);
         public Entitas.Entity AddGameState(GameStateData newData) => entity.AddComponent(CoreComponentIds.GameState, new GameStateComponent { data = newData });
         public Entitas.Entity ReplaceGameState(GameStateData newData) => entity.ReplaceComponent(CoreComponentIds.GameState, new GameStateComponent { data = newData });
-        public Entitas.Entity RemoveGameState() => entity.RemoveComponent(CoreComponentIds.GameState);
     }
 
     extension(Entitas.Pool pool)
     {
         public Entitas.Entity gameStateEntity => pool.GetGroup(CoreMatcher.GameState).GetSingleEntity();
         public GameStateComponent gameState => pool.gameStateEntity.gameState;
-        public bool hasGameState => pool.gameStateEntity != null;
 
         public Entitas.Entity ReplaceGameState(GameStateData newData)
         {

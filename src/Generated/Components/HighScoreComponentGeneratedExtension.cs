@@ -5,10 +5,8 @@ public static class HighScoreComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public HighScoreComponent highScore => (HighScoreComponent)entity.GetComponent(UiComponentIds.HighScore);
-        public bool hasHighScore => entity.HasComponent(UiComponentIds.HighScore);
         public Entitas.Entity AddHighScore(int newValue) => entity.AddComponent(UiComponentIds.HighScore, new HighScoreComponent { value = newValue });
         public Entitas.Entity ReplaceHighScore(int newValue) => entity.ReplaceComponent(UiComponentIds.HighScore, new HighScoreComponent { value = newValue });
-        public Entitas.Entity RemoveHighScore() => entity.RemoveComponent(UiComponentIds.HighScore);
     }
 
     extension(Entitas.Pool pool)

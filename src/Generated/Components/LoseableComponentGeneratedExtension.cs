@@ -21,15 +21,4 @@ public static class LoseableComponentGeneratedExtension
             return entity;
         }
     }
-
-    extension(Entitas.Pool pool)
-    {
-        public Entitas.Entity loseableEntity => pool.GetGroup(CoreMatcher.Loseable).GetSingleEntity();
-        public bool isLoseable => pool.loseableEntity != null;
-    }
-}
-
-public partial class CoreMatcher
-{
-    public static Entitas.IMatcher Loseable { get; } = Entitas.Matcher.AllOf(CoreComponentIds.Loseable);
 }

@@ -7,8 +7,6 @@ public static class PrefabComponentGeneratedExtension
         public PrefabComponent prefab => (PrefabComponent)entity.GetComponent(CoreComponentIds.Prefab);
         public bool hasPrefab => entity.HasComponent(CoreComponentIds.Prefab);
         public Entitas.Entity AddPrefab(string newName) => entity.AddComponent(CoreComponentIds.Prefab, new PrefabComponent { name = newName });
-        public Entitas.Entity ReplacePrefab(string newName) => entity.ReplaceComponent(CoreComponentIds.Prefab, new PrefabComponent { name = newName });
-        public Entitas.Entity RemovePrefab() => entity.RemoveComponent(CoreComponentIds.Prefab);
     }
 }
 

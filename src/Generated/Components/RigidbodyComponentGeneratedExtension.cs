@@ -7,10 +7,7 @@ public static class RigidbodyComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public RigidbodyComponent rigidbody => (RigidbodyComponent)entity.GetComponent(CoreComponentIds.Rigidbody);
-        public bool hasRigidbody => entity.HasComponent(CoreComponentIds.Rigidbody);
         public Entitas.Entity AddRigidbody(CustomVector3 newVelocity, float newAngularVelocity) => entity.AddComponent(CoreComponentIds.Rigidbody, new RigidbodyComponent { velocity = newVelocity, angularVelocity = newAngularVelocity });
-        public Entitas.Entity ReplaceRigidbody(CustomVector3 newVelocity, float newAngularVelocity) => entity.ReplaceComponent(CoreComponentIds.Rigidbody, new RigidbodyComponent { velocity = newVelocity, angularVelocity = newAngularVelocity });
-        public Entitas.Entity RemoveRigidbody() => entity.RemoveComponent(CoreComponentIds.Rigidbody);
     }
 }
 

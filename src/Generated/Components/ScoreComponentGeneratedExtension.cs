@@ -5,17 +5,14 @@ public static class ScoreComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public ScoreComponent score => (ScoreComponent)entity.GetComponent(UiComponentIds.Score);
-        public bool hasScore => entity.HasComponent(UiComponentIds.Score);
         public Entitas.Entity AddScore(int newValue) => entity.AddComponent(UiComponentIds.Score, new ScoreComponent { value = newValue });
         public Entitas.Entity ReplaceScore(int newValue) => entity.ReplaceComponent(UiComponentIds.Score, new ScoreComponent { value = newValue });
-        public Entitas.Entity RemoveScore() => entity.RemoveComponent(UiComponentIds.Score);
     }
 
     extension(Entitas.Pool pool)
     {
         public Entitas.Entity scoreEntity => pool.GetGroup(UiMatcher.Score).GetSingleEntity();
         public ScoreComponent score => pool.scoreEntity.score;
-        public bool hasScore => pool.scoreEntity != null;
 
         public Entitas.Entity ReplaceScore(int newValue)
         {

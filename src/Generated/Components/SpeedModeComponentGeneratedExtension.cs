@@ -5,10 +5,8 @@ public static class SpeedModeComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public SpeedModeComponent speedMode => (SpeedModeComponent)entity.GetComponent(CoreComponentIds.SpeedMode);
-        public bool hasSpeedMode => entity.HasComponent(CoreComponentIds.SpeedMode);
         public Entitas.Entity AddSpeedMode(bool newIsActive, float newRemainingTime, int newLastCheckPoint, int newMaxSecond) => entity.AddComponent(CoreComponentIds.SpeedMode, new SpeedModeComponent { isActive = newIsActive, remainingTime = newRemainingTime, lastCheckPoint = newLastCheckPoint, maxSecond = newMaxSecond });
         public Entitas.Entity ReplaceSpeedMode(bool newIsActive, float newRemainingTime, int newLastCheckPoint, int newMaxSecond) => entity.ReplaceComponent(CoreComponentIds.SpeedMode, new SpeedModeComponent { isActive = newIsActive, remainingTime = newRemainingTime, lastCheckPoint = newLastCheckPoint, maxSecond = newMaxSecond });
-        public Entitas.Entity RemoveSpeedMode() => entity.RemoveComponent(CoreComponentIds.SpeedMode);
     }
 
     extension(Entitas.Pool pool)

@@ -5,23 +5,14 @@ public static class StarComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public StarComponent star => (StarComponent)entity.GetComponent(UiComponentIds.Star);
-        public bool hasStar => entity.HasComponent(UiComponentIds.Star);
         public Entitas.Entity AddStar(int newValue) => entity.AddComponent(UiComponentIds.Star, new StarComponent { value = newValue });
         public Entitas.Entity ReplaceStar(int newValue) => entity.ReplaceComponent(UiComponentIds.Star, new StarComponent { value = newValue });
-        public Entitas.Entity RemoveStar() => entity.RemoveComponent(UiComponentIds.Star);
     }
 
     extension(Entitas.Pool pool)
     {
         public Entitas.Entity starEntity => pool.GetGroup(UiMatcher.Star).GetSingleEntity();
         public StarComponent star => pool.starEntity.star;
-        public bool hasStar => pool.starEntity != null;
-
-        public Entitas.Entity ReplaceStar(int newValue)
-        {
-            var entity = pool.starEntity;
-            return entity == null ? pool.CreateEntity().AddStar(newValue) : entity.ReplaceStar(newValue);
-        }
     }
 }
 

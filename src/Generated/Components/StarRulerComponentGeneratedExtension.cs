@@ -5,10 +5,7 @@ public static class StarRulerComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public StarRulerComponent starRuler => (StarRulerComponent)entity.GetComponent(CoreComponentIds.StarRuler);
-        public bool hasStarRuler => entity.HasComponent(CoreComponentIds.StarRuler);
         public Entitas.Entity AddStarRuler(int newDepth) => entity.AddComponent(CoreComponentIds.StarRuler, new StarRulerComponent { depth = newDepth });
-        public Entitas.Entity ReplaceStarRuler(int newDepth) => entity.ReplaceComponent(CoreComponentIds.StarRuler, new StarRulerComponent { depth = newDepth });
-        public Entitas.Entity RemoveStarRuler() => entity.RemoveComponent(CoreComponentIds.StarRuler);
     }
 }
 

@@ -7,16 +7,13 @@ public static class StartBoosterComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public StartBoosterComponent startBooster => (StartBoosterComponent)entity.GetComponent(CoreComponentIds.StartBooster);
-        public bool hasStartBooster => entity.HasComponent(CoreComponentIds.StartBooster);
         public Entitas.Entity AddStartBooster(int newIteration) => entity.AddComponent(CoreComponentIds.StartBooster, new StartBoosterComponent { iteration = newIteration });
         public Entitas.Entity ReplaceStartBooster(int newIteration) => entity.ReplaceComponent(CoreComponentIds.StartBooster, new StartBoosterComponent { iteration = newIteration });
-        public Entitas.Entity RemoveStartBooster() => entity.RemoveComponent(CoreComponentIds.StartBooster);
     }
 
     extension(Entitas.Pool pool)
     {
         public Entitas.Entity startBoosterEntity => pool.GetGroup(CoreMatcher.StartBooster).GetSingleEntity();
-        public StartBoosterComponent startBooster => pool.startBoosterEntity.startBooster;
         public bool hasStartBooster => pool.startBoosterEntity != null;
 
         public Entitas.Entity ReplaceStartBooster(int newIteration)

@@ -7,10 +7,6 @@ public static class StrokeColorComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public StrokeColorComponent strokeColor => (StrokeColorComponent)entity.GetComponent(CoreComponentIds.StrokeColor);
-        public bool hasStrokeColor => entity.HasComponent(CoreComponentIds.StrokeColor);
-        public Entitas.Entity AddStrokeColor(CustomVector3 newColor) => entity.AddComponent(CoreComponentIds.StrokeColor, new StrokeColorComponent { color = newColor });
-        public Entitas.Entity ReplaceStrokeColor(CustomVector3 newColor) => entity.ReplaceComponent(CoreComponentIds.StrokeColor, new StrokeColorComponent { color = newColor });
-        public Entitas.Entity RemoveStrokeColor() => entity.RemoveComponent(CoreComponentIds.StrokeColor);
     }
 }
 

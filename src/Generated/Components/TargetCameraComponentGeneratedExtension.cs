@@ -7,23 +7,14 @@ public static class TargetCameraComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public TargetCameraComponent targetCamera => (TargetCameraComponent)entity.GetComponent(CoreComponentIds.TargetCamera);
-        public bool hasTargetCamera => entity.HasComponent(CoreComponentIds.TargetCamera);
         public Entitas.Entity AddTargetCamera(CustomVector3 newPosition) => entity.AddComponent(CoreComponentIds.TargetCamera, new TargetCameraComponent { position = newPosition });
         public Entitas.Entity ReplaceTargetCamera(CustomVector3 newPosition) => entity.ReplaceComponent(CoreComponentIds.TargetCamera, new TargetCameraComponent { position = newPosition });
-        public Entitas.Entity RemoveTargetCamera() => entity.RemoveComponent(CoreComponentIds.TargetCamera);
     }
 
     extension(Entitas.Pool pool)
     {
         public Entitas.Entity targetCameraEntity => pool.GetGroup(CoreMatcher.TargetCamera).GetSingleEntity();
         public TargetCameraComponent targetCamera => pool.targetCameraEntity.targetCamera;
-        public bool hasTargetCamera => pool.targetCameraEntity != null;
-
-        public Entitas.Entity ReplaceTargetCamera(CustomVector3 newPosition)
-        {
-            var entity = pool.targetCameraEntity;
-            return entity == null ? pool.CreateEntity().AddTargetCamera(newPosition) : entity.ReplaceTargetCamera(newPosition);
-        }
     }
 }
 

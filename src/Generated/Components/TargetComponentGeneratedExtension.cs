@@ -25,7 +25,6 @@ public static class TargetComponentGeneratedExtension
     extension(Entitas.Pool pool)
     {
         public Entitas.Entity targetEntity => pool.GetGroup(CoreMatcher.Target).GetSingleEntity();
-        public bool isTarget => pool.targetEntity != null;
     }
 }
 

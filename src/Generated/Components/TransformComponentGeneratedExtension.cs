@@ -5,10 +5,7 @@ public static class TransformComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public TransformComponent transform => (TransformComponent)entity.GetComponent(CoreComponentIds.Transform);
-        public bool hasTransform => entity.HasComponent(CoreComponentIds.Transform);
         public Entitas.Entity AddTransform(CustomVector3 newPosition, CustomVector3 newScale, CustomVector3 newEulerAngles) => entity.AddComponent(CoreComponentIds.Transform, new TransformComponent { position = newPosition, scale = newScale, eulerAngles = newEulerAngles });
-        public Entitas.Entity ReplaceTransform(CustomVector3 newPosition, CustomVector3 newScale, CustomVector3 newEulerAngles) => entity.ReplaceComponent(CoreComponentIds.Transform, new TransformComponent { position = newPosition, scale = newScale, eulerAngles = newEulerAngles });
-        public Entitas.Entity RemoveTransform() => entity.RemoveComponent(CoreComponentIds.Transform);
     }
 }
 

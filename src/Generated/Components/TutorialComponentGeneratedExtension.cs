@@ -5,10 +5,8 @@ public static class TutorialComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public TutorialComponent tutorial => (TutorialComponent)entity.GetComponent(CoreComponentIds.Tutorial);
-        public bool hasTutorial => entity.HasComponent(CoreComponentIds.Tutorial);
         public Entitas.Entity AddTutorial(int newStep) => entity.AddComponent(CoreComponentIds.Tutorial, new TutorialComponent { step = newStep });
         public Entitas.Entity ReplaceTutorial(int newStep) => entity.ReplaceComponent(CoreComponentIds.Tutorial, new TutorialComponent { step = newStep });
-        public Entitas.Entity RemoveTutorial() => entity.RemoveComponent(CoreComponentIds.Tutorial);
     }
 
     extension(Entitas.Pool pool)
@@ -16,12 +14,6 @@ public static class TutorialComponentGeneratedExtension
         public Entitas.Entity tutorialEntity => pool.GetGroup(CoreMatcher.Tutorial).GetSingleEntity();
         public TutorialComponent tutorial => pool.tutorialEntity.tutorial;
         public bool hasTutorial => pool.tutorialEntity != null;
-
-        public Entitas.Entity ReplaceTutorial(int newStep)
-        {
-            var entity = pool.tutorialEntity;
-            return entity == null ? pool.CreateEntity().AddTutorial(newStep) : entity.ReplaceTutorial(newStep);
-        }
     }
 }
 

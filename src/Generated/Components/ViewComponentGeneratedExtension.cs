@@ -7,10 +7,7 @@ public static class ViewComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public ViewComponent view => (ViewComponent)entity.GetComponent(CoreComponentIds.View);
-        public bool hasView => entity.HasComponent(CoreComponentIds.View);
         public Entitas.Entity AddView(GameObject newGameObject) => entity.AddComponent(CoreComponentIds.View, new ViewComponent { gameObject = newGameObject });
-        public Entitas.Entity ReplaceView(GameObject newGameObject) => entity.ReplaceComponent(CoreComponentIds.View, new ViewComponent { gameObject = newGameObject });
-        public Entitas.Entity RemoveView() => entity.RemoveComponent(CoreComponentIds.View);
     }
 }
 
