@@ -87,6 +87,12 @@ public class EndlessSpeedGameController : MonoBehaviour
         Main.GetInstance().GetGameModeGameObject().GetComponent<SaveGameController>().SaveGame();
         Main.GetInstance().GetGameModeGameObject().GetComponent<SaveGameController>().SaveRewardGame();
         RewardedVideoManager rewardedVideoManager = GameServices.GetRewardedVideoManager();
+        // As in EndlessGameController: the popup offers the run's one continue, or ends the run when declined.
+        if (!Pools.core.gameStateEntity.gameState.data.lastCallTriggered && rewardedVideoManager.isVideoAvailable && GetComponent<SaveGameController>().IsRewardGame())
+        {
+            Main.GetInstance().menuManager.PresentMenu(MenuSystem.MenuType.RVPopup);
+            return;
+        }
         // Both saves run on every GameOver. Deleting the save, the camera effects and the share
         // images happen only for the first, guarded by lastCallTriggered.
         if (!Pools.core.gameStateEntity.gameState.data.lastCallTriggered)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using BrataRen.Framework.SceneAttach;
 using BrataRen.Framework.Services;
 using BrataRen.Framework.Services.Advertising;
 using BrataRen.Framework.Services.Analytics;
@@ -142,6 +143,16 @@ public static class GameServices
                 _dailyChallengeManager.Init();
             }
         }
+
+        // The providers' Destroy runs when the application quits, the database's last.
+        SceneAttachment.AddQuitListener(() =>
+        {
+            foreach (IProvider provider in providers)
+            {
+                provider.Destroy();
+            }
+            db.Destroy();
+        });
 
         onComplete();
     }

@@ -53,7 +53,7 @@ public class JobsAdsTests
                 Entity piece = Pools.core.GetGroup(CoreMatcher.Gravity).GetEntities()
                     .Where(e => e.isClickable).OrderByDescending(e => e.view.transform.position.y).First();
                 game.Tap(piece.view.transform.position.x, piece.view.transform.position.y);
-                Assert.True(game.Commands.WaitForMenu(MenuType.EndlessGameOver, 30), played + "\n" + game.Screen() + string.Join("\n", EngineLoop.LogLines));
+                Assert.True(game.Commands.WaitForMenu(MenuType.EndlessGameOver, 30), game.Screen());
                 game.Wait(0.1f);
                 Assert.Equal(played < GameConfig.numberOfLoseThreshold ? 0 : 1, shown);
             }

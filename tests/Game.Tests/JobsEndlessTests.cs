@@ -69,6 +69,23 @@ public class JobsEndlessTests
     }
 
     [Fact]
+    public void HeadStartByVideoWhenStarsAreShort()
+    {
+        using (GameHarness game = StartAfterTutorial(GameConfig.HEAD_START_COST))
+        {
+            game.Click("PlayButton");
+            Assert.DoesNotContain("BoosterStarButton", game.Screen());
+            game.Click("BoosterRewardedButton");
+            game.Wait(3);
+
+            Assert.Equal("rewarded", Pools.core.gameState.data.headStart);
+            Assert.Equal(GameConfig.HEAD_START_COST, GameServices.GetDB().GetInt(GameConfig.STAR_KEY, 0));
+            Assert.True(Pools.core.targetEntity.view.transform.position.y < GameConfig.START_POINT - 20);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
     public void PauseTogglesSoundResumesRestartsAndHomeSavesTheRunForTheNextPlay()
     {
         using (GameHarness game = StartAfterTutorial(0))
@@ -99,6 +116,7 @@ public class JobsEndlessTests
             Assert.Contains("Target0Prefab(Clone)", game.Screen());
 
             DigTo(game, GameConfig.START_POINT - 3);
+            game.Wait(2);
             int score = Pools.ui.score.value;
             float targetY = Pools.core.targetEntity.view.transform.position.y;
             game.Click("PauseButton");

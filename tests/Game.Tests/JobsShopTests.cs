@@ -27,7 +27,8 @@ public class JobsShopTests
     {
         using (GameHarness game = GameHarness.StartGame())
         {
-            GameServices.GetDB().SetInt(GameConfig.STAR_KEY, 100, true);
+            // 55 stars are left: still enough for another skin, which the hidden main menu's badge counts.
+            GameServices.GetDB().SetInt(GameConfig.STAR_KEY, 130, true);
             game.Restart();
             Assert.Equal("Background0", BackgroundSprite());
 
@@ -36,7 +37,7 @@ public class JobsShopTests
             game.Wait(1);
 
             string shop = game.Screen();
-            Assert.Contains("text StarText: \"25\"", shop);
+            Assert.Contains("text StarText: \"55\"", shop);
             Assert.Contains("text openedSkin: \"2/29\"", shop);
             Assert.Equal(4, GameServices.GetSkinManager().GetSkinId());
             Assert.Equal("Background1", BackgroundSprite());

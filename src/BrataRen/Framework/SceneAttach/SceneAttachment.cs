@@ -59,5 +59,10 @@ namespace BrataRen.Framework.SceneAttach
         {
             Behaviour.pauseListeners.Remove(listener);
         }
+
+        public static void AddQuitListener(Action listener)
+        {
+            Behaviour.quitListeners.Add(listener);
+        }
     }
 }

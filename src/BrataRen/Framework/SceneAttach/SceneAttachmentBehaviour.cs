@@ -10,6 +10,7 @@ namespace BrataRen.Framework.SceneAttach
     public class SceneAttachmentBehaviour : MonoBehaviour
     {
         internal readonly List<Action<bool>> pauseListeners = new List<Action<bool>>();
+        internal readonly List<Action> quitListeners = new List<Action>();
 
         /// <summary>
         /// Calls a copy of the listeners, so a listener may add or remove listeners.
@@ -19,6 +20,14 @@ namespace BrataRen.Framework.SceneAttach
             foreach (Action<bool> listener in pauseListeners.ToArray())
             {
                 listener(paused);
+            }
+        }
+
+        private void OnApplicationQuit()
+        {
+            foreach (Action listener in quitListeners.ToArray())
+            {
+                listener();
             }
         }
     }
