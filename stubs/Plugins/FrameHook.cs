@@ -1,6 +1,7 @@
 // Not an SDK: the plugin stand-ins' tie to the engine stand-in's frame loop. The native SDKs answer on a later frame
 // (through UnitySendMessage) and LeanTween runs in its own Update, so each stand-in hooks EngineLoop.OnFrame here.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 internal sealed class FrameHook
@@ -30,6 +31,45 @@ internal sealed class FrameHook
             EngineLoop.OnFrame -= _tick;
             EngineLoop.OnFrame += _tick;
             _hookedInRun = EngineLoop.ResetCount;
+        }
+    }
+}
+
+/// <summary>
+/// An SDK's answers that come on the next frame, sent in the order they were queued. Answers kept from before an
+/// engine reset are dropped, together with the SDK's own state.
+/// </summary>
+internal sealed class NextFrameAnswers
+{
+    private readonly List<Action> _pending = new List<Action>();
+    private readonly FrameHook _hook;
+
+    public NextFrameAnswers(Action dropState)
+    {
+        _hook = new FrameHook(Dispatch, () => { _pending.Clear(); dropState(); });
+    }
+
+    public void Ensure()
+    {
+        _hook.Ensure();
+    }
+
+    public void Send(Action fire)
+    {
+        _pending.Add(fire);
+    }
+
+    private void Dispatch()
+    {
+        if (_pending.Count == 0)
+        {
+            return;
+        }
+        Action[] due = _pending.ToArray();
+        _pending.Clear();
+        foreach (Action fire in due)
+        {
+            fire();
         }
     }
 }

@@ -51,15 +51,14 @@ public class MoPubManager
     public static event Action<string> onRewardedVideoExpiredEvent;
 #pragma warning restore 67
 
-    private static readonly List<Action> pending = new List<Action>();
-    private static readonly FrameHook hook = new FrameHook(Dispatch, DropStale);
+    private static readonly NextFrameAnswers answers = new NextFrameAnswers(MoPub.DropState);
 
     /// <summary>
     /// Every MoPub call starts here, so that state left from before an engine reset is dropped first.
     /// </summary>
     internal static void Hook()
     {
-        hook.Ensure();
+        answers.Ensure();
     }
 
     /// <summary>
@@ -67,27 +66,7 @@ public class MoPubManager
     /// </summary>
     internal static void Send(Action fire)
     {
-        pending.Add(fire);
-    }
-
-    private static void Dispatch()
-    {
-        if (pending.Count == 0)
-        {
-            return;
-        }
-        Action[] due = pending.ToArray();
-        pending.Clear();
-        foreach (Action fire in due)
-        {
-            fire();
-        }
-    }
-
-    private static void DropStale()
-    {
-        pending.Clear();
-        MoPub.DropState();
+        answers.Send(fire);
     }
 
     internal static void AdLoaded(AdInfoData data) { Send(() => { if (onAdLoadedEvent != null) onAdLoadedEvent(data); }); }

@@ -53,41 +53,20 @@ namespace Prime31
         public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
         public static event Action<string> consumePurchaseFailedEvent;
 
-        private static readonly List<Action> pending = new List<Action>();
-        private static readonly FrameHook hook = new FrameHook(Dispatch, DropStale);
+        private static readonly NextFrameAnswers answers = new NextFrameAnswers(GoogleIAB.DropState);
 
         internal static void Hook()
         {
-            hook.Ensure();
+            answers.Ensure();
         }
 
-        private static void Dispatch()
-        {
-            if (pending.Count == 0)
-            {
-                return;
-            }
-            Action[] due = pending.ToArray();
-            pending.Clear();
-            foreach (Action fire in due)
-            {
-                fire();
-            }
-        }
-
-        private static void DropStale()
-        {
-            pending.Clear();
-            GoogleIAB.DropState();
-        }
-
-        internal static void BillingSupported() { pending.Add(() => { if (billingSupportedEvent != null) billingSupportedEvent(); }); }
-        internal static void QueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) { pending.Add(() => { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(purchases, skus); }); }
-        internal static void QueryInventoryFailed(string error) { pending.Add(() => { if (queryInventoryFailedEvent != null) queryInventoryFailedEvent(error); }); }
-        internal static void PurchaseSucceeded(GooglePurchase purchase) { pending.Add(() => { if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase); }); }
-        internal static void PurchaseFailed(string error, int response) { pending.Add(() => { if (purchaseFailedEvent != null) purchaseFailedEvent(error, response); }); }
-        internal static void ConsumePurchaseSucceeded(GooglePurchase purchase) { pending.Add(() => { if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(purchase); }); }
-        internal static void ConsumePurchaseFailed(string error) { pending.Add(() => { if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(error); }); }
+        internal static void BillingSupported() { answers.Send(() => { if (billingSupportedEvent != null) billingSupportedEvent(); }); }
+        internal static void QueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) { answers.Send(() => { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(purchases, skus); }); }
+        internal static void QueryInventoryFailed(string error) { answers.Send(() => { if (queryInventoryFailedEvent != null) queryInventoryFailedEvent(error); }); }
+        internal static void PurchaseSucceeded(GooglePurchase purchase) { answers.Send(() => { if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase); }); }
+        internal static void PurchaseFailed(string error, int response) { answers.Send(() => { if (purchaseFailedEvent != null) purchaseFailedEvent(error, response); }); }
+        internal static void ConsumePurchaseSucceeded(GooglePurchase purchase) { answers.Send(() => { if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(purchase); }); }
+        internal static void ConsumePurchaseFailed(string error) { answers.Send(() => { if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(error); }); }
     }
 
     public class GoogleIAB
