@@ -1,5 +1,9 @@
 // Stand-in for the Unity engine: plain 2D physics. Gravity for dynamic bodies, axis-aligned box colliders,
 // trigger and collision messages, push-out along the shorter axis so bodies rest on each other, point/ray tests.
+// A dynamic body resting only on top faces that all lie to one side of its centre tips over that edge: it speeds up
+// sideways, away from them, at the gravity's magnitude. An overlap no deeper than the step's vertical approach is a
+// landing, pushed out upwards (a body moving over flush tops is not stopped at their seams); a body on top of another
+// rests on it as on a solid, keeping the engine's linear slop of overlap.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -91,6 +95,12 @@ namespace UnityEngine
 
         // Colliders this close count as touching (the engine's default contact offset), so resting contacts persist.
         private const float ContactOffset = 0.01f;
+
+        // Bodies at rest keep this much overlap (the engine's default linear slop), so resting contacts stay touching.
+        private const float LinearSlop = 0.005f;
+
+        // A top face this far under a resting body still holds it (resting stacks settle unevenly by about this much).
+        private const float TipMargin = 0.1f;
 
         public static Vector2 gravity = DefaultGravity;
 
@@ -243,10 +253,11 @@ namespace UnityEngine
                     float overlapY = Math.Min(boxA.yMax, boxB.yMax) - Math.Max(boxA.yMin, boxB.yMin);
                     if (overlapX > 0 && overlapY > 0)
                     {
-                        Separate(bodyA, dynamicA, boxA, bodyB, dynamicB, boxB, overlapX, overlapY);
+                        Separate(bodyA, dynamicA, boxA, bodyB, dynamicB, boxB, overlapX, overlapY, dt);
                     }
                 }
             }
+            Tip(colliders, dt);
             foreach ((Collider2D a, Collider2D b) in _triggerPairs.Where(p => !triggers.Contains(p)).ToArray())
             {
                 messages.Add(() => SendBoth(a, b, "OnTriggerExit2D", b, a));
@@ -261,16 +272,19 @@ namespace UnityEngine
             }
         }
 
-        private static void Separate(Rigidbody2D bodyA, bool dynamicA, Rect boxA, Rigidbody2D bodyB, bool dynamicB, Rect boxB, float overlapX, float overlapY)
+        private static void Separate(Rigidbody2D bodyA, bool dynamicA, Rect boxA, Rigidbody2D bodyB, bool dynamicB, Rect boxB, float overlapX, float overlapY, float dt)
         {
-            bool alongX = overlapX < overlapY;
-            float overlap = alongX ? overlapX : overlapY;
+            float approachY = Math.Abs((IsSimulated(bodyA) ? bodyA.velocity.y : 0f) - (IsSimulated(bodyB) ? bodyB.velocity.y : 0f)) * dt;
+            bool alongX = overlapX < overlapY && overlapY > approachY + ContactOffset;
+            float overlap = Math.Max(0f, (alongX ? overlapX : overlapY) - LinearSlop);
             float direction = alongX ? Math.Sign(boxA.center.x - boxB.center.x) : Math.Sign(boxA.center.y - boxB.center.y);
             if (direction == 0)
             {
                 direction = 1;
             }
-            float shareA = dynamicA && dynamicB ? 0.5f : (dynamicA ? 1f : 0f);
+            // Two dynamic bodies side by side share the push; one on top of the other rests on it as on a solid.
+            bool upperA = direction > 0;
+            float shareA = dynamicA && dynamicB ? (alongX ? 0.5f : (upperA ? 1f : 0f)) : (dynamicA ? 1f : 0f);
             if (dynamicA)
             {
                 Push(bodyA, alongX, direction * overlap * shareA);
@@ -286,19 +300,51 @@ namespace UnityEngine
             {
                 return;
             }
-            if (dynamicA && dynamicB)
+            if (dynamicA && dynamicB && alongX)
             {
                 float average = (velocityA + velocityB) / 2;
                 SetAxis(bodyA, alongX, average);
                 SetAxis(bodyB, alongX, average);
             }
-            else if (dynamicA)
+            else if (dynamicA && (!dynamicB || upperA))
             {
                 SetAxis(bodyA, alongX, velocityB);
             }
             else
             {
                 SetAxis(bodyB, alongX, velocityA);
+            }
+        }
+
+        // A resting dynamic body's supports are the solid boxes under it whose top face lies within TipMargin of its bottom;
+        // when they all lie to one side of its centre, it tips over that edge, speeding up sideways away from them.
+        private static void Tip(List<Collider2D> colliders, float dt)
+        {
+            List<(Rigidbody2D body, Rect box)> solids = colliders.Where(c => !c.isTrigger).Select(c => (c.attachedRigidbody, c.Box)).ToList();
+            foreach ((Rigidbody2D body, Rect box) in solids)
+            {
+                if (!IsSimulated(body) || body.isKinematic)
+                {
+                    continue;
+                }
+                bool resting = false;
+                float left = float.PositiveInfinity;
+                float right = float.NegativeInfinity;
+                foreach ((Rigidbody2D otherBody, Rect support) in solids)
+                {
+                    float overlapX = Math.Min(box.xMax, support.xMax) - Math.Max(box.xMin, support.xMin);
+                    if (otherBody == body || overlapX <= 0 || support.yMax < box.yMin - TipMargin || support.yMax >= box.center.y)
+                    {
+                        continue;
+                    }
+                    resting = resting || support.yMax >= box.yMin - ContactOffset;
+                    left = Math.Min(left, support.xMin);
+                    right = Math.Max(right, support.xMax);
+                }
+                if (resting && (right < box.center.x || left > box.center.x))
+                {
+                    body.velocity += new Vector2((right < box.center.x ? 1f : -1f) * gravity.magnitude * dt, 0);
+                }
             }
         }
 
