@@ -50,7 +50,6 @@ namespace Host
         {
             Directory.CreateDirectory(dataDir);
             EngineLoop.DataPath = dataDir;
-            EngineLoop.SceneNames = new[] { "Init", "Game" };
             EngineLoop.LoadSceneHandler = LoadScene;
         }
 
@@ -70,7 +69,7 @@ namespace Host
         /// Scene 1: the main camera with the border zones, Main, the MenuManager with every registered menu, the themed background
         /// and the scene-only components.
         /// </summary>
-        public static void BuildGame()
+        private static void BuildGame()
         {
             List<GameObject> roots = new List<GameObject>();
 
@@ -133,7 +132,7 @@ namespace Host
         /// <summary>
         /// The level editor scene: LevelEditor with the piece and objective prefabs, the two palette tabs and the challenge generator.
         /// </summary>
-        public static void BuildEditor()
+        private static void BuildEditor()
         {
             List<GameObject> roots = new List<GameObject>();
             NewCamera(roots);

@@ -16,15 +16,7 @@ public class ChallengeLevelSystem : IInitializeSystem
 
         foreach (ChallengePatternData pattern in Pools.core.challenge.data.challengePatternData)
         {
-            LevelData levelData = LevelManager.LoadEndlessLevel(pattern.challenge);
-            float offsetY = GameConfig.LEVEL_HEIGHT - state.numberOfLoadedLevels * GameConfig.LEVEL_HEIGHT;
-
-            foreach (PieceData pieceData in levelData.pieces)
-            {
-                ObjectCreator.CreatePiece(pieceData, offsetY, pattern.challengePattern == 1);
-            }
-
-            state.numberOfLoadedLevels++;
+            ObjectCreator.CreateLevel(LevelManager.LoadEndlessLevel(pattern.challenge), pattern.challengePattern == 1);
         }
 
         // The ground's top is the bottom of the last level.

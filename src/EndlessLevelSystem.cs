@@ -58,16 +58,8 @@ public class EndlessLevelSystem : IInitializeSystem, IReactiveSystem
         {
             // GameConfig: the level range runs from INITIAL_LEVEL to MAX_LEVEL (exclusive).
             int level = Random.Range(GameConfig.INITIAL_LEVEL, GameConfig.MAX_LEVEL);
-            LevelData levelData = LevelManager.LoadEndlessLevel(level);
-            float offsetY = GameConfig.LEVEL_HEIGHT - state.numberOfLoadedLevels * GameConfig.LEVEL_HEIGHT;
-
-            foreach (PieceData pieceData in levelData.pieces)
-            {
-                ObjectCreator.CreatePiece(pieceData, offsetY, false);
-            }
-
+            ObjectCreator.CreateLevel(LevelManager.LoadEndlessLevel(level), false);
             state.level = level;
-            state.numberOfLoadedLevels++;
         }
     }
 }

@@ -74,6 +74,23 @@ public static class ObjectCreator
     }
 
     /// <summary>
+    /// A level's pieces, stacked under the levels loaded so far (the k-th loaded level at y
+    /// LEVEL_HEIGHT - k * LEVEL_HEIGHT); the level then counts as loaded.
+    /// </summary>
+    public static void CreateLevel(LevelData levelData, bool isMirrored)
+    {
+        GameStateData state = Pools.core.gameState.data;
+        float offsetY = GameConfig.LEVEL_HEIGHT - state.numberOfLoadedLevels * GameConfig.LEVEL_HEIGHT;
+
+        foreach (PieceData pieceData in levelData.pieces)
+        {
+            CreatePiece(pieceData, offsetY, isMirrored);
+        }
+
+        state.numberOfLoadedLevels++;
+    }
+
+    /// <summary>
     /// The ball: pool key "target" + id. It carries the skin and is the one entity that loses the
     /// game when it leaves.
     /// </summary>

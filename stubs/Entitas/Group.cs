@@ -24,11 +24,6 @@ namespace Entitas
             _matcher = matcher;
         }
 
-        public int count
-        {
-            get { return _entities.Count; }
-        }
-
         /// <summary>
         /// Adds a matching entity without raising events (used when the group is first filled).
         /// </summary>

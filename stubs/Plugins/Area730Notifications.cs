@@ -13,12 +13,6 @@ namespace Area730.Notifications
         public string body;
         public TimeSpan delay;
         public DateTime scheduledAt;
-        public int defaults;
-        public bool alertOnlyOnce;
-        public bool autoCancel;
-        public string ticker;
-        public string largeIcon;
-        public string smallIcon;
 
         public DateTime dueAt
         {
@@ -31,6 +25,7 @@ namespace Area730.Notifications
         }
     }
 
+    // With no status bar, how a notification looks and alerts (defaults, ticker, icons, ...) is not kept.
     public class NotificationBuilder
     {
         private readonly NotificationInstance _instance = new NotificationInstance();
@@ -44,19 +39,16 @@ namespace Area730.Notifications
 
         public NotificationBuilder setDefaults(int defaults)
         {
-            _instance.defaults = defaults;
             return this;
         }
 
         public NotificationBuilder setAlertOnlyOnce(bool alertOnlyOnce)
         {
-            _instance.alertOnlyOnce = alertOnlyOnce;
             return this;
         }
 
         public NotificationBuilder setAutoCancel(bool autoCancel)
         {
-            _instance.autoCancel = autoCancel;
             return this;
         }
 
@@ -68,19 +60,16 @@ namespace Area730.Notifications
 
         public NotificationBuilder setTicker(string ticker)
         {
-            _instance.ticker = ticker;
             return this;
         }
 
         public NotificationBuilder setLargeIcon(string largeIcon)
         {
-            _instance.largeIcon = largeIcon;
             return this;
         }
 
         public NotificationBuilder setSmallIcon(string smallIcon)
         {
-            _instance.smallIcon = smallIcon;
             return this;
         }
 

@@ -16,7 +16,6 @@ namespace GooglePlayGames.BasicApi
     {
         public string Id;
         public double PercentCompleted;
-        public DateTime LastModifiedTime;
 
         public bool IsUnlocked
         {
@@ -130,7 +129,6 @@ namespace GooglePlayGames
             if (progress > achievement.PercentCompleted)
             {
                 achievement.PercentCompleted = Math.Min(100.0, progress);
-                achievement.LastModifiedTime = DateTime.Now;
             }
             Answer(callback, true);
         }
@@ -326,11 +324,6 @@ namespace GooglePlayGames
         public bool completed
         {
             get { return _achievement.IsUnlocked; }
-        }
-
-        public DateTime lastReportedDate
-        {
-            get { return _achievement.LastModifiedTime; }
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stands in for the Standard Assets Grayscale image effect (with the game's own TriggerBlack) on the main camera. There
-// is no renderer: the component keeps how gray the picture is and counts the calls that turn it black.
+// is no renderer: the component keeps how gray the picture is, and turning it black has nothing to draw.
 using UnityEngine;
 
 namespace UnityStandardAssets.ImageEffects
@@ -11,14 +11,8 @@ namespace UnityStandardAssets.ImageEffects
         /// </summary>
         public float effectAmount;
 
-        /// <summary>
-        /// How many times TriggerBlack was called; read by tests in place of the screen.
-        /// </summary>
-        public int triggerBlackCount { get; private set; }
-
         public void TriggerBlack()
         {
-            triggerBlackCount++;
         }
     }
 }

@@ -61,26 +61,18 @@ public class MoPubManager
         answers.Ensure();
     }
 
-    /// <summary>
-    /// Queues an event for the next frame; the events are sent in the order they were queued.
-    /// </summary>
-    internal static void Send(Action fire)
-    {
-        answers.Send(fire);
-    }
-
-    internal static void AdLoaded(AdInfoData data) { Send(() => { if (onAdLoadedEvent != null) onAdLoadedEvent(data); }); }
-    internal static void AdFailed(AdInfoData data) { Send(() => { if (onAdFailedEvent != null) onAdFailedEvent(data); }); }
-    internal static void InterstitialLoaded(AdInfoData data) { Send(() => { if (onInterstitialLoadedEvent != null) onInterstitialLoadedEvent(data); }); }
-    internal static void InterstitialFailed(AdInfoData data) { Send(() => { if (onInterstitialFailedEvent != null) onInterstitialFailedEvent(data); }); }
-    internal static void InterstitialShown(AdInfoData data) { Send(() => { if (onInterstitialShownEvent != null) onInterstitialShownEvent(data); }); }
-    internal static void InterstitialDismissed(AdInfoData data) { Send(() => { if (onInterstitialDismissedEvent != null) onInterstitialDismissedEvent(data); }); }
-    internal static void RewardedVideoLoaded(string adUnitId) { Send(() => { if (onRewardedVideoLoadedEvent != null) onRewardedVideoLoadedEvent(adUnitId); }); }
-    internal static void RewardedVideoFailed(string adUnitId) { Send(() => { if (onRewardedVideoFailedEvent != null) onRewardedVideoFailedEvent(adUnitId); }); }
-    internal static void RewardedVideoFailedToPlay(string adUnitId) { Send(() => { if (onRewardedVideoFailedToPlayEvent != null) onRewardedVideoFailedToPlayEvent(adUnitId); }); }
-    internal static void RewardedVideoShown(string adUnitId) { Send(() => { if (onRewardedVideoShownEvent != null) onRewardedVideoShownEvent(adUnitId); }); }
-    internal static void RewardedVideoReceivedReward(RewardedVideoData reward) { Send(() => { if (onRewardedVideoReceivedRewardEvent != null) onRewardedVideoReceivedRewardEvent(reward); }); }
-    internal static void RewardedVideoClosed(string adUnitId) { Send(() => { if (onRewardedVideoClosedEvent != null) onRewardedVideoClosedEvent(adUnitId); }); }
+    internal static void AdLoaded(AdInfoData data) { answers.Send(() => { if (onAdLoadedEvent != null) onAdLoadedEvent(data); }); }
+    internal static void AdFailed(AdInfoData data) { answers.Send(() => { if (onAdFailedEvent != null) onAdFailedEvent(data); }); }
+    internal static void InterstitialLoaded(AdInfoData data) { answers.Send(() => { if (onInterstitialLoadedEvent != null) onInterstitialLoadedEvent(data); }); }
+    internal static void InterstitialFailed(AdInfoData data) { answers.Send(() => { if (onInterstitialFailedEvent != null) onInterstitialFailedEvent(data); }); }
+    internal static void InterstitialShown(AdInfoData data) { answers.Send(() => { if (onInterstitialShownEvent != null) onInterstitialShownEvent(data); }); }
+    internal static void InterstitialDismissed(AdInfoData data) { answers.Send(() => { if (onInterstitialDismissedEvent != null) onInterstitialDismissedEvent(data); }); }
+    internal static void RewardedVideoLoaded(string adUnitId) { answers.Send(() => { if (onRewardedVideoLoadedEvent != null) onRewardedVideoLoadedEvent(adUnitId); }); }
+    internal static void RewardedVideoFailed(string adUnitId) { answers.Send(() => { if (onRewardedVideoFailedEvent != null) onRewardedVideoFailedEvent(adUnitId); }); }
+    internal static void RewardedVideoFailedToPlay(string adUnitId) { answers.Send(() => { if (onRewardedVideoFailedToPlayEvent != null) onRewardedVideoFailedToPlayEvent(adUnitId); }); }
+    internal static void RewardedVideoShown(string adUnitId) { answers.Send(() => { if (onRewardedVideoShownEvent != null) onRewardedVideoShownEvent(adUnitId); }); }
+    internal static void RewardedVideoReceivedReward(RewardedVideoData reward) { answers.Send(() => { if (onRewardedVideoReceivedRewardEvent != null) onRewardedVideoReceivedRewardEvent(reward); }); }
+    internal static void RewardedVideoClosed(string adUnitId) { answers.Send(() => { if (onRewardedVideoClosedEvent != null) onRewardedVideoClosedEvent(adUnitId); }); }
 }
 
 public class MoPub

@@ -16,27 +16,14 @@ namespace Prime31
             Refunded
         }
 
-        public string orderId;
         public string productId;
-        public long purchaseTime;
         public GooglePurchaseState purchaseState;
-        public string purchaseToken;
-
-        public override string ToString()
-        {
-            return "<GooglePurchase> productId: " + productId + ", orderId: " + orderId + ", purchaseState: " + purchaseState;
-        }
     }
 
     public class GoogleSkuInfo
     {
         public string productId;
         public string price;
-
-        public override string ToString()
-        {
-            return "<GoogleSkuInfo> productId: " + productId + ", price: " + price;
-        }
     }
 
     public class GoogleIABManager
@@ -81,15 +68,10 @@ namespace Prime31
         /// </summary>
         public static bool testPurchasesSucceed;
 
-        /// <summary>
-        /// The store listing's price per product id; an id not listed here is priced at the lowest price tier.
-        /// </summary>
-        public static readonly Dictionary<string, string> listedPrices = new Dictionary<string, string>();
-
+        // With no store listing, every product is priced at the lowest price tier.
         private const string LowestPriceTier = "$0.99";
 
         private static bool bound;
-        private static int orderCount;
         private static readonly Dictionary<string, GooglePurchase> owned = new Dictionary<string, GooglePurchase>();
 
         internal static void DropState()
@@ -123,12 +105,7 @@ namespace Prime31
             List<GooglePurchase> purchases = new List<GooglePurchase>();
             foreach (string sku in skus)
             {
-                string price;
-                if (!listedPrices.TryGetValue(sku, out price))
-                {
-                    price = LowestPriceTier;
-                }
-                skuInfos.Add(new GoogleSkuInfo { productId = sku, price = price });
+                skuInfos.Add(new GoogleSkuInfo { productId = sku, price = LowestPriceTier });
                 GooglePurchase purchase;
                 if (owned.TryGetValue(sku, out purchase))
                 {
@@ -156,14 +133,10 @@ namespace Prime31
                 GoogleIABManager.PurchaseFailed("Item Already Owned", ResponseItemAlreadyOwned);
                 return;
             }
-            orderCount++;
             GooglePurchase purchase = new GooglePurchase
             {
-                orderId = "TEST." + orderCount,
                 productId = sku,
-                purchaseTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
-                purchaseState = GooglePurchase.GooglePurchaseState.Purchased,
-                purchaseToken = Guid.NewGuid().ToString("N")
+                purchaseState = GooglePurchase.GooglePurchaseState.Purchased
             };
             owned[sku] = purchase;
             GoogleIABManager.PurchaseSucceeded(purchase);

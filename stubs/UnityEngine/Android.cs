@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine: the Android bridge and WWW.EscapeURL. Each bridge call is logged to
 // EngineLoop.LogLines; object-typed results are new bridge objects, other results the type's default.
-using System;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         private readonly string _className;
 
@@ -61,10 +60,6 @@ namespace UnityEngine
         {
             Log("GetStatic<" + typeof(FieldType).Name + ">", new object[] { fieldName });
             return Answer<FieldType>(fieldName);
-        }
-
-        public void Dispose()
-        {
         }
     }
 

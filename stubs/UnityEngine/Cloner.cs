@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (original == null)
             {
@@ -32,11 +32,6 @@ namespace UnityEngine
             {
                 root = CloneTree(source, map, pairs);
                 root.name = source.name + "(Clone)";
-                if (parent != null)
-                {
-                    root._transform._parent = parent;
-                    parent._children.Add(root._transform);
-                }
                 foreach ((Component from, Component to) in pairs)
                 {
                     CopyFields(from, to, map);

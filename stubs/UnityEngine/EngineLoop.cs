@@ -26,13 +26,10 @@ namespace UnityEngine
         private static int? _pendingScene;
         private static LoadSceneMode _pendingSceneMode;
         private static string _dataPath;
-        private static string _resourcesRoot;
 
         public static event Action OnFrame;
 
         public static Action<int> LoadSceneHandler;
-
-        public static string[] SceneNames;
 
         public static bool QuitRequested { get; internal set; }
 
@@ -67,8 +64,7 @@ namespace UnityEngine
 
         public static string ResourcesRoot
         {
-            get { return _resourcesRoot ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
-            set { _resourcesRoot = value; }
+            get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
         }
 
         public static IEnumerable<GameObject> Roots
@@ -119,14 +115,6 @@ namespace UnityEngine
             }
 
             RunCoroutines(false);
-
-            foreach (MonoBehaviour behaviour in _behaviours.ToArray())
-            {
-                if (behaviour._started && behaviour.isActiveAndEnabled && !behaviour._destroyed)
-                {
-                    Send(behaviour, "LateUpdate");
-                }
-            }
 
             if (OnFrame != null)
             {
@@ -250,24 +238,11 @@ namespace UnityEngine
                 behaviour._awoken = true;
                 Send(behaviour, "Awake");
             }
-            if (behaviour._enabled && !behaviour._enableSent && behaviour._gameObject.activeInHierarchy && !behaviour._destroyed)
-            {
-                behaviour._enableSent = true;
-                Send(behaviour, "OnEnable");
-            }
         }
 
-        internal static void Deactivate(MonoBehaviour behaviour, bool objectInactive)
+        internal static void Deactivate(MonoBehaviour behaviour)
         {
-            if (objectInactive)
-            {
-                StopAllCoroutines(behaviour);
-            }
-            if (behaviour._enableSent)
-            {
-                behaviour._enableSent = false;
-                Send(behaviour, "OnDisable");
-            }
+            StopAllCoroutines(behaviour);
         }
 
         internal static void ActivateTree(GameObject go)
@@ -295,7 +270,7 @@ namespace UnityEngine
             {
                 if (component is MonoBehaviour behaviour)
                 {
-                    Deactivate(behaviour, true);
+                    Deactivate(behaviour);
                 }
             }
             foreach (Transform child in go._transform._children.ToArray())
@@ -457,7 +432,7 @@ namespace UnityEngine
             }
             if (component is MonoBehaviour behaviour)
             {
-                Deactivate(behaviour, true);
+                Deactivate(behaviour);
                 if (behaviour._awoken)
                 {
                     Send(behaviour, "OnDestroy");
@@ -474,19 +449,6 @@ namespace UnityEngine
         {
             _pendingScene = index;
             _pendingSceneMode = mode;
-        }
-
-        internal static int SceneIndex(string name)
-        {
-            if (SceneNames != null)
-            {
-                int index = Array.IndexOf(SceneNames, name);
-                if (index >= 0)
-                {
-                    return index;
-                }
-            }
-            throw new ArgumentException("Scene '" + name + "' is not in the build");
         }
 
         private static void LoadPendingScene()
@@ -684,10 +646,6 @@ namespace UnityEngine
             {
                 return Time.realtimeSinceStartup >= coroutine._resumeAt - 1e-5f;
             }
-            if (waiting is Coroutine other)
-            {
-                return other._done;
-            }
             return true;
         }
 
@@ -719,15 +677,6 @@ namespace UnityEngine
                     continue;
                 }
                 object current = top.Current;
-                if (current is IEnumerator nested)
-                {
-                    coroutine._stack.Push(nested);
-                    continue;
-                }
-                if (current is Coroutine other && other._done)
-                {
-                    continue;
-                }
                 coroutine._waitingFor = current;
                 if (current is WaitForSeconds seconds)
                 {

@@ -15,11 +15,6 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute
-    {
-    }
-
     public class Object
     {
         [NotCloned] private static int _nextInstanceId = 1;
@@ -96,17 +91,17 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Clone(original, null, null, null);
+            return (T)Cloner.Clone(original, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)Cloner.Clone(original, null, position, rotation);
+            return (T)Cloner.Clone(original, position, rotation);
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            return Cloner.Clone(original, null, position, rotation);
+            return Cloner.Clone(original, position, rotation);
         }
 
         internal Object ShallowCopy()
@@ -152,11 +147,6 @@ namespace UnityEngine
         {
             return _gameObject.GetComponentsInChildren<T>(includeInactive);
         }
-
-        public T GetComponentInParent<T>()
-        {
-            return _gameObject.GetComponentInParent<T>();
-        }
     }
 
     public class Behaviour : Component
@@ -173,16 +163,9 @@ namespace UnityEngine
                     return;
                 }
                 _enabled = value;
-                if (this is MonoBehaviour behaviour && _gameObject != null)
+                if (value && this is MonoBehaviour behaviour && _gameObject != null)
                 {
-                    if (value)
-                    {
-                        EngineLoop.Activate(behaviour);
-                    }
-                    else
-                    {
-                        EngineLoop.Deactivate(behaviour, false);
-                    }
+                    EngineLoop.Activate(behaviour);
                 }
             }
         }
@@ -197,7 +180,6 @@ namespace UnityEngine
     {
         [NotCloned] internal bool _awoken;
         [NotCloned] internal bool _started;
-        [NotCloned] internal bool _enableSent;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {

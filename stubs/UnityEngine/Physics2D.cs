@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: plain 2D physics. Gravity for dynamic bodies, axis-aligned box colliders,
-// trigger and collision messages, push-out along the shorter axis so bodies rest on each other, point/ray tests.
+// trigger and collision messages, push-out along the shorter axis so bodies rest on each other, point tests.
 // A dynamic body resting only on top faces that all lie to one side of its centre tips over that edge: it speeds up
 // sideways, away from them, at the gravity's magnitude. An overlap no deeper than the step's vertical approach is a
 // landing, pushed out upwards (a body moving over flush tops is not stopped at their seams); a body on top of another
@@ -20,7 +20,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
         public Rigidbody2D attachedRigidbody
         {
@@ -29,13 +28,13 @@ namespace UnityEngine
 
         internal virtual Vector2 LocalSize { get { return Vector2.one; } }
 
-        // The axis-aligned box: transform position, scale × size (+ offset).
+        // The axis-aligned box: transform position, scale × size.
         internal Rect Box
         {
             get
             {
                 Vector3 scale = transform.lossyScale;
-                Vector3 center = transform.position + new Vector3(offset.x * scale.x, offset.y * scale.y, 0);
+                Vector3 center = transform.position;
                 float w = Math.Abs(LocalSize.x * scale.x);
                 float h = Math.Abs(LocalSize.y * scale.y);
                 return new Rect(center.x - w / 2, center.y - h / 2, w, h);
@@ -69,7 +68,6 @@ namespace UnityEngine
         public ContactPoint2D[] contacts { get; internal set; }
         // The incoming object: the other collider's rigidbody object, or the collider's own object when it has no body.
         public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : (collider != null ? collider.gameObject : null); } }
-        public Transform transform { get { return gameObject != null ? gameObject.transform : null; } }
     }
 
     public struct RaycastHit2D
@@ -395,66 +393,17 @@ namespace UnityEngine
             }
         }
 
-        // A zero direction makes this a point test; otherwise the nearest box the ray enters.
+        // A point test (the game casts with a zero direction only): the first collider that holds the point.
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
         {
-            RaycastHit2D best = new RaycastHit2D();
-            float bestDistance = float.PositiveInfinity;
             foreach (Collider2D collider in ActiveColliders())
             {
-                Rect box = collider.Box;
-                float hitDistance;
-                if (direction.sqrMagnitude == 0)
+                if (collider.OverlapPoint(origin))
                 {
-                    if (!collider.OverlapPoint(origin))
-                    {
-                        continue;
-                    }
-                    hitDistance = 0;
-                }
-                else if (!RayBox(origin, direction.normalized, box, out hitDistance))
-                {
-                    continue;
-                }
-                if (hitDistance < bestDistance)
-                {
-                    bestDistance = hitDistance;
-                    best = new RaycastHit2D { collider = collider };
+                    return new RaycastHit2D { collider = collider };
                 }
             }
-            return best;
-        }
-
-        private static bool RayBox(Vector2 origin, Vector2 direction, Rect box, out float distance)
-        {
-            float tMin = 0;
-            float tMax = float.PositiveInfinity;
-            distance = 0;
-            float[] o = { origin.x, origin.y };
-            float[] d = { direction.x, direction.y };
-            float[] min = { box.xMin, box.yMin };
-            float[] max = { box.xMax, box.yMax };
-            for (int axis = 0; axis < 2; axis++)
-            {
-                if (Math.Abs(d[axis]) < 1e-8f)
-                {
-                    if (o[axis] < min[axis] || o[axis] > max[axis])
-                    {
-                        return false;
-                    }
-                    continue;
-                }
-                float t1 = (min[axis] - o[axis]) / d[axis];
-                float t2 = (max[axis] - o[axis]) / d[axis];
-                tMin = Math.Max(tMin, Math.Min(t1, t2));
-                tMax = Math.Min(tMax, Math.Max(t1, t2));
-                if (tMin > tMax)
-                {
-                    return false;
-                }
-            }
-            distance = tMin;
-            return true;
+            return new RaycastHit2D();
         }
     }
 }

@@ -51,39 +51,19 @@ namespace UnityEngine
             Data.strings.Remove(key);
         }
 
-        public static void DeleteAll()
-        {
-            _store = new Store();
-        }
-
         public static int GetInt(string key)
         {
-            return GetInt(key, 0);
-        }
-
-        public static int GetInt(string key, int defaultValue)
-        {
-            return Data.ints.TryGetValue(key, out int value) ? value : defaultValue;
+            return Data.ints.TryGetValue(key, out int value) ? value : 0;
         }
 
         public static float GetFloat(string key)
         {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            return Data.floats.TryGetValue(key, out float value) ? value : defaultValue;
+            return Data.floats.TryGetValue(key, out float value) ? value : 0f;
         }
 
         public static string GetString(string key)
         {
-            return GetString(key, "");
-        }
-
-        public static string GetString(string key, string defaultValue)
-        {
-            return Data.strings.TryGetValue(key, out string value) ? value : defaultValue;
+            return Data.strings.TryGetValue(key, out string value) ? value : "";
         }
 
         public static void SetInt(string key, int value)

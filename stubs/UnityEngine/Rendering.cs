@@ -8,11 +8,8 @@ namespace UnityEngine
 {
     public enum CameraClearFlags
     {
-        Skybox = 1,
-        Color = 2,
         SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
+        Depth = 3
     }
 
     public sealed class Camera : Behaviour
@@ -70,17 +67,13 @@ namespace UnityEngine
         // The state last asked for; there is no animation playing.
         public string currentState;
 
-        public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = float.NegativeInfinity)
+        public void PlayInFixedTime(string stateName)
         {
             currentState = stateName;
         }
     }
 
-    public class Renderer : Component
-    {
-    }
-
-    public sealed class SpriteRenderer : Renderer
+    public sealed class SpriteRenderer : Component
     {
         public Sprite sprite;
         public Color color = Color.white;
@@ -95,39 +88,23 @@ namespace UnityEngine
     {
         public float duration = 5f;
         public Color startColor = Color.white;
-        internal Burst[] _bursts = new Burst[0];
         internal Vector3 _shapeScale = Vector3.one;
 
-        public EmissionModule emission { get { return new EmissionModule(this); } }
+        public EmissionModule emission { get { return new EmissionModule(); } }
 
         public ShapeModule shape { get { return new ShapeModule(this); } }
 
         public struct Burst
         {
-            public float time;
-            public short minCount;
-            public short maxCount;
-
             public Burst(float time, short count)
             {
-                this.time = time;
-                minCount = count;
-                maxCount = count;
             }
         }
 
         public struct EmissionModule
         {
-            private readonly ParticleSystem _system;
-
-            internal EmissionModule(ParticleSystem system)
-            {
-                _system = system;
-            }
-
             public void SetBursts(Burst[] bursts)
             {
-                _system._bursts = (Burst[])bursts.Clone();
             }
         }
 
@@ -152,11 +129,10 @@ namespace UnityEngine
     {
         public Texture2D texture { get; internal set; }
         public Rect rect { get; internal set; }
-        public Vector2 pivot { get; internal set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
+            return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" };
         }
     }
 
@@ -168,10 +144,8 @@ namespace UnityEngine
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
         RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
+        RGBA32 = 4
     }
 
     public sealed class Texture2D : Texture
@@ -179,9 +153,6 @@ namespace UnityEngine
         private readonly Color32[] _pixels;
 
         public TextureFormat format { get; private set; }
-
-        // The source rectangle of the last ReadPixels (the stand-in renders nothing, so the pixels stay blank).
-        public Rect lastReadSource { get; private set; }
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
         {
@@ -197,7 +168,6 @@ namespace UnityEngine
 
         public void ReadPixels(Rect source, int destX, int destY)
         {
-            lastReadSource = source;
         }
 
         public void Apply()

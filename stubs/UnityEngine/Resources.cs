@@ -11,7 +11,7 @@ namespace UnityEngine
     public static class Resources
     {
         private static readonly Dictionary<(string, Type), Object> _cache = new Dictionary<(string, Type), Object>();
-        private static readonly string[] Extensions = { ".prefab", ".asset", ".json", ".txt", ".bytes", ".png", ".jpg", ".mat", ".wav", ".mp3", ".ogg" };
+        private static readonly string[] Extensions = { ".prefab", ".asset", ".json", ".txt", ".png", ".mat", ".wav" };
 
         internal static int BuildingAsset;
 
@@ -71,10 +71,8 @@ namespace UnityEngine
                     return any || type == typeof(TextAsset) ? typeof(TextAsset) : null;
                 case ".json":
                 case ".txt":
-                case ".bytes":
                     return any || type == typeof(TextAsset) ? typeof(TextAsset) : null;
                 case ".png":
-                case ".jpg":
                     if (type == typeof(Sprite))
                     {
                         return typeof(Sprite);

@@ -10,24 +10,9 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            LoadScene(sceneBuildIndex, LoadSceneMode.Single);
-        }
-
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
         {
             EngineLoop.RequestScene(sceneBuildIndex, mode);
-        }
-
-        public static void LoadScene(string sceneName)
-        {
-            LoadScene(sceneName, LoadSceneMode.Single);
-        }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
-            EngineLoop.RequestScene(EngineLoop.SceneIndex(sceneName), mode);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: JsonUtility.FromJson and the value rules shared with the prefab/asset loader
+// Stand-in for the Unity engine: the prefab/asset loader and its value rules
 // (public and [SerializeField] fields; Vector2/3 as [x, y(, z)] or {x, y, z}; Color as {r, g, b, a}; enums by name or
 // number; arrays and lists; serializable classes as objects; {"ref": "Child/Path"} and {"asset": "path"} in prefabs).
 using System;
@@ -11,28 +11,6 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public static class JsonUtility
-    {
-        public static T FromJson<T>(string json)
-        {
-            return (T)FromJson(json, typeof(T));
-        }
-
-        public static object FromJson(string json, Type type)
-        {
-            if (string.IsNullOrEmpty(json))
-            {
-                return type.IsValueType ? Activator.CreateInstance(type) : null;
-            }
-            object target = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : PrefabLoader.Create(type);
-            using (JsonDocument document = JsonDocument.Parse(json))
-            {
-                PrefabLoader.FillObject(target, document.RootElement, null);
-            }
-            return target;
-        }
-    }
-
     // Builds prefab templates and fills objects from JSON with the value rules above.
     internal static class PrefabLoader
     {
@@ -310,31 +288,11 @@ namespace UnityEngine
                 float[] v = Numbers(value, "x", "y", "z");
                 return new Vector3(v[0], v[1], v[2]);
             }
-            if (type == typeof(Quaternion))
-            {
-                if (value.ValueKind == JsonValueKind.Array && value.GetArrayLength() == 3)
-                {
-                    float[] e = Numbers(value, "x", "y", "z");
-                    return Quaternion.Euler(e[0], e[1], e[2]);
-                }
-                float[] q = Numbers(value, "x", "y", "z", "w");
-                return new Quaternion(q[0], q[1], q[2], q[3]);
-            }
             if (type == typeof(Color))
             {
                 float[] c = Numbers(value, "r", "g", "b", "a");
                 bool hasAlpha = value.ValueKind == JsonValueKind.Array ? value.GetArrayLength() > 3 : value.TryGetProperty("a", out _);
                 return new Color(c[0], c[1], c[2], hasAlpha ? c[3] : 1f);
-            }
-            if (type == typeof(Color32))
-            {
-                float[] c = Numbers(value, "r", "g", "b", "a");
-                return new Color32((byte)c[0], (byte)c[1], (byte)c[2], (byte)c[3]);
-            }
-            if (type == typeof(Rect))
-            {
-                float[] r = Numbers(value, "x", "y", "width", "height");
-                return new Rect(r[0], r[1], r[2], r[3]);
             }
             if (type.IsArray)
             {

@@ -5,13 +5,7 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface IUserProfile
-    {
-        string userName { get; }
-        string id { get; }
-    }
-
-    public interface ILocalUser : IUserProfile
+    public interface ILocalUser
     {
         bool authenticated { get; }
         void Authenticate(Action<bool> callback);
@@ -19,22 +13,16 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IScore
     {
-        string leaderboardID { get; }
         long value { get; }
-        string userID { get; }
         int rank { get; }
     }
 
     public interface IAchievement
     {
-        string id { get; }
-        double percentCompleted { get; }
-        bool completed { get; }
     }
 
     public interface IAchievementDescription
     {
-        string id { get; }
     }
 
     public interface ILeaderboard
@@ -54,7 +42,6 @@ namespace UnityEngine.SocialPlatforms
         void LoadAchievements(Action<IAchievement[]> callback);
         void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback);
         ILeaderboard CreateLeaderboard();
-        void ShowAchievementsUI();
         void ShowLeaderboardUI();
     }
 }
@@ -89,16 +76,6 @@ namespace UnityEngine
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
             Active.ReportProgress(achievementID, progress, callback);
-        }
-
-        public static ILeaderboard CreateLeaderboard()
-        {
-            return Active.CreateLeaderboard();
-        }
-
-        public static void ShowAchievementsUI()
-        {
-            Active.ShowAchievementsUI();
         }
 
         public static void ShowLeaderboardUI()

@@ -110,7 +110,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return _mouse[button] && !_mouseBefore[button]; }
         public static bool GetMouseButtonUp(int button) { return !_mouse[button] && _mouseBefore[button]; }
         public static bool GetKeyDown(KeyCode key) { return _keys.Contains(key) && !_keysBefore.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return !_keys.Contains(key) && _keysBefore.Contains(key); }
 
         internal static void EndFrame()
         {
@@ -139,19 +138,13 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
+        Android = 11
     }
 
     public static class Application
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
         public static string persistentDataPath { get { return EngineLoop.DataPath; } }
         public static int targetFrameRate { get; set; } = -1;
 

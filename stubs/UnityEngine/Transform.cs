@@ -53,12 +53,6 @@ namespace UnityEngine
             set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 lossyScale
         {
             get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
@@ -100,8 +94,6 @@ namespace UnityEngine
                 return t;
             }
         }
-
-        public int childCount { get { return _children.Count; } }
 
         public void SetParent(Transform parent)
         {
@@ -172,16 +164,6 @@ namespace UnityEngine
                 current = next;
             }
             return current;
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (_parent == null)
-            {
-                return;
-            }
-            _parent._children.Remove(this);
-            _parent._children.Insert(Math.Max(0, Math.Min(index, _parent._children.Count)), this);
         }
 
         public IEnumerator GetEnumerator()

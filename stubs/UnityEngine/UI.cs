@@ -19,24 +19,11 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
+    public class Image : Graphic
     {
-    }
-
-    public class Image : MaskableGraphic
-    {
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
         public Sprite sprite;
         public float fillAmount = 1f;
         public bool preserveAspect;
-        public Type type = Type.Simple;
 
         public override void SetNativeSize()
         {
@@ -47,19 +34,16 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
         public TextAnchor alignment = TextAnchor.UpperLeft;
     }
 
-    public class Selectable : UIBehaviour
+    public class Button : UIBehaviour
     {
         public bool interactable = true;
-    }
 
-    public class Button : Selectable
-    {
         public class ButtonClickedEvent : UnityEvent
         {
         }
@@ -69,7 +53,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return _onClick; }
-            set { _onClick = value; }
         }
     }
 
@@ -89,7 +72,6 @@ namespace UnityEngine.UI
         public ScrollRectEvent onValueChanged
         {
             get { return _onValueChanged; }
-            set { _onValueChanged = value; }
         }
 
         // A change of position is reported through onValueChanged, as the engine does.
@@ -126,11 +108,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class LayoutGroup : UIBehaviour
-    {
-    }
-
-    public class GridLayoutGroup : LayoutGroup
+    public class GridLayoutGroup : UIBehaviour
     {
         public Vector2 spacing;
     }

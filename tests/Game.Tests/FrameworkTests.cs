@@ -47,29 +47,6 @@ public class FrameworkTests : IDisposable
     }
 
     [Fact]
-    public void SettingsKeysShareTheStoredKeysOfTheirStrings()
-    {
-        IDataStore db = NewStore();
-        db.SetBool("ads_enabled", false);
-        db.SetBool(SettingsType.SFX, false);
-        db.SetBool(SettingsType.NOTIFICATIONS_ENABLED, false);
-
-        Assert.False(db.GetBool(SettingsType.ADS_ENABLED, true));
-        Assert.False(db.GetBool("key_sndEnabled", true));
-        Assert.False(db.GetBool("notifications_enabled", true));
-    }
-
-    [Fact]
-    public void OneArgumentReadsOfMissingKeys()
-    {
-        IDataStore db = NewStore();
-
-        Assert.True(db.GetBool(SettingsType.SFX));
-        Assert.False(db.GetBool(GameConfig.TUTORIAL_KEY));
-        Assert.Equal(0, db.GetInt(GameConfig.STAR_KEY));
-    }
-
-    [Fact]
     public void SavedValuesComeBackWithTheirTypesAfterARestart()
     {
         IDataStore db = NewStore();
@@ -139,15 +116,19 @@ public class FrameworkTests : IDisposable
     [Fact]
     public void MigrationCopiesTheOldBackupOnceAndMarksItselfDone()
     {
-        SaveOldBackup("highscore||ads_enabled||notifications_enabled", new Dictionary<string, string>
+        // The old keys are copied as strings; the settings read them through their SettingsType.
+        SaveOldBackup("highscore||ads_enabled||key_sndEnabled||notifications_enabled", new Dictionary<string, string>
         {
-            { "highscore", "42" }, { "ads_enabled", "False" }, { "notifications_enabled", "false" }
+            { "highscore", "42" }, { "ads_enabled", "False" }, { "key_sndEnabled", "False" }, { "notifications_enabled", "false" }
         });
         StartGame();
         IDataStore db = GameServices.GetDB();
         Assert.True(db.GetBool("beforeDALRARIODataMigrated", false));
         Assert.Equal(42, db.GetInt(GameConfig.HIGH_SCORE_KEY));
+        // Migrated before the providers start, so the high score service reads the old best.
+        Assert.Equal(42, GameServices.GetHighScoreManager().GetHighScore());
         Assert.False(db.GetBool(SettingsType.ADS_ENABLED, true));
+        Assert.False(db.GetBool(SettingsType.SFX, true));
         Assert.False(db.GetBool(SettingsType.NOTIFICATIONS_ENABLED, true));
 
         SaveOldBackup("star", new Dictionary<string, string> { { "star", "7" } });
@@ -205,27 +186,12 @@ public class FrameworkTests : IDisposable
     [Fact]
     public void JsonRoundTripsTheSaveTypes()
     {
-        GameSaveData game = new GameSaveData
-        {
-            gameState = new GameStateData { score = 35, type = EndlessType.HARD, headStart = "stars" },
-            piecesData = new List<PieceData> { new PieceData { pieceID = 3, position = new CustomVector3(1, -2, 0) } }
-        };
-        GameSaveData gameBack = Json.Deserialize<GameSaveData>(Json.Serialize(game));
-        Assert.Equal(EndlessType.HARD, gameBack.gameState.type);
-        Assert.Equal("stars", gameBack.gameState.headStart);
-        Assert.Equal(-2f, gameBack.piecesData[0].position.y);
-
+        // The run save, the challenge stars and the daily window are read back in the job tests; these are not.
         SkinSaveData skins = new SkinSaveData();
         skins.savedData[4] = true;
         Assert.True(Json.Deserialize<SkinSaveData>(Json.Serialize(skins)).savedData[4]);
 
-        ChallengeSaveData challenges = new ChallengeSaveData();
-        challenges.data["challenge5"] = 3;
-        Assert.Equal(3, Json.Deserialize<ChallengeSaveData>(Json.Serialize(challenges)).data["challenge5"]);
-
         DateTime activation = new DateTime(2026, 1, 2, 3, 4, 5, DateTimeKind.Utc);
-        DailyChallengeState daily = new DailyChallengeState(activation, TimeSpan.FromHours(24));
-        Assert.Equal(daily.expirationTime, Json.Deserialize<DailyChallengeState>(Json.Serialize(daily)).expirationTime);
         RewardedVideoState reward = Json.Deserialize<RewardedVideoState>(Json.Serialize(new RewardedVideoState(activation, TimeSpan.FromMinutes(30), 2)));
         Assert.Equal(2, reward.multiplier);
         Assert.Equal(activation.AddMinutes(30), reward.expirationTime);

@@ -2,33 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Entitas;
-using Host;
-using MenuSystem;
 using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
 public class GameClassesTests
 {
-    [Fact]
-    public void TapOnClickablePieceExplodesItAndAddsFive()
-    {
-        using (GameHarness game = GameHarness.StartGame())
-        {
-            game.Click("PlayButton");
-            game.Wait(1);
-            Entity piece = Pools.core.GetGroup(CoreMatcher.Clickable).GetEntities().First();
-            Vector3 position = piece.view.gameObject.transform.position;
-            int score = Pools.ui.score.value;
-
-            game.Tap(position.x, position.y);
-
-            Assert.False(Pools.core.HasEntity(piece));
-            Assert.Equal(score + 5, Pools.ui.score.value);
-            Assert.Equal(1, Pools.core.gameState.data.blocksDestroyed);
-        }
-    }
-
     [Fact]
     public void PieceLeavingTheBorderIsRemoved()
     {
@@ -83,33 +62,6 @@ public class GameClassesTests
     }
 
     [Fact]
-    public void SavedRunGetsItsPiecesAndScoreBackWhenResumed()
-    {
-        using (GameHarness game = GameHarness.StartGame())
-        {
-            // A run is resumed only after the tutorial.
-            GameServices.GetDB().SetBool(GameConfig.TUTORIAL_KEY, true, false);
-            game.Click("PlayButton");
-            game.Wait(1);
-            Entity tapped = Pools.core.GetGroup(CoreMatcher.Clickable).GetEntities().First();
-            Vector3 tap = tapped.view.gameObject.transform.position;
-            game.Tap(tap.x, tap.y);
-
-            List<string> before = PiecesOf(Main.GetInstance().GetGameModeGameObject());
-            Main.GetInstance().GoToMainMenuFromGame();
-            game.Commands.RunFrames(CommandRunner.FramesAfterCommand);
-            game.Click("PlayButton");
-
-            List<string> restored = Pools.core.GetGroup(CoreMatcher.Transform).GetEntities()
-                .Where(e => e.hasPrefab && (e.prefab.name.StartsWith("piece") || e.prefab.name.StartsWith("target")))
-                .Select(e => e.prefab.name + " " + Point(e.transform.position.x, e.transform.position.y)).ToList();
-            Assert.Equal(5, Pools.ui.score.value);
-            Assert.NotEmpty(before);
-            Assert.All(before, piece => Assert.Contains(piece, restored));
-        }
-    }
-
-    [Fact]
     public void EditorGravityRoundTripRestoresTheLayout()
     {
         using (GameHarness game = GameHarness.StartEditor())
@@ -124,33 +76,6 @@ public class GameClassesTests
             game.Key(KeyCode.G);
 
             Assert.Equal(layout, PiecesOf(editor.gameObject));
-        }
-    }
-
-    [Fact]
-    public void MenuStackPresentsPopsAndKeepsTheRoot()
-    {
-        using (GameHarness game = GameHarness.StartGame())
-        {
-            MenuManager menuManager = Main.GetInstance().menuManager;
-
-            menuManager.PresentMenu(MenuType.Credits);
-            Assert.True(game.Commands.WaitForMenu(MenuType.Credits, 2));
-            Assert.Same(menuManager.rootMenu, menuManager.activeMenu.presentingMenu);
-
-            menuManager.Pop();
-            Assert.Same(menuManager.rootMenu, menuManager.activeMenu);
-
-            menuManager.PresentMenu(MenuType.Credits);
-            Assert.True(game.Commands.WaitForMenu(MenuType.Credits, 2));
-            game.Key(KeyCode.Escape);
-            Assert.Same(menuManager.rootMenu, menuManager.activeMenu);
-
-            // Neither back nor a pop takes the root menu off.
-            game.Key(KeyCode.Escape);
-            menuManager.Pop();
-            Assert.Same(menuManager.rootMenu, menuManager.activeMenu);
-            Assert.True(menuManager.rootMenu.gameObject.activeSelf);
         }
     }
 

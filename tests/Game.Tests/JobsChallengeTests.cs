@@ -72,18 +72,24 @@ public class JobsChallengeTests
             Assert.Equal(2, Pools.core.speedMode.lastCheckPoint);
             Assert.True(Pools.core.speedMode.remainingTime > before);
             game.Wait(1);
-            int depth = (int)(GameConfig.START_POINT - Camera.main.transform.position.y);
-            Assert.Contains("text ScoreText: \"" + depth + "\"", game.Screen());
             Assert.Contains("text StarText: \"" + (stars + 1) + "\"", game.Screen());
 
+            int gameOvers = 0;
+            Pools.core.GetGroup(CoreMatcher.GameOver).OnEntityAdded += (group, entity, index, component) => gameOvers++;
             for (int i = 0; i < 60 && Pools.core.speedMode.remainingTime > 0; i++)
             {
                 game.Wait(0.25f);
             }
+            // Read when the clock has run out: the target may still have been falling a moment before.
+            int depth = (int)(GameConfig.START_POINT - Camera.main.transform.position.y);
+            Assert.Contains("text ScoreText: \"" + depth + "\"", game.Screen());
             Assert.Contains("text EndlessInfoText: \"Time's Up!\"", game.Screen());
+            Assert.False(Pools.core.speedMode.isActive);
             game.Wait(2);
             string end = game.Screen();
             Assert.StartsWith("menu: EndlessGameOver", end);
+            Assert.Equal(1, gameOvers);
+            Assert.Empty(EngineLoop.Exceptions);
             Assert.Contains("text HighScoreText: \"" + depth + "\"", end);
             Assert.Equal(depth, GameServices.GetDB().GetInt(GameConfig.SPEED_HIGH_SCORE_KEY, 0));
         }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Entitas;
 using MenuSystem;
@@ -22,16 +24,28 @@ public class JobsEndlessTests
             Assert.NotEmpty(Pools.core.GetGroup(CoreMatcher.Clickable).GetEntities());
             Assert.Contains("TutorialHand", game.Screen());
 
-            // The tutorial: only the piece of the current step explodes.
+            // The tutorial: a locked piece does not explode; of the tutorial pieces only the current step's is clickable.
+            Entity locked = Pools.core.GetGroup(CoreMatcher.Gravity).GetEntities().First(e => !e.isClickable && !e.isTarget);
+            Tap(game, locked);
+            Assert.True(Pools.core.HasEntity(locked));
             for (int step = 1; step <= GameConfig.NUMBER_OF_TUTORIAL_STEPS; step++)
             {
-                Entity piece = Pools.core.GetGroup(CoreMatcher.TutorialPiece).GetEntities().First(e => e.tutorialPiece.step == step);
+                Entity[] tutorialPieces = Pools.core.GetGroup(CoreMatcher.TutorialPiece).GetEntities();
+                Assert.All(tutorialPieces, e => Assert.Equal(e.tutorialPiece.step == step, e.isClickable));
+                Assert.False(GameServices.GetDB().GetBool(GameConfig.TUTORIAL_KEY, false));
+                Entity piece = tutorialPieces.First(e => e.tutorialPiece.step == step);
                 Tap(game, piece);
+                Assert.False(Pools.core.HasEntity(piece));
                 Assert.Equal(step * 5, Pools.ui.score.value);
+                Assert.Equal(step, Pools.core.gameState.data.blocksDestroyed);
             }
+            // The last step unlocks every piece.
+            Assert.All(Pools.core.GetGroup(CoreMatcher.Gravity).GetEntities().Where(e => !e.isTarget), e => Assert.True(e.isClickable));
             Assert.True(GameServices.GetDB().GetBool(GameConfig.TUTORIAL_KEY, false));
 
             DigTo(game, GameConfig.START_POINT - 12);
+            // Read at rest: the camera follows the falling target a frame behind.
+            WaitUntilTargetRests(game);
             Transform target = Pools.core.targetEntity.view.transform;
             Assert.InRange(Camera.main.transform.position.y, target.position.y - GameConfig.CAMERA_TRACKING_POINT - 0.2f,
                 target.position.y - GameConfig.CAMERA_TRACKING_POINT + 0.2f);
@@ -115,11 +129,13 @@ public class JobsEndlessTests
             Assert.Equal(0, Pools.core.gameState.data.blocksDestroyed);
             Assert.Contains("Target0Prefab(Clone)", game.Screen());
 
+            // Home saves the run as it stands once paused; the target rests, so it stays where it was saved after resuming.
             DigTo(game, GameConfig.START_POINT - 3);
-            game.Wait(2);
+            WaitUntilTargetRests(game);
+            game.Click("PauseButton");
             int score = Pools.ui.score.value;
             float targetY = Pools.core.targetEntity.view.transform.position.y;
-            game.Click("PauseButton");
+            List<string> pieces = PiecesOf(Main.GetInstance().GetGameModeGameObject());
             game.Click("HomeButton");
             Assert.Contains("menu: Main (MainMenu)", game.Screen());
             Assert.Equal(score, GameServices.GetSaveGameManager().LoadGame(EndlessType.NORMAL).gameState.score);
@@ -127,6 +143,12 @@ public class JobsEndlessTests
             game.Click("PlayButton");
             Assert.Equal(score, Pools.ui.score.value);
             Assert.Equal(targetY, Pools.core.targetEntity.view.transform.position.y, 1);
+            // Every piece comes back where it was saved (the position it is made at).
+            List<string> restored = Pools.core.GetGroup(CoreMatcher.Transform).GetEntities()
+                .Where(e => e.hasPrefab && (e.prefab.name.StartsWith("piece") || e.prefab.name.StartsWith("target")))
+                .Select(e => e.prefab.name + " " + Point(e.transform.position.x, e.transform.position.y)).ToList();
+            Assert.NotEmpty(pieces);
+            Assert.All(pieces, piece => Assert.Contains(piece, restored));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
@@ -243,6 +265,45 @@ public class JobsEndlessTests
             game.Tap(target.x, below.view.transform.position.y);
             game.Wait(0.5f);
         }
+    }
+
+    /// <summary>
+    /// Waits until the target has not moved for 0.2 s (a tap may leave it falling or settling).
+    /// </summary>
+    private static void WaitUntilTargetRests(GameHarness game)
+    {
+        for (int i = 0; i < 50; i++)
+        {
+            Vector3 before = Pools.core.targetEntity.view.transform.position;
+            game.Wait(0.2f);
+            Vector3 after = Pools.core.targetEntity.view.transform.position;
+            if (Mathf.Abs(after.x - before.x) + Mathf.Abs(after.y - before.y) < 0.001f)
+            {
+                return;
+            }
+        }
+    }
+
+    private static string Point(float x, float y)
+    {
+        return Math.Round(x, 2).ToString("0.00") + "," + Math.Round(y, 2).ToString("0.00");
+    }
+
+    /// <summary>
+    /// The active Piece children of an object, by pool key and position.
+    /// </summary>
+    private static List<string> PiecesOf(GameObject parent)
+    {
+        List<string> pieces = new List<string>();
+        foreach (Transform child in parent.transform)
+        {
+            Piece piece = child.GetComponent<Piece>();
+            if (piece != null && child.gameObject.activeSelf)
+            {
+                pieces.Add((piece.PieceType == PieceType.PIECE ? "piece" : "target") + piece.PieceId + " " + Point(child.localPosition.x, child.localPosition.y));
+            }
+        }
+        return pieces;
     }
 
     /// <summary>

@@ -100,6 +100,7 @@ public class JobsShopTests
                 game.Restart();
 
                 Assert.True(GameServices.GetStoreManager().hasRemoveAds);
+                Assert.False(GameServices.GetDB().GetBool(SettingsType.ADS_ENABLED, true));
                 Assert.False(MoPub.IsBannerShown);
             }
             finally

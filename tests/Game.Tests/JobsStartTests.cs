@@ -5,13 +5,13 @@ using Xunit;
 
 /// <summary>
 /// Jobs 1 (start), 2 (endless mode selector), 16 (sign-in and leaderboard) and 20 (back button), played from the host's
-/// commands. Job 19 (migration) is covered through the start by ServicesTests and FrameworkTests.
+/// commands. Job 19 (migration) is covered through the start by FrameworkTests.
 /// </summary>
 [Collection("Engine")]
 public class JobsStartTests
 {
     [Fact]
-    public void StartSignsInRequestsTheBannerAndShowsTheMainMenu()
+    public void StartSignsInRequestsTheBannerAndShowsTheMainMenuWithSavedStarsAndHighScore()
     {
         using (GameHarness game = GameHarness.StartGame())
         {
@@ -21,6 +21,12 @@ public class JobsStartTests
             Assert.True(GameServices.GetDB().GetBool("beforeDALRARIODataMigrated", false));
             // The mode selector waits for the finished tutorial.
             Assert.DoesNotContain("buttons0", game.Screen());
+
+            GameServices.GetDB().SetInt(GameConfig.STAR_KEY, 45, true);
+            GameServices.GetDB().SetInt(GameConfig.HIGH_SCORE_KEY, 120, true);
+            game.Restart();
+            Assert.Contains("text StarText: \"45\"", game.Screen());
+            Assert.Contains("text HighScoreText: \"120\"", game.Screen());
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
@@ -72,7 +78,7 @@ public class JobsStartTests
 
             // Played on another device: the service holds more; signing in again brings it in.
             Social.ReportScore(500, "YOUR_LEADERBOARD_ID", null);
-            GameServices.GetGameService().SignOut();
+            ((GameServiceProvider)GameServices.GetGameService()).SignOut();
             game.Click("LeaderBoardButton");
             Assert.Contains("text HighScoreText: \"500\"", game.Screen());
             Assert.Equal(500, GameServices.GetDB().GetInt(GameConfig.HIGH_SCORE_KEY, 0));

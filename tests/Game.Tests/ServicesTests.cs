@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using BrataRen.Framework.Services.Advertising;
 using BrataRen.Framework.Services.HiScore;
-using BrataRen.Framework.Services.StoreSystem;
 using Host;
 using Prime31;
 using UnityEngine;
@@ -13,7 +12,7 @@ using Xunit;
 
 /// <summary>
 /// The services as GameInit starts them (scene 0 as the host loads it). Scene 1 is only recorded, so
-/// these tests see the services alone; the last one plays through the whole game.
+/// these tests see the services alone.
 /// </summary>
 [Collection("Engine")]
 public class ServicesTests : IDisposable
@@ -23,13 +22,11 @@ public class ServicesTests : IDisposable
 
     public ServicesTests()
     {
-        GoogleIAB.testPurchasesSucceed = false;
         ResetEngine();
     }
 
     public void Dispose()
     {
-        GoogleIAB.testPurchasesSucceed = false;
         EngineLoop.Reset();
         try { Directory.Delete(_dataDir, true); } catch (IOException) { }
     }
@@ -50,17 +47,9 @@ public class ServicesTests : IDisposable
         EngineLoop.Run(0.2f);
     }
 
-    private static void SeedOldBackup(string keys, string key, string value)
-    {
-        PlayerPrefs.SetInt("usingBackup-Persistence", 1);
-        PlayerPrefs.SetString("keys-Persistence", keys);
-        PlayerPrefs.SetString(key, value);
-    }
-
     [Fact]
-    public void StartUpStartsEveryServiceMigratesOldDataOnceAndLoadsTheGameScene()
+    public void StartUpStartsEveryServiceAndLoadsTheGameSceneAndTheNextStartKeepsTheUserId()
     {
-        SeedOldBackup("highscore", "highscore", "300");
         StartServices();
 
         Assert.Equal(new[] { 1 }, _loadedScenes);
@@ -69,21 +58,13 @@ public class ServicesTests : IDisposable
         {
             Assert.True(getter.Invoke(null, null) != null, getter.Name + " gave null");
         }
-        Assert.True(GameServices.GetDB().GetBool("beforeDALRARIODataMigrated", false));
-        // Migrated before the providers start, so the high score service reads the old best.
-        Assert.Equal(300, GameServices.GetHighScoreManager().GetHighScore());
         Assert.NotNull(GameServices.GetDailyChallengeManager().GetDailyChallenge());
         Assert.True(GameServices.GetChallengeManager().GetChallengeCount() > 0);
         Assert.True(GameServices.GetStore().didFetchProducts);
         string userId = GameServices.GetUserService().GetUserID();
 
-        // The next start finds the migration done: a later backup value is not copied again.
         ResetEngine();
-        _loadedScenes.Clear();
-        SeedOldBackup("highscore||hardhighscore", "hardhighscore", "77");
         StartServices();
-        Assert.Equal(0, GameServices.GetDB().GetInt(GameConfig.HARD_HIGH_SCORE_KEY, 0));
-        Assert.Equal(300, GameServices.GetHighScoreManager().GetHighScore());
         Assert.Equal(userId, GameServices.GetUserService().GetUserID());
     }
 
@@ -92,15 +73,11 @@ public class ServicesTests : IDisposable
     {
         StartServices();
         HighScoreService highScore = GameServices.GetHighScoreManager();
-        int announced = 0;
-        highScore.AddListener(score => announced++);
 
         highScore.NewScore(120);
         highScore.NewScore(80);
-        highScore.NewScore(120);
 
         Assert.Equal(120, highScore.GetHighScore());
-        Assert.Equal(1, announced);
         Assert.Equal(120, GameServices.GetDB().GetInt(GameConfig.HIGH_SCORE_KEY, 0));
     }
 
@@ -168,36 +145,5 @@ public class ServicesTests : IDisposable
         EngineLoop.Run(0.1f);
         Assert.False(MoPub.IsBannerShown);
         Assert.Equal(0, shown);
-    }
-
-    [Fact]
-    public void StorePurchaseAnswersUnpaidAndRemovesNothing()
-    {
-        StartServices();
-        StoreError? error = null;
-        bool confirmed = false;
-
-        GameServices.GetStore().PurchaseProductWithType(ProductType.REMOVE_ADS, product => confirmed = true, storeError => error = storeError);
-        EngineLoop.Run(0.1f);
-
-        Assert.False(confirmed);
-        Assert.Equal(StoreError.STORE_ERROR, error);
-        Assert.False(GameServices.GetStoreManager().hasRemoveAds);
-    }
-
-    [Fact]
-    public void PaidRemoveAdsPurchaseFromTheMenuRemovesAdsAndTheBanner()
-    {
-        using (GameHarness game = GameHarness.StartGame())
-        {
-            GoogleIAB.testPurchasesSucceed = true;
-            game.Click("RemoveAdsButton");
-            game.Click("BuyButton");
-            game.Wait(0.5f);
-
-            Assert.True(GameServices.GetStoreManager().hasRemoveAds);
-            Assert.False(GameServices.GetDB().GetBool(SettingsType.ADS_ENABLED, true));
-            Assert.False(MoPub.IsBannerShown);
-        }
     }
 }

@@ -1,10 +1,8 @@
-using System.Linq;
-using Entitas;
 using Xunit;
 
 /// <summary>
 /// The game's Entitas systems as the running game joins them: Main runs ScoreSystem and StarSystem on the ui pool, the
-/// endless controllers run the speed-mode and tutorial systems on the core pool.
+/// endless controllers run the speed-mode systems on the core pool.
 /// </summary>
 [Collection("Engine")]
 public class SystemsTests
@@ -32,21 +30,6 @@ public class SystemsTests
     }
 
     [Fact]
-    public void StarSystemSavesEveryChangeOfTheStarTotal()
-    {
-        using (GameHarness game = GameHarness.StartGame())
-        {
-            Pools.ui.starEntity.ReplaceStar(7);
-            game.Commands.RunFrames(1);
-            Assert.Equal(7, GameServices.GetDB().GetInt(GameConfig.STAR_KEY, 0));
-
-            Pools.ui.starEntity.ReplaceStar(2);
-            game.Commands.RunFrames(1);
-            Assert.Equal(2, GameServices.GetDB().GetInt(GameConfig.STAR_KEY, 0));
-        }
-    }
-
-    [Fact]
     public void SpeedCheckpointsAddTheirBonusCappedByTheNextTierAndGiveAStar()
     {
         using (GameHarness game = StartSpeedGame())
@@ -68,59 +51,6 @@ public class SystemsTests
             Assert.Equal(3, Pools.core.speedMode.lastCheckPoint);
             Assert.Equal(13, Pools.core.speedMode.maxSecond);
             Assert.Equal(2, GameServices.GetDB().GetInt(GameConfig.STAR_KEY, 0));
-        }
-    }
-
-    [Fact]
-    public void SpeedTimeRunningOutStopsTheTimerAndRaisesOneGameOver()
-    {
-        using (GameHarness game = StartSpeedGame())
-        {
-            int gameOvers = 0;
-            Pools.core.GetGroup(CoreMatcher.GameOver).OnEntityAdded += (group, entity, index, component) => gameOvers++;
-
-            Pools.core.ReplaceSpeedMode(true, 0.1f, 1, 12);
-            game.Wait(0.5f);
-            Assert.False(Pools.core.speedMode.isActive);
-            Assert.True(Pools.core.speedMode.remainingTime <= 0f);
-            Assert.Equal(1, gameOvers);
-
-            // The end screen comes after the game is torn down: every view unlinked, so the core pool resets cleanly.
-            game.Wait(2f);
-            Assert.Equal(1, gameOvers);
-            Assert.Contains("menu: EndlessGameOver", game.Screen());
-            Assert.DoesNotContain(UnityEngine.EngineLoop.Exceptions, e => e is EntitasException);
-        }
-    }
-
-    [Fact]
-    public void TutorialUnlocksOnePieceAStepAndThenTheWholeLevel()
-    {
-        using (GameHarness game = GameHarness.StartGame())
-        {
-            game.Click("PlayButton");
-            Assert.Equal(1, Pools.core.tutorial.step);
-
-            // A locked piece does not explode.
-            Entity locked = Pools.core.GetGroup(CoreMatcher.Gravity).GetEntities().First(e => !e.isClickable && !e.isTarget);
-            Tap(game, locked);
-            Assert.True(Pools.core.HasEntity(locked));
-            Assert.Equal(1, Pools.core.tutorial.step);
-
-            // Of the three tutorial pieces only the current step's is clickable (levels loaded later come clickable).
-            for (int step = 1; step <= 3; step++)
-            {
-                Entity[] tutorialPieces = Pools.core.GetGroup(CoreMatcher.TutorialPiece).GetEntities();
-                Assert.Equal(4 - step, tutorialPieces.Length);
-                Assert.All(tutorialPieces, e => Assert.Equal(e.tutorialPiece.step == step, e.isClickable));
-                Assert.False(GameServices.GetDB().GetBool(GameConfig.TUTORIAL_KEY, false));
-                Tap(game, tutorialPieces.First(e => e.tutorialPiece.step == step));
-                Assert.Equal(step < 3 ? step + 1 : 5, Pools.core.tutorial.step);
-            }
-
-            // The third explosion moved the step to 4 and at once to 5, unlocking every piece.
-            Assert.All(Pools.core.GetGroup(CoreMatcher.Gravity).GetEntities().Where(e => !e.isTarget), e => Assert.True(e.isClickable));
-            Assert.True(GameServices.GetDB().GetBool(GameConfig.TUTORIAL_KEY, false));
         }
     }
 
@@ -152,11 +82,5 @@ public class SystemsTests
         Pools.core.targetCameraEntity.ReplaceTargetCamera(new CustomVector3(0, y, -GameConfig.LEVEL_HEIGHT));
         // FixedUpdate collects the checkpoint after Main's Update, so StarSystem saves the star in the next frame.
         game.Commands.RunFrames(2);
-    }
-
-    private static void Tap(GameHarness game, Entity piece)
-    {
-        UnityEngine.Vector3 position = piece.view.transform.position;
-        game.Tap(position.x, position.y);
     }
 }

@@ -9,11 +9,8 @@ namespace Entitas.CodeGenerator
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class PoolAttribute : Attribute
     {
-        public readonly string poolName;
-
         public PoolAttribute(string poolName)
         {
-            this.poolName = poolName;
         }
     }
 }

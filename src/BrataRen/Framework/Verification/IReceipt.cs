@@ -5,11 +5,6 @@ namespace BrataRen.Framework.Verification
     /// </summary>
     public interface IReceipt
     {
-        string appId { get; set; }
-        string appVersion { get; set; }
-        string bundleId { get; set; }
-        string productId { get; set; }
-        string receipt { get; set; }
-        string userId { get; set; }
+        string productId { get; }
     }
 }

@@ -13,10 +13,6 @@ namespace BrataRen.Framework.Services.Advertising
 
         private IAnalytics _analytics;
 
-        public AdUtility()
-        {
-        }
-
         public void RegisterProvider(IAnalytics provider)
         {
             _analytics = provider;

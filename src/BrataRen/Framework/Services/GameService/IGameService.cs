@@ -8,8 +8,6 @@ namespace BrataRen.Framework.Services.GameService
         bool isAuthenticated { get; }
 
         void Authenticate();
-        void SignOut();
-        void SyncPlayerData();
 
         void PostScore(long score);
         void ShowLeaderboard();

@@ -1,15 +1,11 @@
-using System;
-
 namespace BrataRen.Framework.Services.HiScore
 {
     /// <summary>
-    /// Keeps the best score; listeners hear of each new best.
+    /// Keeps the best score.
     /// </summary>
     public interface HighScoreService
     {
         void NewScore(int score);
         int GetHighScore();
-        void AddListener(Action<int> listener);
-        void RemoveListener(Action<int> listener);
     }
 }
