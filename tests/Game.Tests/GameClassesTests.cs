@@ -46,11 +46,11 @@ public class GameClassesTests
                 foreach (PieceData piece in LevelManager.LoadEndlessLevel(pattern.challenge).pieces)
                 {
                     float x = pattern.challengePattern == 1 ? -piece.position.x : piece.position.x;
-                    expected.Add(Point(x, piece.position.y + GameConfig.LEVEL_HEIGHT - j * GameConfig.LEVEL_HEIGHT));
+                    expected.Add(GameHarness.Point(x, piece.position.y + GameConfig.LEVEL_HEIGHT - j * GameConfig.LEVEL_HEIGHT));
                 }
             }
             List<string> loaded = Pools.core.GetGroup(CoreMatcher.Clickable).GetEntities()
-                .Select(e => Point(e.transform.position.x, e.transform.position.y)).ToList();
+                .Select(e => GameHarness.Point(e.transform.position.x, e.transform.position.y)).ToList();
 
             Assert.Equal(expected.OrderBy(p => p), loaded.OrderBy(p => p));
             Assert.Equal(challenge.challengePatternData.Count, Pools.core.gameState.data.numberOfLoadedLevels);
@@ -68,37 +68,15 @@ public class GameClassesTests
         {
             LevelEditor editor = LevelEditor.Instance();
             editor.LoadLevel(Resources.Load<TextAsset>("EndlessLevels/level_1").text);
-            List<string> layout = PiecesOf(editor.gameObject);
+            List<string> layout = GameHarness.PiecesOf(editor.gameObject);
 
             game.Key(KeyCode.G);
             game.Wait(1);
-            Assert.NotEqual(layout, PiecesOf(editor.gameObject));
+            Assert.NotEqual(layout, GameHarness.PiecesOf(editor.gameObject));
             game.Key(KeyCode.G);
 
-            Assert.Equal(layout, PiecesOf(editor.gameObject));
+            Assert.Equal(layout, GameHarness.PiecesOf(editor.gameObject));
         }
     }
 
-    private static string Point(float x, float y)
-    {
-        return Math.Round(x, 2).ToString("0.00") + "," + Math.Round(y, 2).ToString("0.00");
-    }
-
-    /// <summary>
-    /// The Piece children of an object, by pool key and position, in child order.
-    /// </summary>
-    private static List<string> PiecesOf(GameObject parent)
-    {
-        List<string> pieces = new List<string>();
-        foreach (Transform child in parent.transform)
-        {
-            Piece piece = child.GetComponent<Piece>();
-            if (piece != null && child.gameObject.activeSelf)
-            {
-                string key = (piece.PieceType == PieceType.PIECE ? "piece" : "target") + piece.PieceId;
-                pieces.Add(key + " " + Point(child.localPosition.x, child.localPosition.y));
-            }
-        }
-        return pieces;
-    }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using BrataRen.Framework.Bridge;
@@ -81,5 +82,27 @@ public sealed class GameHarness : IDisposable
     {
         EngineLoop.Reset();
         try { Directory.Delete(DataDir, true); } catch (IOException) { }
+    }
+
+    public static string Point(float x, float y)
+    {
+        return Math.Round(x, 2).ToString("0.00") + "," + Math.Round(y, 2).ToString("0.00");
+    }
+
+    /// <summary>
+    /// The active Piece children of an object, by pool key and local position (two decimals), in child order.
+    /// </summary>
+    public static List<string> PiecesOf(GameObject parent)
+    {
+        List<string> pieces = new List<string>();
+        foreach (Transform child in parent.transform)
+        {
+            Piece piece = child.GetComponent<Piece>();
+            if (piece != null && child.gameObject.activeSelf)
+            {
+                pieces.Add((piece.PieceType == PieceType.PIECE ? "piece" : "target") + piece.PieceId + " " + Point(child.localPosition.x, child.localPosition.y));
+            }
+        }
+        return pieces;
     }
 }

@@ -135,7 +135,7 @@ public class JobsEndlessTests
             game.Click("PauseButton");
             int score = Pools.ui.score.value;
             float targetY = Pools.core.targetEntity.view.transform.position.y;
-            List<string> pieces = PiecesOf(Main.GetInstance().GetGameModeGameObject());
+            List<string> pieces = GameHarness.PiecesOf(Main.GetInstance().GetGameModeGameObject());
             game.Click("HomeButton");
             Assert.Contains("menu: Main (MainMenu)", game.Screen());
             Assert.Equal(score, GameServices.GetSaveGameManager().LoadGame(EndlessType.NORMAL).gameState.score);
@@ -146,7 +146,7 @@ public class JobsEndlessTests
             // Every piece comes back where it was saved (the position it is made at).
             List<string> restored = Pools.core.GetGroup(CoreMatcher.Transform).GetEntities()
                 .Where(e => e.hasPrefab && (e.prefab.name.StartsWith("piece") || e.prefab.name.StartsWith("target")))
-                .Select(e => e.prefab.name + " " + Point(e.transform.position.x, e.transform.position.y)).ToList();
+                .Select(e => e.prefab.name + " " + GameHarness.Point(e.transform.position.x, e.transform.position.y)).ToList();
             Assert.NotEmpty(pieces);
             Assert.All(pieces, piece => Assert.Contains(piece, restored));
             Assert.Empty(EngineLoop.Exceptions);
@@ -282,28 +282,6 @@ public class JobsEndlessTests
                 return;
             }
         }
-    }
-
-    private static string Point(float x, float y)
-    {
-        return Math.Round(x, 2).ToString("0.00") + "," + Math.Round(y, 2).ToString("0.00");
-    }
-
-    /// <summary>
-    /// The active Piece children of an object, by pool key and position.
-    /// </summary>
-    private static List<string> PiecesOf(GameObject parent)
-    {
-        List<string> pieces = new List<string>();
-        foreach (Transform child in parent.transform)
-        {
-            Piece piece = child.GetComponent<Piece>();
-            if (piece != null && child.gameObject.activeSelf)
-            {
-                pieces.Add((piece.PieceType == PieceType.PIECE ? "piece" : "target") + piece.PieceId + " " + Point(child.localPosition.x, child.localPosition.y));
-            }
-        }
-        return pieces;
     }
 
     /// <summary>
