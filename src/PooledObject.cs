@@ -6,7 +6,7 @@ public class PooledObject : MonoBehaviour
     public string objectKey;
 
     /// <summary>
-    /// Made kinematic before going back to the pool, so forces stop acting on it.
+    /// Made kinematic and stopped before going back to the pool, so forces stop acting on it and its next use starts at rest.
     /// </summary>
     public void ReturnObject()
     {
@@ -15,6 +15,8 @@ public class PooledObject : MonoBehaviour
         if (rg != null)
         {
             rg.isKinematic = true;
+            rg.velocity = Vector2.zero;
+            rg.angularVelocity = 0;
         }
 
         ObjectPool.GetInstance().ReturnObject(gameObject, objectKey);

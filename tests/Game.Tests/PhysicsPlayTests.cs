@@ -45,6 +45,17 @@ public class PhysicsPlayTests
 
             Assert.True(game.Commands.WaitForMenu(MenuType.EndlessGameOver, 15), game.Screen());
             Assert.True(-side * ball.position.x > 4.5f, "ball at " + ball.position);
+
+            // The next run's ball, the same pooled object, starts at rest where the level puts it.
+            game.Wait(0.1f);
+            game.Click("RestartButton");
+            game.Wait(0.3f);
+            Vector3 start = Pools.core.targetEntity.view.transform.position;
+            game.Wait(1);
+            Vector3 after = Pools.core.targetEntity.view.transform.position;
+            Assert.Equal(0, start.x);
+            Assert.Equal(0, after.x);
+            Assert.Equal(start.y, after.y, 1);
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
