@@ -17,7 +17,7 @@ public class CustomPopupMenu : Menu
     private void Awake()
     {
         CloseButton.onClick.AddListener(OnClose);
-        OkButton.onClick.RemoveListener(OnClose);
+        OkButton.onClick.AddListener(OnClose);
     }
 
     void OnDestroy()

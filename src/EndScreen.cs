@@ -49,6 +49,15 @@ public class EndScreen : Menu
         _menuManager.PresentMenu(MenuType.Main);
     }
 
+    /// <summary>
+    /// Back leaves for home as the home button does: the game under this screen is over.
+    /// </summary>
+    internal override bool HandleBackButton()
+    {
+        OnHomeButton();
+        return true;
+    }
+
     private void OnRestart()
     {
         DeleteTextures();

@@ -92,7 +92,8 @@ public class JobsShopTests
                 Assert.False(GameServices.GetStoreManager().hasRemoveAds);
                 Assert.True(MoPub.IsBannerShown);
 
-                game.Click("CloseButton");
+                game.Click("OkButton");
+                Assert.Contains("menu: RemoveAds", game.Screen());
                 GoogleIAB.testPurchasesSucceed = true;
                 game.Click("BuyButton");
                 game.Wait(0.5f);

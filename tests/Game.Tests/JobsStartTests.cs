@@ -1,5 +1,6 @@
 using System.Linq;
 using BrataRen.Framework.Services.Database;
+using MenuSystem;
 using UnityEngine;
 using Xunit;
 
@@ -111,6 +112,19 @@ public class JobsStartTests
             game.Key(KeyCode.Escape);
             Assert.Contains("menu: InGame", game.Screen());
             Assert.Equal(1f, Time.timeScale);
+
+            // On the end screen of a speed game whose time ran out, back goes home.
+            GameServices.GetDB().SetBool(GameConfig.TUTORIAL_KEY, true, true);
+            game.Restart();
+            game.Click("buttons2");
+            game.Click("PlayButton");
+            game.Wait(1);
+            Vector3 target = Pools.core.targetEntity.view.transform.position;
+            game.Tap(target.x, target.y - 0.7f);
+            Assert.True(game.Commands.WaitForMenu(MenuType.EndlessGameOver, 30), game.Screen());
+            game.Key(KeyCode.Escape);
+            Assert.Contains("menu: Main", game.Screen());
+            Assert.Empty(EngineLoop.Exceptions);
         }
     }
 }
