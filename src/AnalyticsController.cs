@@ -1,3 +1,4 @@
+using Entitas;
 using UnityEngine;
 
 /// <summary>
@@ -13,6 +14,23 @@ public class AnalyticsController : MonoBehaviour
     private void Awake()
     {
         lastStarValue = Pools.ui.star.value;
+        Pools.core.GetGroup(CoreMatcher.SpeedMode).OnEntityAdded += OnSpeedModeChanged;
+    }
+
+    private void OnDestroy()
+    {
+        Pools.core.GetGroup(CoreMatcher.SpeedMode).OnEntityAdded -= OnSpeedModeChanged;
+    }
+
+    /// <summary>
+    /// Copied as the timer changes, so the reward snapshot taken right after a checkpoint holds its new figures.
+    /// </summary>
+    private void OnSpeedModeChanged(Group group, Entity entity, int index, IComponent component)
+    {
+        GameStateData data = Pools.core.gameState.data;
+        data.isSpeedModeActive = entity.speedMode.isActive;
+        data.remainingTime = entity.speedMode.remainingTime;
+        data.lastCheckpointID = entity.speedMode.lastCheckPoint;
     }
 
     private void Update()
@@ -60,13 +78,6 @@ public class AnalyticsController : MonoBehaviour
         }
 
         data.score = Pools.ui.score.value;
-
-        if (Pools.core.hasSpeedMode)
-        {
-            data.isSpeedModeActive = Pools.core.speedMode.isActive;
-            data.remainingTime = Pools.core.speedMode.remainingTime;
-            data.lastCheckpointID = Pools.core.speedMode.lastCheckPoint;
-        }
 
         // The temp score is the running score of the mode's saved run; once the last call has
         // triggered the save is deleted, and the temp score with it.

@@ -158,27 +158,32 @@ public class JobsEndlessTests
     {
         using (GameHarness game = StartAfterTutorial(0))
         {
+            game.Click("buttons2");
             game.Click("PlayButton");
-            // Two depth stars: the second makes the first one's snapshot the continue point.
-            DigTo(game, GameConfig.START_POINT - 23);
+            game.Wait(1);
+            // Two checkpoints: the second makes the first one's snapshot the continue point.
+            for (int i = 0; i < 40 && Pools.ui.star.value < 2; i++)
+            {
+                DigTo(game, Pools.core.targetEntity.view.transform.position.y - 1);
+            }
             Assert.Equal(2, Pools.ui.star.value);
-            int score = Pools.ui.score.value;
 
-            CrossBorder(game);
-            Assert.Contains("menu: RVPopup (RVPopupMenu)", game.Screen());
+            Assert.True(game.Commands.WaitForMenu(MenuType.RVPopup, 40), game.Screen());
+            game.Wait(0.1f);
+            float lostAt = Pools.core.targetEntity.view.transform.position.y;
             game.Click("YesButton");
             game.Wait(1);
 
-            Assert.Contains("menu: InGame (InGameMenu)", game.Screen());
-            Assert.Equal(score, Pools.ui.score.value);
+            // The run goes on from checkpoint 1's snapshot: checkpoint 2 is next, and checkpoint 1 does not pay again.
+            Assert.Contains("menu: InGameSpeed (InGameSpeedMenu)", game.Screen());
+            Assert.Equal(2, Pools.core.speedMode.lastCheckPoint);
+            Assert.Equal(2, Pools.ui.star.value);
             Vector3 target = Pools.core.targetEntity.view.transform.position;
             Assert.Equal(0, target.x);
-            Assert.InRange(target.y, GameConfig.START_POINT - 20, GameConfig.START_POINT - 8);
+            Assert.InRange(target.y, lostAt + 1, GameConfig.START_POINT - 2);
 
-            // One continue a run: the next loss goes straight to the end screen.
-            CrossBorder(game);
-            Assert.DoesNotContain("RVPopup", game.Screen());
-            Assert.True(game.Commands.WaitForMenu(MenuType.EndlessGameOver, 5), game.Screen());
+            // One continue a run: the next time-up goes straight to the end screen.
+            Assert.True(game.Commands.WaitForMenu(MenuType.EndlessGameOver, 40), game.Screen());
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
