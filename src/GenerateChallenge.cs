@@ -79,8 +79,9 @@ public class GenerateChallenge : MonoBehaviour
 
             
             Debug.Log(challenges == null);
-            // Challenges are added only in memory and are not written anywhere here.
+            // Challenges are added in memory; the whole catalog is logged as JSON after the loop.
             challenges.challengeData.Add(challengeData);
         }
+        Debug.Log(JsonConvert.SerializeObject(challenges));
     }   
 }

@@ -90,14 +90,6 @@ namespace UnityEngine
             {
                 RunStart(behaviour);
             }
-            foreach (MonoBehaviour behaviour in _behaviours.ToArray())
-            {
-                if (behaviour._started && behaviour.isActiveAndEnabled && !behaviour._destroyed)
-                {
-                    Send(behaviour, "Update");
-                }
-            }
-
             _fixedAccumulator += Time.deltaTime;
             while (_fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
             {
@@ -112,6 +104,14 @@ namespace UnityEngine
                 }
                 Physics2D.Step(Time.fixedDeltaTime);
                 Time.EndFixedStep();
+            }
+
+            foreach (MonoBehaviour behaviour in _behaviours.ToArray())
+            {
+                if (behaviour._started && behaviour.isActiveAndEnabled && !behaviour._destroyed)
+                {
+                    Send(behaviour, "Update");
+                }
             }
 
             RunCoroutines(false);

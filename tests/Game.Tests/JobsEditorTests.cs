@@ -1,5 +1,5 @@
 using System.Linq;
-using System.Reflection;
+using BrataRen.Six.Util;
 using UnityEngine;
 using Xunit;
 
@@ -43,6 +43,15 @@ public class JobsEditorTests
             game.Commands.Execute("down Piece1Prefab");
             game.Commands.Execute("up");
             Assert.DoesNotContain("Piece1Prefab(Clone)", game.Screen());
+
+            // G, G in a row: the pieces put back do not meet the falling ones they replace.
+            game.Key(KeyCode.G);
+            game.Commands.Execute("down Target0Prefab");
+            game.Commands.Execute("move 1.5 4.5");
+            game.Commands.Execute("up");
+            game.Key(KeyCode.G);
+            game.Key(KeyCode.G);
+            Assert.Contains("Target0Prefab(Clone) (1.5, 4.5)", game.Screen());
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
@@ -52,9 +61,8 @@ public class JobsEditorTests
     {
         using (GameHarness game = GameHarness.StartEditor())
         {
-            GenerateChallenge generator = GameObject.Find("GenerateChallenge").GetComponent<GenerateChallenge>();
-            ChallengeGenerator catalog = (ChallengeGenerator)typeof(GenerateChallenge)
-                .GetField("challenges", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(generator);
+            // The generated catalog, logged once as one line of JSON.
+            ChallengeGenerator catalog = Json.Deserialize<ChallengeGenerator>(EngineLoop.LogLines.Single(line => line.StartsWith("{\"challengeData\"")));
 
             // The shipped catalog first, then the generated entries after it.
             int shipped = catalog.challengeData.Count - 99;
