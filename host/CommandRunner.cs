@@ -77,7 +77,7 @@ namespace Host
             {
                 output.WriteLine("error: " + exception);
             }
-            return !EngineLoop.QuitRequested;
+            return true;
         }
 
         public void RunFrames(int count)

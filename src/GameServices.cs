@@ -54,17 +54,10 @@ public static class GameServices
     /// The database comes first and the old data is migrated into it before any provider wakes, since
     /// the providers read their saved state in Awake and Start. Then every Awake, then every Start in
     /// the order the providers need each other: the store before StoreManager, ads before
-    /// RewardedVideoManager, notifications before DailyChallengeManager, skins before themes. A new
-    /// Initialize (after an engine restart) replaces every service, and first unhooks the previous ad
-    /// adapter from the ad SDK's static events.
+    /// RewardedVideoManager, notifications before DailyChallengeManager, skins before themes.
     /// </summary>
     public static void Initialize(Action onComplete)
     {
-        if (_advertising != null)
-        {
-            _advertising.Destroy();
-        }
-
         _analytics = new LogAnalyticsProvider();
         ServiceLocator.Instance.Register<IAnalyticsService>(_analytics);
 

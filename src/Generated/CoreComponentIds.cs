@@ -30,10 +30,9 @@ public static class CoreComponentIds
     public const int Target = 22;
     public const int TargetCamera = 23;
     public const int Transform = 24;
-    public const int TriggerHighScore = 25;
-    public const int Tutorial = 26;
-    public const int TutorialPiece = 27;
-    public const int View = 28;
+    public const int Tutorial = 25;
+    public const int TutorialPiece = 26;
+    public const int View = 27;
 
-    public const int TotalComponents = 29;
+    public const int TotalComponents = 28;
 }

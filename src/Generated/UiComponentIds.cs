@@ -13,8 +13,7 @@ public static class UiComponentIds
     public const int Score = 5;
     public const int Star = 6;
     public const int TriggerFinishChallenge = 7;
-    public const int TriggerHighScore = 8;
-    public const int TriggerLastCall = 9;
+    public const int TriggerLastCall = 8;
 
-    public const int TotalComponents = 10;
+    public const int TotalComponents = 9;
 }

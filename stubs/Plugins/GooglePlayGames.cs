@@ -16,11 +16,6 @@ namespace GooglePlayGames.BasicApi
     {
         public string Id;
         public double PercentCompleted;
-
-        public bool IsUnlocked
-        {
-            get { return PercentCompleted >= 100.0; }
-        }
     }
 }
 
@@ -71,11 +66,6 @@ namespace GooglePlayGames
         public void SetDefaultLeaderboardForUI(string leaderboardId)
         {
             _defaultLeaderboardForUI = leaderboardId;
-        }
-
-        public void Authenticate(ILocalUser user, Action<bool> callback)
-        {
-            _localUser.Authenticate(callback);
         }
 
         public void SignOut()
@@ -226,11 +216,6 @@ namespace GooglePlayGames
             get { return "local-player"; }
         }
 
-        public string userName
-        {
-            get { return "Player"; }
-        }
-
         public void Authenticate(Action<bool> callback)
         {
             _authenticated = true;
@@ -309,21 +294,6 @@ namespace GooglePlayGames
         internal PlayGamesAchievement(Achievement achievement)
         {
             _achievement = achievement;
-        }
-
-        public string id
-        {
-            get { return _achievement.Id; }
-        }
-
-        public double percentCompleted
-        {
-            get { return _achievement.PercentCompleted; }
-        }
-
-        public bool completed
-        {
-            get { return _achievement.IsUnlocked; }
         }
     }
 }

@@ -31,8 +31,6 @@ namespace UnityEngine
 
         public static Action<int> LoadSceneHandler;
 
-        public static bool QuitRequested { get; internal set; }
-
         // How many times Reset has run (0 at start): lets plugins drop work that belongs to an earlier run.
         public static int ResetCount { get; private set; }
 
@@ -156,7 +154,6 @@ namespace UnityEngine
             _fixedAccumulator = 0;
             _suspendActivation = 0;
             OnFrame = null;
-            QuitRequested = false;
             Time.Reset();
             Input.Reset();
             PlayerPrefs.ClearCache();

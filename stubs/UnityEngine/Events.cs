@@ -9,7 +9,6 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        public abstract void RemoveAllListeners();
     }
 
     public class UnityEvent : UnityEventBase
@@ -26,7 +25,7 @@ namespace UnityEngine.Events
             _listeners.Remove(call);
         }
 
-        public override void RemoveAllListeners()
+        public void RemoveAllListeners()
         {
             _listeners.Clear();
         }
@@ -52,11 +51,6 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0> call)
         {
             _listeners.Remove(call);
-        }
-
-        public override void RemoveAllListeners()
-        {
-            _listeners.Clear();
         }
 
         public void Invoke(T0 arg0)

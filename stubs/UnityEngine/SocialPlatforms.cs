@@ -37,11 +37,9 @@ namespace UnityEngine.SocialPlatforms
     {
         ILocalUser localUser { get; }
         void ReportScore(long score, string board, Action<bool> callback);
-        void LoadScores(ILeaderboard board, Action<bool> callback);
         void ReportProgress(string achievementID, double progress, Action<bool> callback);
         void LoadAchievements(Action<IAchievement[]> callback);
         void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback);
-        ILeaderboard CreateLeaderboard();
         void ShowLeaderboardUI();
     }
 }
@@ -64,13 +62,6 @@ namespace UnityEngine
         public static void ReportScore(long score, string board, Action<bool> callback)
         {
             Active.ReportScore(score, board, callback);
-        }
-
-        public static void LoadScores(string leaderboardID, Action<IScore[]> callback)
-        {
-            ILeaderboard board = Active.CreateLeaderboard();
-            board.id = leaderboardID;
-            Active.LoadScores(board, (bool ok) => callback(board.scores));
         }
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)

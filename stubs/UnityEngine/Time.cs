@@ -57,22 +57,16 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127,
+        B = 98,
+        D = 100,
+        G = 103,
+        M = 109,
+        R = 114,
         UpArrow = 273,
         DownArrow = 274,
         RightArrow = 275,
-        LeftArrow = 276,
-        Mouse0 = 323,
-        Mouse1 = 324,
-        Mouse2 = 325
+        LeftArrow = 276
     }
 
     // The host and the tests set the input for the coming frame; Down/Up come from the change between frames.
@@ -151,13 +145,6 @@ namespace UnityEngine
         public static void OpenURL(string url)
         {
             EngineLoop.Log("Application.OpenURL(" + url + ")");
-        }
-
-        public static void Quit()
-        {
-            EngineLoop.Log("Application.Quit()");
-            EngineLoop.QuitRequested = true;
-            EngineLoop.Quit();
         }
     }
 

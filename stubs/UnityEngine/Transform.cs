@@ -176,8 +176,7 @@ namespace UnityEngine
     {
         public enum Axis
         {
-            Horizontal,
-            Vertical
+            Horizontal
         }
 
         private Vector2 _sizeDelta = new Vector2(100, 100);

@@ -13,10 +13,6 @@ namespace UnityEngine.UI
         {
             get { return EngineLoop.MakeRectTransform(gameObject); }
         }
-
-        public virtual void SetNativeSize()
-        {
-        }
     }
 
     public class Image : Graphic
@@ -25,7 +21,7 @@ namespace UnityEngine.UI
         public float fillAmount = 1f;
         public bool preserveAspect;
 
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             if (sprite != null)
             {

@@ -46,10 +46,15 @@ public sealed class GameHarness : IDisposable
 
     /// <summary>
     /// What a new process starts without: the engine's state and the game's static event handlers (a menu destroyed while
-    /// showing, such as the end screen, keeps its EventBridge handlers, and the next game's publish would reach them first).
+    /// showing, such as the end screen, keeps its EventBridge handlers, and the next game's publish would reach them first;
+    /// the last game's ad adapter stays hooked to the ad SDK's static events).
     /// </summary>
     private static void ResetApp()
     {
+        if (GameServices.GetAdvertising() != null)
+        {
+            GameServices.GetAdvertising().Destroy();
+        }
         EngineLoop.Reset();
         object handlers = typeof(EventBridge<GameEvent>).GetField("_handlers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         ((System.Collections.IDictionary)handlers).Clear();

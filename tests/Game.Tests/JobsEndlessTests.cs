@@ -144,8 +144,8 @@ public class JobsEndlessTests
             Assert.Equal(score, Pools.ui.score.value);
             Assert.Equal(targetY, Pools.core.targetEntity.view.transform.position.y, 1);
             // Every piece comes back where it was saved (the position it is made at).
-            List<string> restored = Pools.core.GetGroup(CoreMatcher.Transform).GetEntities()
-                .Where(e => e.hasPrefab && (e.prefab.name.StartsWith("piece") || e.prefab.name.StartsWith("target")))
+            List<string> restored = Pools.core.GetGroup(Matcher.AllOf(CoreMatcher.Prefab, CoreMatcher.Transform)).GetEntities()
+                .Where(e => (e.prefab.name.StartsWith("piece") || e.prefab.name.StartsWith("target")))
                 .Select(e => e.prefab.name + " " + GameHarness.Point(e.transform.position.x, e.transform.position.y)).ToList();
             Assert.NotEmpty(pieces);
             Assert.All(pieces, piece => Assert.Contains(piece, restored));

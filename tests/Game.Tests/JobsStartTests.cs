@@ -1,7 +1,9 @@
 using System.Linq;
 using BrataRen.Framework.Services.Database;
+using GooglePlayGames;
 using MenuSystem;
 using UnityEngine;
+using UnityEngine.SocialPlatforms;
 using Xunit;
 
 /// <summary>
@@ -70,9 +72,10 @@ public class JobsStartTests
         {
             GameServices.GetDB().SetInt(GameConfig.HIGH_SCORE_KEY, 120, true);
             game.Restart();
-            long posted = 0;
-            Social.LoadScores("YOUR_LEADERBOARD_ID", scores => posted = scores.Single().value);
-            Assert.Equal(120, posted);
+            ILeaderboard board = PlayGamesPlatform.Instance.CreateLeaderboard();
+            board.id = "YOUR_LEADERBOARD_ID";
+            board.LoadScores(ok => { });
+            Assert.Equal(120, board.localUserScore.value);
 
             game.Click("LeaderBoardButton");
             Assert.Contains("[PlayGamesPlatform] Showing the leaderboard UI: YOUR_LEADERBOARD_ID.", EngineLoop.LogLines);
@@ -103,7 +106,6 @@ public class JobsStartTests
             game.Key(KeyCode.Escape);
             Assert.Contains("AndroidJavaObject(com.unity3d.player.UnityPlayer.currentActivity).moveTaskToBack(True)", EngineLoop.LogLines);
             Assert.Contains("menu: Main", game.Screen());
-            Assert.False(EngineLoop.QuitRequested);
 
             // In a game, back pauses and back again resumes.
             game.Click("PlayButton");

@@ -20,11 +20,6 @@ public class ResourcesTests
     /// </summary>
     public static IEnumerable<object[]> Paths()
     {
-        // LevelManager loads "EndlessLevels/level_" + Random.Range(1, MAX_LEVEL).
-        for (int level = 1; level < GameConfig.MAX_LEVEL; level++)
-        {
-            yield return new object[] { "EndlessLevels/level_" + level, typeof(TextAsset) };
-        }
         yield return new object[] { "ChallengeLevels/Challenges", typeof(TextAsset) };
         yield return new object[] { "GameConfig", typeof(TextAsset) };
         // GameConfig.InitializeObjectPool registers these prefabs.

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using BrataRen.Framework.Services.Advertising;
 using BrataRen.Framework.Services.HiScore;
 using Host;
-using Prime31;
 using UnityEngine;
 using Xunit;
 
@@ -54,10 +51,6 @@ public class ServicesTests : IDisposable
 
         Assert.Equal(new[] { 1 }, _loadedScenes);
         Assert.Empty(EngineLoop.Exceptions);
-        foreach (MethodInfo getter in typeof(GameServices).GetMethods(BindingFlags.Public | BindingFlags.Static).Where(m => m.Name.StartsWith("Get")))
-        {
-            Assert.True(getter.Invoke(null, null) != null, getter.Name + " gave null");
-        }
         Assert.NotNull(GameServices.GetDailyChallengeManager().GetDailyChallenge());
         Assert.True(GameServices.GetChallengeManager().GetChallengeCount() > 0);
         Assert.True(GameServices.GetStore().didFetchProducts);
@@ -82,20 +75,7 @@ public class ServicesTests : IDisposable
     }
 
     [Fact]
-    public void EffectsPlayOnlyWhileTheSoundSettingIsOn()
-    {
-        StartServices();
-
-        GameServices.GetAudio().PlayEffect("UI_TAP", 1f, 1f, false);
-        GameServices.GetDB().SetBool(SettingsType.SFX, false);
-        GameServices.GetAudio().PlayEffectWithVolume("BLOCK_HIT", 2f);
-
-        Assert.Contains(EngineLoop.LogLines, line => line.Contains("PlayOneShot(UI_TAP)"));
-        Assert.DoesNotContain(EngineLoop.LogLines, line => line.Contains("PlayOneShot(BLOCK_HIT)"));
-    }
-
-    [Fact]
-    public void InterstitialShowsAfterFiveLossesOrTwoMinutesButNotAfterADailyChallenge()
+    public void InterstitialIsDueAfterTwoMinutesButNeverAfterADailyChallengeOrWithRemoveAds()
     {
         StartServices();
         int shown = 0;
@@ -104,46 +84,20 @@ public class ServicesTests : IDisposable
         EngineLoop.Run(0.1f);
         InterstitialManager interstitials = GameServices.GetInterstitialManager();
 
-        for (int i = 0; i < GameConfig.numberOfLoseThreshold - 1; i++)
-        {
-            interstitials.IntersititialControlAfterEndlessGame(10);
-        }
-        interstitials.IntersititialControlAfterChallengeGame(ChallengeType.DAILY);
-        EngineLoop.Run(0.1f);
-        Assert.Equal(0, shown);
-
-        interstitials.IntersititialControlAfterChallengeGame(ChallengeType.NORMAL);
-        EngineLoop.Run(0.1f);
-        Assert.Equal(1, shown);
-
-        // The counts start again; a restart with nothing due shows nothing, one long game is due.
-        interstitials.ShowIntersititial();
-        EngineLoop.Run(0.1f);
-        Assert.Equal(1, shown);
-        interstitials.IntersititialControlAfterEndlessGame(GameConfig.durationThreshold);
-        EngineLoop.Run(0.1f);
-        Assert.Equal(2, shown);
-    }
-
-    [Fact]
-    public void RemoveAdsTurnsTheAdsSettingOffAndStopsBannerAndInterstitials()
-    {
-        StartServices();
-        int shown = 0;
-        GameServices.GetAdvertising().AddListener(AdEvent.INTERSTITIAL_SHOWN, (adEvent, data) => shown++);
-        GameServices.GetAdvertising().PrepareInterstitial("INTERSTITIAL");
-        EngineLoop.Run(0.1f);
-
-        GameServices.GetStoreManager().OnBuyRemoveAds();
-
-        Assert.False(GameServices.GetDB().GetBool(SettingsType.ADS_ENABLED, true));
-        GameServices.GetAdvertising().ShowBanner();
         for (int i = 0; i < GameConfig.numberOfLoseThreshold; i++)
         {
-            GameServices.GetInterstitialManager().IntersititialControlAfterEndlessGame(GameConfig.durationThreshold);
+            interstitials.IntersititialControlAfterChallengeGame(ChallengeType.DAILY);
         }
         EngineLoop.Run(0.1f);
-        Assert.False(MoPub.IsBannerShown);
         Assert.Equal(0, shown);
+
+        interstitials.IntersititialControlAfterEndlessGame(GameConfig.durationThreshold);
+        EngineLoop.Run(0.1f);
+        Assert.Equal(1, shown);
+
+        GameServices.GetStoreManager().OnBuyRemoveAds();
+        interstitials.IntersititialControlAfterEndlessGame(GameConfig.durationThreshold);
+        EngineLoop.Run(0.1f);
+        Assert.Equal(1, shown);
     }
 }

@@ -5,7 +5,6 @@ public static class PrefabComponentGeneratedExtension
     extension(Entitas.Entity entity)
     {
         public PrefabComponent prefab => (PrefabComponent)entity.GetComponent(CoreComponentIds.Prefab);
-        public bool hasPrefab => entity.HasComponent(CoreComponentIds.Prefab);
         public Entitas.Entity AddPrefab(string newName) => entity.AddComponent(CoreComponentIds.Prefab, new PrefabComponent { name = newName });
     }
 }

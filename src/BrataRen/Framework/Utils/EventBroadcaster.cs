@@ -33,7 +33,7 @@ namespace BrataRen.Framework.Utils
 
         /// <summary>
         /// Calls a copy of the key's listeners, so a listener may add or remove listeners while it
-        /// runs. A listener registered for another value type gets the value cast to that type.
+        /// runs.
         /// </summary>
         public void Broadcast(object key, T value)
         {
@@ -45,15 +45,7 @@ namespace BrataRen.Framework.Utils
 
             foreach (Delegate listener in listeners.ToArray())
             {
-                Action<object, T> typedListener = listener as Action<object, T>;
-                if (typedListener != null)
-                {
-                    typedListener(key, value);
-                }
-                else
-                {
-                    listener.DynamicInvoke(key, value);
-                }
+                ((Action<object, T>)listener)(key, value);
             }
         }
     }

@@ -6,7 +6,7 @@ namespace BrataRen.Framework.Services.AudioService
     /// <summary>
     /// Plays the game's effects through AudioSources on one persistent object, while the SFX setting
     /// is on (a missing setting counts as on). Clips come from Resources "Sounds/&lt;EFFECT&gt;" and are
-    /// kept once loaded. One-shot effects share a source; a looped effect gets a source of its own.
+    /// kept once loaded. Effects play as one-shots on one shared source.
     /// </summary>
     public class AudioProvider : Audio, IAudio<Effect>
     {
@@ -53,20 +53,8 @@ namespace BrataRen.Framework.Services.AudioService
                 return;
             }
 
-            if (loop)
-            {
-                AudioSource loopSource = _audioObject.AddComponent<AudioSource>();
-                loopSource.clip = clip;
-                loopSource.pitch = pitch;
-                loopSource.volume = volume;
-                loopSource.loop = true;
-                loopSource.Play();
-            }
-            else
-            {
-                _effectSource.pitch = pitch;
-                _effectSource.PlayOneShot(clip, volume);
-            }
+            _effectSource.pitch = pitch;
+            _effectSource.PlayOneShot(clip, volume);
         }
 
         public void PlayEffectWithVolume(string effect, float volume)

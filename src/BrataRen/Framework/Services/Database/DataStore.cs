@@ -36,7 +36,7 @@ namespace BrataRen.Framework.Services.Database
 
         public bool GetBool(object key)
         {
-            return (key is SettingsType) ? GetBool((SettingsType)key, true) : GetBool(key, false);
+            return GetBool(key, false);
         }
 
         public bool GetBool(SettingsType key, bool def)
