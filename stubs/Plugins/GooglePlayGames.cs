@@ -14,7 +14,6 @@ namespace GooglePlayGames.BasicApi
     /// </summary>
     public class Achievement
     {
-        public string Id;
         public double PercentCompleted;
     }
 }
@@ -113,7 +112,7 @@ namespace GooglePlayGames
             Achievement achievement;
             if (!_achievements.TryGetValue(achievementID, out achievement))
             {
-                achievement = new Achievement { Id = achievementID };
+                achievement = new Achievement();
                 _achievements[achievementID] = achievement;
             }
             if (progress > achievement.PercentCompleted)
@@ -126,7 +125,7 @@ namespace GooglePlayGames
         public void LoadAchievements(Action<IAchievement[]> callback)
         {
             IAchievement[] achievements = _localUser.authenticated
-                ? _achievements.Values.Select(a => (IAchievement)new PlayGamesAchievement(a)).ToArray()
+                ? _achievements.Values.Select(a => (IAchievement)new PlayGamesAchievement()).ToArray()
                 : new IAchievement[0];
             if (callback != null) callback(achievements);
         }
@@ -137,7 +136,7 @@ namespace GooglePlayGames
         public void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback)
         {
             IAchievementDescription[] descriptions = _localUser.authenticated
-                ? _achievements.Values.Select(a => (IAchievementDescription)new PlayGamesAchievement(a)).ToArray()
+                ? _achievements.Values.Select(a => (IAchievementDescription)new PlayGamesAchievement()).ToArray()
                 : new IAchievementDescription[0];
             if (callback != null) callback(descriptions);
         }
@@ -289,11 +288,5 @@ namespace GooglePlayGames
 
     public class PlayGamesAchievement : IAchievement, IAchievementDescription
     {
-        private readonly Achievement _achievement;
-
-        internal PlayGamesAchievement(Achievement achievement)
-        {
-            _achievement = achievement;
-        }
     }
 }
