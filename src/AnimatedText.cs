@@ -15,9 +15,10 @@ public class AnimatedText : MonoBehaviour {
         targetValue = value;
 
         // Tweens from the number currently shown, so the text must parse as an int or Int32.Parse
-        // throws. The update writes only while moving toward both this call's value and the latest
-        // targetValue, so an older tween heading the other way stops overwriting.
+        // throws. Only the tween toward the latest targetValue writes, so an older one stops
+        // overwriting.
         LeanTween.value(gameObject, System.Int32.Parse(animatedText.text), (float) value, animDuration).setEase(LeanTweenType.easeInOutQuad).setOnUpdate((float val) => {
+            if(value != targetValue) return;
             var currentTextVal = System.Int32.Parse(animatedText.text);
             if((value > currentTextVal) && (targetValue> currentTextVal)) {
                 animatedText.text = ((int)val).ToString();

@@ -109,9 +109,9 @@ public class ChallengeInGameMenu : Menu {
             StarImages[i].GetComponent<Image>().color = disabledColor;
         }
 
-        // starCount must not exceed StarImages.Length, or this loop indexes past the array.
+        // Stars past the number of slots light no image, as in UpdateStarImages.
         int numberOfStars = Pools.core.gameState.data.starCount;
-        for(int i = 0; i < numberOfStars; i++) {
+        for(int i = 0; i < numberOfStars && i < StarImages.Length; i++) {
             StarImages[i].GetComponent<Image>().color = enabledColor;
         }
         Pools.ui.GetGroup(Entitas.Matcher.AllOf(UiMatcher.TriggerFinishChallenge)).OnEntityAdded += OnChallengeEnd;

@@ -64,7 +64,7 @@ public class ChallengeManager : IProvider {
         // Walks levels in catalog order and stops at the first one under three stars. For example,
         // stars 3, 3, 1 on ids 1, 2, 3 give a last level of 2. If every level has three stars, the
         // result is the catalog count.
-        for (int i = 0; i < savedChallengeData.data.Count; i++) {
+        for (int i = 0; i < challengeGenerator.challengeData.Count; i++) {
             if (savedChallengeData.data.ContainsKey ("challenge" + challengeGenerator.challengeData [i].id)) {
                 if (savedChallengeData.data ["challenge" + challengeGenerator.challengeData [i].id] < 3) {
                     normalModeLastLevel = challengeGenerator.challengeData [i].id - 1;
@@ -96,7 +96,7 @@ public class ChallengeManager : IProvider {
             }
             SaveChallengeData (ChallengeType.HARD);
         }
-        for (int i = 0; i < savedHardChallengeData.data.Count; i++) {
+        for (int i = 0; i < challengeGenerator.challengeData.Count; i++) {
             if (savedHardChallengeData.data.ContainsKey ("challenge" + challengeGenerator.challengeData [i].id)) {
                 if (savedHardChallengeData.data ["challenge" + challengeGenerator.challengeData [i].id] < 3) {
                     hardModeLastLevel = challengeGenerator.challengeData [i].id - 1;

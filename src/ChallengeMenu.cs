@@ -563,11 +563,11 @@ public class ChallengeMenu : MenuSystem.Menu
         button.transform.GetChild(3).gameObject.SetActive(true);
         var text = button.transform.GetChild(3)
             .GetComponent<Text>();
-        ChallengeData target = challenges.challengeData[index];
+        ChallengeData target = dailyChallenges.challengeData[index];
         text.text = target.id.ToString();
         button.transform.GetChild(4).GetComponent<StarController>()
             .SetStar(savedDailyChallengeData.data["challenge" +
-                                                  challenges.challengeData[index].id]);
+                                                  dailyChallenges.challengeData[index].id]);
         button.onClick.AddListener(() => { OpenDailyLevel(index); });
         button.interactable = true;
     }
@@ -587,7 +587,7 @@ public class ChallengeMenu : MenuSystem.Menu
         button.transform.GetChild(3).gameObject.SetActive(false);
         button.transform.GetChild(4).GetComponent<StarController>()
             .SetStar(savedDailyChallengeData.data["challenge" +
-                                                  challenges.challengeData[index].id]);
+                                                  dailyChallenges.challengeData[index].id]);
         button.transform.localScale = Vector3.one;
         button.onClick.AddListener(() => { OpenDailyLevel(index); });
         button.interactable = false;

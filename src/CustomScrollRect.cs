@@ -30,8 +30,8 @@ public class CustomScrollRect
     {
         // Measured from the rect's centre: width 320, button 100, spacing 10, index 4 gives x =
         // -160 + 50 + 110 = 0.
-        float x = -(scrollRectWidth / 2) + (buttonWidth / 2) + ((index % 3) * (buttonWidth + xSpacing));
-        float y = (scrollRectHeight / 2) - topSpacing - (buttonHeight / 2) - ((index / 3) * (buttonHeight + ySpacing));
+        float x = -(scrollRectWidth / 2) + (buttonWidth / 2) + ((index % columnCount) * (buttonWidth + xSpacing));
+        float y = (scrollRectHeight / 2) - topSpacing - (buttonHeight / 2) - ((index / columnCount) * (buttonHeight + ySpacing));
 
         return new Vector2(x, y);
     }

@@ -229,9 +229,9 @@ public class EndScreen : Menu
         MainMenuButton.onClick.RemoveListener(OnHomeButton);
         RestartButton.onClick.RemoveListener(OnRestart);
         ChallengeButton.onClick.RemoveListener(OnChallenge);
-        ShareButtons[0].onClick.RemoveListener(() => OnShareButton(0));
-        ShareButtons[1].onClick.RemoveListener(() => OnShareButton(1));
-        ShareButtons[2].onClick.RemoveListener(() => OnShareButton(2));
+        ShareButtons[0].onClick.RemoveAllListeners();
+        ShareButtons[1].onClick.RemoveAllListeners();
+        ShareButtons[2].onClick.RemoveAllListeners();
 
         // Unsubscribe from events
         Pools.ui.GetGroup(UiMatcher.Star).OnEntityAdded -= OnStarChanged;
@@ -248,7 +248,7 @@ public class EndScreen : Menu
         EventBridge<GameEvent>.AddListener(GameEvent.SHARE_SCREEN, ShareScreenReady);
 
         // Move share panel back to default
-        shareScrollRect.verticalNormalizedPosition = 0.5f;
+        shareScrollRect.horizontalNormalizedPosition = 0.5f;
         shareIndicatorPanel.SetIndicator(1);
 
         StarText.text = Pools.ui.star.value.ToString();

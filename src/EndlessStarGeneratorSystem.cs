@@ -34,7 +34,7 @@ public class EndlessStarGeneratorSystem : IInitializeSystem, IReactiveSystem {
 			// at most one star.
 			if (distance % 10 == 0) {
 				if (distance / 10 > createdStar) {
-					createdStar++;
+					createdStar = distance / 10;
 					ObjectCreator.CreateStar(new CustomVector3(GameConfig.RULER_STAR_POSITION_X, GameConfig.START_POINT - distance / 10 * 10 - 10f, 0));
 				}
 			}

@@ -66,9 +66,9 @@ public class GenerateChallenge : MonoBehaviour
                 }
             } else
             {
-                // The bound is drawn again on every check, so the final count varies and is not a
-                // uniform pick from 17 to 24.
-                for (int j = 0; j < UnityEngine.Random.Range(17, 25); j++)
+                // The count is drawn once, a uniform pick from 17 to 24.
+                int patternCount = UnityEngine.Random.Range(17, 25);
+                for (int j = 0; j < patternCount; j++)
                 {
                     ChallengePatternData challengePattern = new ChallengePatternData();
                     challengePattern.challenge = UnityEngine.Random.Range(1, GameConfig.MAX_LEVEL);

@@ -75,6 +75,7 @@ public class LevelCompletedMenu : Menu {
 	private void ShareScreenReady(Dictionary<string, object> parameters) {
 	    // Throws if "texture" is missing or not a Texture2D.
 	    Texture2D texture = (Texture2D)parameters ["texture"];
+		shareTexture = texture;
 		// Sprite covers the whole texture and uses a centred pivot (0.5, 0.5).
 		ShareImage.sprite = Sprite.Create(texture, new Rect(0f, 0f, 
 			texture.width, texture.height), Vector2.one * .5f);

@@ -30,6 +30,9 @@ public class LevelEditor : MonoBehaviour {
         // Resize step per arrow press: 1 / 4 * 2 = 0.5 units.
         incValue = 1 / scaleFactor * 2;
 	}
+	void OnDestroy () {
+		EventBridge<LevelEditorEvent>.RemoveListener(LevelEditorEvent.PIECE_GENERATED, OnButtonClick);
+	}
 	
 	public void OnButtonClick (System.Collections.Generic.Dictionary <string, object> parameters) {
 		// A newly generated piece becomes the held piece, so it follows the mouse until the next

@@ -32,6 +32,7 @@ public class MainMenu : Menu
   public Image SpeedIcon;
   public GameObject ModeContainer;
   public ModeSelectionIndicator ModeSelectionIndicator;
+  private System.Action<int> onModeChanged;
 
   void OnHighScoreChanged(Entitas.Group group, Entitas.Entity entity, int index, Entitas.IComponent component)
   {
@@ -255,7 +256,7 @@ public class MainMenu : Menu
     if (count > 0)
     {
       NewSkinsImage.gameObject.SetActive(true);
-      NewSkinsImage.GetComponentInChildren<Text>().text = "1";
+      NewSkinsImage.GetComponentInChildren<Text>().text = count.ToString();
     }
     else
     {
@@ -353,10 +354,11 @@ public class MainMenu : Menu
     RemoveAdsButton.onClick.AddListener(OnRemoveAds);
     SettingsButton.onClick.AddListener(OnSettings);
 
-    this.ModeSelectionIndicator.OnModeChanged += (int i) =>
+    onModeChanged = (int i) =>
     {
       OnModeChange((EndlessType)i);
     };
+    this.ModeSelectionIndicator.OnModeChanged += onModeChanged;
 
     GameServices.GetDB().AddListener(SettingsType.ADS_ENABLED, OnAdsSettingsChanged);
 
@@ -386,10 +388,7 @@ public class MainMenu : Menu
     SettingsButton.onClick.RemoveListener(OnSettings);
     GameServices.GetDB().RemoveListener(SettingsType.ADS_ENABLED, OnAdsSettingsChanged);
 
-    this.ModeSelectionIndicator.OnModeChanged -= (int i) =>
-    {
-      OnModeChange((EndlessType)i);
-    };
+    this.ModeSelectionIndicator.OnModeChanged -= onModeChanged;
 
     Pools.ui.GetGroup(UiMatcher.HighScore).OnEntityAdded -= OnHighScoreChanged;
     Pools.ui.GetGroup(UiMatcher.Star).OnEntityAdded -= OnStarChanged;

@@ -37,8 +37,8 @@ public class ModeSelectionIndicator : MonoBehaviour, IPointerDownHandler, IPoint
     {
         isDragging = false;
         // Truncating division: with pageWidth 100, x = 250 gives page 2, and any x below 100
-        // (including slightly negative) gives page 0.
-        ChangeMode((int)(GetComponent<RectTransform>().anchoredPosition.x / pageWidth), true);
+        // gives page 0. A release beyond either end snaps to the first or last mode.
+        ChangeMode(Mathf.Clamp((int)(GetComponent<RectTransform>().anchoredPosition.x / pageWidth), 0, modes - 1), true);
     }
 
     void Start()

@@ -111,6 +111,7 @@ public class NotificationProvider : Notification
 	public void Init()
 	{
         // A missing setting is read as enabled, both here and in every later check.
+        _isEnabled = GameServices.GetDB().GetBool(SettingsType.NOTIFICATIONS_ENABLED, true);
         if (GameServices.GetDB().GetBool(SettingsType.NOTIFICATIONS_ENABLED, true))
         {
             // Timestamps must be loaded before StartService, because CancelAll decides what to
@@ -135,6 +136,7 @@ public class NotificationProvider : Notification
         // The setting is written before scheduling, because SendDayNotifications reads it back and
         // would skip scheduling if it were still false.
         GameServices.GetDB().SetBool(SettingsType.NOTIFICATIONS_ENABLED, val, true);
+        _isEnabled = val;
         if(val)
         {
 			SetNotifications();

@@ -120,20 +120,21 @@ public class RewardedVideoManager : IProvider {
     }
 
     /// <summary>
-    /// The flag pairs this event with dismissal. Whichever of the two arrives second runs the show
-    /// callback, so it fires once in either order.
+    /// The flag pairs this event with dismissal. Whichever of the two arrives second starts the
+    /// reward and runs the show callback, so both happen once in either order, and a video closed
+    /// before its reward gives neither.
     /// </summary>
     void HandleOnVideoRewardReceived(AdEvent adEvent, AdEventData eventData) {
         if(_isRewardReceived) {
+            HandleOnVideoEnd(null, null);
             HandleOnVideoClose(null, null);
         }
         _isRewardReceived = true;
     }
 
     void HandleOnVideoDismissed(AdEvent adEvent, AdEventData eventData) {
-        // Dismissal always starts the reward, then closes only if reward-received already arrived.
-        HandleOnVideoEnd(null, null);
         if(_isRewardReceived) {
+            HandleOnVideoEnd(null, null);
             HandleOnVideoClose(null, null);
         }
         _isRewardReceived = true;

@@ -91,7 +91,7 @@ public class ShareScreenManager : MonoBehaviour {
 		// ReadPixels reads from the active render texture, so rt must be active before the call.
 		RenderTexture.active = rt;
 		// The left and top edges are centred, e.g. x = 540 - 385 = 155 and y = 960 - 255 = 705.
-		texture.ReadPixels (new Rect (width / 2 - textureWidth / 2, height / 2 - textureHeight / 2, width / 2 + textureWidth / 2, height / 2 + textureHeight / 2), 0, 0);
+		texture.ReadPixels (new Rect (width / 2 - textureWidth / 2, height / 2 - textureHeight / 2, textureWidth, textureHeight), 0, 0);
 		_camera.targetTexture = null;
 		RenderTexture.active = null;
 		Destroy (rt);

@@ -116,8 +116,9 @@ public class SkinShopMenu : Menu
         // Flips the normalized y so 0 is the top and 1 is the bottom.
         var scrollValue = (value.y - 1) * -1;
         // finishIndex is the first live row. It is clamped so the window of
-        // activateButtonCount/rowSize rows never runs past the last column.
-        var finishIndex = (int)Mathf.Clamp(scrollValue*(columnSize-(activateButtonCount/rowSize/2)), 0, columnSize-(activateButtonCount/rowSize));
+        // activateButtonCount/rowSize rows never runs past the last column; with fewer rows than
+        // the window, every button is already built and it stays 0.
+        var finishIndex = (int)Mathf.Clamp(scrollValue*(columnSize-(activateButtonCount/rowSize/2)), 0, Mathf.Max(0, columnSize-(activateButtonCount/rowSize)));
         // tempMin holds the first live row. Scrolling down frees the rows above and builds the
         // same number of rows below the old window.
         if(tempMin < finishIndex)
@@ -159,9 +160,8 @@ public class SkinShopMenu : Menu
     }
     private void BuySkin(int index)
     {
-        // Here savedData is indexed by button index, while InitializeButtons looks it up by
-        // skinData id.
-        if (savedSkinData.savedData[index])
+        // Ownership is kept by skinData id, as InitializeButtons looks it up.
+        if (savedSkinData.savedData[skinGenerator.skinData[index].id])
         {
             SelectSkin(index);
             FloatingTextManager.CreateFloatingText("Skin selected", buttons[index].gameObject.transform.position + new Vector3(0f, 1.1f, 0f), 0.9f, 0, 1.5f, new Vector2(180f, 60f), null, Color.black, null, TextAnchor.MiddleCenter);
@@ -176,7 +176,7 @@ public class SkinShopMenu : Menu
                 GameServices.GetAudio().PlayEffect("SKIN_PURCHASED");
                 currentStar -= missingStar;
                 Pools.ui.starEntity.ReplaceStar(currentStar);
-                GameServices.GetSkinManager().SetSkinSavedData(index);
+                GameServices.GetSkinManager().SetSkinSavedData(skinGenerator.skinData[index].id);
                 SelectSkin(index);
                 var dict = new Dictionary<string, string>();
                 dict.Add("game_index", GameServices.GetDB().GetInt(GameConfig.GAME_INDEX_KEY).ToString());

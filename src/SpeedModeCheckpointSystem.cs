@@ -40,7 +40,7 @@ public class SpeedModeCheckpointSystem : IInitializeSystem, IReactiveSystem
             Pools.core.CreateEntity().AddSpeedMode(false, 10f, id, GetMaxSecond(id));
         }
 
-        CustomVector3 position = new CustomVector3(0, GameConfig.START_POINT - GetCheckpointDistance(id), (float)GetTierBonus(id));
+        CustomVector3 position = new CustomVector3(0, GameConfig.START_POINT - GetCheckpointDistance(id), 0f);
         ObjectCreator.CreateCheckpoint(position, id, GetCheckpointDistance(id), GetTierBonus(id));
     }
 

@@ -20,7 +20,7 @@ public class SpeedModeTimeSystyem : IExecuteSystem
 
         // isTimeUp latches, so this runs once; remaining time may already be below zero and is
         // kept.
-        if (!isTimeUp && Pools.core.speedMode.remainingTime <= 0f)
+        if (!isTimeUp && Pools.core.hasSpeedMode && Pools.core.speedMode.remainingTime <= 0f)
         {
             isTimeUp = true;
 

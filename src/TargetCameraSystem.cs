@@ -31,7 +31,9 @@ public class TargetCameraSystem : IExecuteSystem {
 				targetCam.view.transform.position = newPosition.ToVector3();
 
 				//当前目标视口点
-				int currentPosition = (int)Math.Round(startPoint - target.view.transform.position.y);
+				// Truncated as the star, checkpoint and score systems truncate their depth, so each
+				// replace below brings them a whole depth they have not seen yet.
+				int currentPosition = (int)(startPoint - target.view.transform.position.y);
 
 				//万一用户本次游戏跌落，那么就自动停止记录位置
 				if(currentPosition > distance){

@@ -30,10 +30,10 @@ public class ViewController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Unsubscribes the same groups and handlers as Awake; each line must match its subscription
-	/// there.
+	/// Unsubscribes the same groups and handlers as Awake when the controller is destroyed; each
+	/// line must match its subscription there.
 	/// </summary>
-	private void Destroy()
+	private void OnDestroy()
 	{
         Pools.core.GetGroup(Matcher.AllOf(CoreMatcher.Prefab).NoneOf(CoreMatcher.View)).OnEntityAdded -= OnEntityWithPrefabAdded;
         Pools.core.GetGroup(CoreMatcher.View).OnEntityRemoved -= OnEntityWithPrefabRemoved;

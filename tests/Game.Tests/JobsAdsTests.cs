@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using BrataRen.Framework.Services.Advertising;
 using Entitas;
 using MenuSystem;
@@ -11,12 +13,27 @@ using Xunit;
 [Collection("Engine")]
 public class JobsAdsTests
 {
+    /// <summary>
+    /// What the SDK sends when the player closes a rewarded video before its end: closed, with no reward.
+    /// </summary>
+    private static void CloseVideoEarly()
+    {
+        Action<string> closed = (Action<string>)typeof(MoPubManager).GetField("onRewardedVideoClosedEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        closed("YOUR_ANDROID_REWARDED_VIDEO_AD_UNIT_ID");
+    }
+
     [Fact]
     public void MainMenuVideoGivesThirtyStarsAndPlaysTheStarAnimation()
     {
         using (GameHarness game = GameHarness.StartGame())
         {
-            // The video loads after the first menu appeared; the button shows when the menu appears again.
+            // A video closed before its end gives no multiplier; the next one is loaded when the menu appears again.
+            CloseVideoEarly();
+            Assert.False(GameServices.GetRewardedVideoManager().hasActiveRerward);
+            game.Click("SettingsButton");
+            game.Key(KeyCode.Escape);
+
+            // The video loads after the menu appeared; the button shows when the menu appears again.
             game.Click("SettingsButton");
             game.Key(KeyCode.Escape);
             game.Click("RewardedVideoButton");
@@ -28,6 +45,32 @@ public class JobsAdsTests
             Assert.Contains("text StarText: \"30\"", game.Screen());
             Assert.DoesNotContain("RewardedVideoButton", game.Screen());
             Assert.Equal("IdleMain", animator.currentState);
+        }
+    }
+
+    [Fact]
+    public void AdListenersMayRemoveOrQueueThemselvesAgainWhileTheirEventFires()
+    {
+        using (GameHarness game = GameHarness.StartGame())
+        {
+            MoPubAdvertising ads = (MoPubAdvertising)GameServices.GetAdvertising();
+            int removing = 0, after = 0, once = 0;
+            Action<AdEvent, AdEventData> removesItself = null;
+            removesItself = (adEvent, data) => { removing++; ads.RemoveListener(AdEvent.REWARDED_DISMISSED, removesItself); };
+            Action<AdEvent, AdEventData<AdUnitType>> queuesItselfAgain = null;
+            queuesItselfAgain = (adEvent, data) => { if (++once < 3) ads.AddListener(AdEvent.REWARDED_DISMISSED, queuesItselfAgain, true); };
+            ads.AddListener(AdEvent.REWARDED_DISMISSED, removesItself);
+            ads.AddListener(AdEvent.REWARDED_DISMISSED, (adEvent, data) => after++);
+            ads.AddListener(AdEvent.REWARDED_DISMISSED, queuesItselfAgain, true);
+
+            game.Click("SettingsButton");
+            game.Key(KeyCode.Escape);
+            game.Click("RewardedVideoButton");
+            game.Wait(2);
+
+            Assert.Equal(new[] { 1, 1, 1 }, new[] { removing, after, once });
+            Assert.Equal(GameConfig.REWARDED_BONUS, Pools.ui.star.value);
+            Assert.Empty(EngineLoop.Exceptions);
         }
     }
 

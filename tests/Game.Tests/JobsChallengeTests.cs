@@ -143,6 +143,26 @@ public class JobsChallengeTests
     }
 
     [Fact]
+    public void StarsSavedForMoreLevelsThanTheCatalogHoldsOpenEveryLevel()
+    {
+        using (GameHarness game = StartAfterTutorial())
+        {
+            // Every level starred, and one more that the catalog no longer has.
+            int count = GameServices.GetChallengeManager().GetChallengeCount();
+            ChallengeSaveData saved = new ChallengeSaveData();
+            for (int id = 1; id <= count + 1; id++)
+            {
+                saved.data["challenge" + id] = 3;
+            }
+            GameServices.GetDB().SetString(GameConfig.CHALLENGE_DATA_KEY, Json.Serialize(saved), true);
+            game.Restart();
+
+            game.Click("ChallengeButton");
+            Assert.Contains("text LevelRatioText: \"" + count + "/" + count + "\"", game.Screen());
+        }
+    }
+
+    [Fact]
     public void DailyLevelWithThreeStarsGivesTheBonusAndAnExpiredWindowBringsANewSetAndItsNotification()
     {
         using (GameHarness game = StartAfterTutorial())

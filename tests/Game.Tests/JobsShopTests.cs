@@ -43,6 +43,8 @@ public class JobsShopTests
             Assert.Equal("Background1", BackgroundSprite());
 
             game.Click("BackToHome");
+            MainMenu main = (MainMenu)Main.GetInstance().menuManager.activeMenu;
+            Assert.Equal("3", main.NewSkinsImage.GetComponentInChildren<Text>().text);
             game.Click("PlayButton");
             game.Wait(1);
             GameObject target = GameObject.Find("Target0Prefab(Clone)");
@@ -117,11 +119,13 @@ public class JobsShopTests
         using (GameHarness game = GameHarness.StartGame())
         {
             game.Click("SettingsButton");
+            Assert.True(GameServices.GetNotifications().isEnabled);
             game.Click("SoundButton");
             int taps = EngineLoop.LogLines.Count(line => line.Contains("PlayOneShot(UI_TAP)"));
             game.Click("NotificationButton");
             Assert.Equal(taps, EngineLoop.LogLines.Count(line => line.Contains("PlayOneShot(UI_TAP)")));
             Assert.False(GameServices.GetDB().GetBool(SettingsType.SFX, true));
+            Assert.False(GameServices.GetNotifications().isEnabled);
 
             game.Click("NotificationButton");
             Assert.Equal(new[] { 1, 3, 7, 100 }, NotificationIds());

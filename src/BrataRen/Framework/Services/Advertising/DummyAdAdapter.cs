@@ -171,14 +171,14 @@ namespace BrataRen.Framework.Services.Advertising
         private void FireListeners(AdEvent eventType, AdEventData<T> eventData)
         {
             // One-time listeners run before the regular ones and are dequeued as they run, so each
-            // fires at most once.
-            while (_oneTimeListeners[eventType].Count > 0)
+            // fires at most once; one re-added during this firing waits for the next.
+            for (int count = _oneTimeListeners[eventType].Count; count > 0 && _oneTimeListeners[eventType].Count > 0; count--)
             {
                 _oneTimeListeners[eventType].Dequeue().Invoke(eventType, eventData);
             }
-            // A regular listener that adds or removes a regular listener for the same event during
-            // this loop makes the enumeration throw.
-            foreach (var callBack in _listeners[eventType])
+            // The regular listeners run from a copy, so one may add or remove a regular listener
+            // for the same event.
+            foreach (var callBack in _listeners[eventType].ToArray())
             {
                 callBack(eventType, eventData);
             }

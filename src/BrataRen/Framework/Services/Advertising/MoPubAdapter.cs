@@ -663,16 +663,16 @@ public void ResetListeners()
         private void FireListeners(AdEvent eventType, AdEventData<TAdUnitType> eventData)
         {
             UnityEngine.Debug.Log("[MoPubAdapter] Firing " + eventType + " event!");
-            // One-time listeners are drained before the persistent ones run. A one-time listener
-            // that re-adds itself during the drain is called again in this same firing.
-            while (_oneTimeListeners[eventType].Count > 0)
+            // One-time listeners are drained before the persistent ones run. Only those queued
+            // before this firing run; a one-time listener that re-adds itself waits for the next one.
+            for (int count = _oneTimeListeners[eventType].Count; count > 0 && _oneTimeListeners[eventType].Count > 0; count--)
             {
                 _oneTimeListeners[eventType].Dequeue()(eventType, eventData);
             }
 
-            // A callback that adds or removes a listener for this same event changes the list
-            // while it is being enumerated, and the enumeration throws.
-            foreach (var callback in _listeners[eventType])
+            // The persistent listeners run from a copy, so a callback may add or remove a listener
+            // for this same event.
+            foreach (var callback in _listeners[eventType].ToArray())
             {
                 callback(eventType, eventData);
             }

@@ -81,6 +81,9 @@ namespace BrataRen.Framework.Services.Database {
         public void AddDatabase(IDataStoreAdapter toAdd) {
             if (!adapters.Contains(toAdd)) {
                 this.adapters.Add(toAdd);
+                if (toAdd is IDataStoreAdapterFuture) {
+                    futureAdapters.Add(toAdd as IDataStoreAdapterFuture);
+                }
 
                 // A newly added adapter is filled from the cache right away, and any keys it
                 // already holds are then pulled back into the cache.
@@ -91,6 +94,7 @@ namespace BrataRen.Framework.Services.Database {
         public void RemoveDatabase(IDataStoreAdapter toRemove) {
             if (adapters.Contains(toRemove)) {
                 this.adapters.Remove(toRemove);
+                futureAdapters.Remove(toRemove as IDataStoreAdapterFuture);
                 SyncDatabases();
             }
         }
@@ -234,12 +238,12 @@ namespace BrataRen.Framework.Services.Database {
         }
 
         public void Remove(object key) {
-            // The key is removed from one bucket only; if it was stored under several types, the
-            // copies in the other buckets stay in the cache.
+            // The key is removed from every bucket it was stored under, one type at a time.
             Type typeToRemove = GetTypeForKey(key);
 
-            if (typeToRemove != null) {
+            while (typeToRemove != null) {
                 localCache[typeToRemove].Remove(key);
+                typeToRemove = GetTypeForKey(key);
             }
             foreach (IDataStoreAdapter adapter in adapters) {
                 adapter.Remove(key);
