@@ -33,7 +33,7 @@ public class EndlessSpeedGameController : MonoBehaviour
      .Add(Pools.core.CreateSystem<EndlessLevelSystem>())
      .Add(Pools.core.CreateSystem<GravitySystem>())
      .Add(Pools.core.CreateSystem<SpeedModeCheckpointSystem>())
-     .Add(Pools.core.CreateSystem<SpeedModeTimeSystyem>())
+     .Add(Pools.core.CreateSystem<SpeedModeTimeSystem>())
      .Add(Pools.core.CreateSystem<StartBoosterSystem>());
 
     }

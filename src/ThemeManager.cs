@@ -1,441 +1,124 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using BrataRen.Framework.Services;
+using UnityEngine.Events;
+using System.Globalization;
 
-/// <summary>
-/// Holds every selectable theme as one asset; ThemeElement reads it once on Awake and picks an
-/// entry by the id ThemeManager reports.
-/// </summary>
-public class Theme : ScriptableObject
+public class ThemeManager : IProvider
 {
-    /// <summary>
-    /// One theme entry. Each field is read by exactly one or more ThemeElementType cases, so
-    /// renaming or removing a field means updating the switch in ThemeElement.
-    /// </summary>
-    [Serializable]
-    public struct ThemeStruct
-    {
-        /// <summary>
-        /// Not used for lookup here; ThemeElement indexes the themes array by position, so keep id
-        /// in step with the entry's index if other code relies on it.
-        /// </summary>
-        public int id;
-        public Sprite backgroundSprite;
-        /// <summary>
-        /// Not read by ThemeElement; any consumer has to cope with an array length that differs
-        /// between themes.
-        /// </summary>
-        public Color[] pieceColors;
 
-        public Color mainMenu_playButtonColor;
-        public Color mainMenu_playButtonTextColor;
-        public Color mainMenu_challengesButtonColor;
-        public Color mainMenu_challengesButtonTextColor;
-        public Color mainMenu_shopButtonColor;
-        public Color mainMenu_shopButtonTextColor;
-        public Color mainMenu_removeAdsButtonColor;
-        public Color mainMenu_removeAdsButtonTextColor;
-        public Color mainMenu_leaderboardButtonColor;
-        public Color mainMenu_leaderboardButtonTextColor;
-        public Color mainMenu_settingsButtonColor;
-        public Color mainMenu_settingsButtonTextColor;
+    public delegate void ThemeChanged();
+	public static event ThemeChanged OnThemeChanged;
 
-        public Color mainMenu_highscoreIconColor;
-        public Color mainMenu_highscoreTextColor;
+    private Theme themeObject = null;
 
-        public Color ingame_TopMaskColor;
-        public Color ingame_highscoreIconColor;
-        public Color ingame_highscoreTextColor;
-        public Color ingame_pauseButtonColor;
-        public Color ingame_scoreTextColor;
+    public void changeTheme()
+	{
+		if(OnThemeChanged != null)
+		{
+			OnThemeChanged();
+		}
+	}
 
-        public Color challengesMenu_headerBackgroundColor;
-        public Color challengesMenu_titleTextColor;
-        public Color challengesMenu_dailyTextColor;
-        public Color challengesMenu_levelsTextColor;
-        public Color challengesMenu_seperatorColor;
-        public Color challengesMenu_normalLevelUnlockedColor;
-        public Color challengesMenu_normalLevelLockedColor;
-        public Color challengesMenu_hardLevelUnlockedColor;
-        public Color challengesMenu_hardLevelLockedColor;
-        public Color challengesMenu_dailyLevelUnlockedColor;
-        public Color challengesMenu_dailyLevelLockedColor;
-
-        public Color SkinMenu_headerBackgroundColor;
-        public Color SkinMenu_titleTextColor;
-        public Color SkinMenu_skinColor;
-
-        public Color EndScreen_highscoreColor;
-        public Color EndScreen_shopButtonColor;
-        public Color EndScreen_restartButtonColor;
-        public Color EndScreen_mainMenuButtonColor;
-        public Color EndScreen_challengesButtonColor;
-        public Color EndScreen_rewardedButtonColor;
-        public Color EndScreen_shopButtonTextColor;
-        public Color EndScreen_restartButtonTextColor;
-        public Color EndScreen_mainMenuButtonTextColor;
-        public Color EndScreen_challengesButtonTextColor;
-        public Color EndScreen_shareButton1BorderColor;
-        public Color EndScreen_shareButton2BorderColor;
-        public Color EndScreen_shareButton3BorderColor;
-
-        public Color PausePopup_headerBackgroundColor;
-        public Color PausePopup_titleTextColor;
-        public Color PausePopup_closeButtonColor;
-        public Color PausePopup_backgroundColor;
-        public Color PausePopup_volumeButtonColor;
-        public Color PausePopup_restartButtonColor;
-        public Color PausePopup_mainMenuButtonColor;
-        public Color PausePopup_volumeButtonTextColor;
-        public Color PausePopup_restartButtonTextColor;
-        public Color PausePopup_mainMenuButtonTextColor;
-
-        public Color SettingsPopup_headerBackgroundColor;
-        public Color SettingsPopup_titleTextColor;
-        public Color SettingsPopup_closeButtonColor;
-        public Color SettingsPopup_backgroundColor;
-        public Color SettingsPopup_buttonColor;
-        public Color SettingsPopup_buttonTextColor;
-
-        public Color CustomPopup_headerBackgroundColor;
-        public Color CustomPopup_titleTextColor;
-        public Color CustomPopup_closeButtonColor;
-        public Color CustomPopup_backgroundColor;
-        public Color CustomPopup_contextColor;
-
-        public Color RemoveAdsPopup_headerBackgroundColor;
-        public Color RemoveAdsPopup_titleTextColor;
-        public Color RemoveAdsPopup_closeButtonColor;
-        public Color RemoveAdsPopup_backgroundColor;
-        public Color RemoveAdsPopup_priceTextColor;
-        public Color RemoveAdsPopup_buttonColor;
-        public Color RemoveAdsPopup_buttonTextColor;
-    }
-
-    /// <summary>
-    /// Indexed directly by the theme id, so every id ThemeManager can return must be a valid index,
-    /// or ThemeElement throws IndexOutOfRangeException.
-    /// </summary>
-    public ThemeStruct[] themes;
-}
-
-/// <summary>
-/// Recolors or re-sprites the Image or Text on this GameObject according to type, both at startup
-/// and whenever ThemeManager raises OnThemeChanged.
-/// </summary>
-public class ThemeElement : MonoBehaviour
-{
-    /// <summary>
-    /// Decides which component is written: most values need an Image, the *_Text and *Text values
-    /// mostly need a Text, and a missing component makes GetComponent return null and the
-    /// assignment throw.
-    /// </summary>
-    public ThemeElementType type;
-
-    private Theme themeObject;
-
-    /// <summary>
-    /// Runs before Start, so the element shows the current theme on its first rendered frame
-    /// instead of flashing the prefab's colors.
-    /// </summary>
-    public void Awake()
-    {
-        // Subscribing before the first apply means a theme switch raised during the initial apply
-        // is not missed.
-        ThemeManager.OnThemeChanged += onThemeChanged;
-
-        // Must be set before onThemeChanged runs, because that method dereferences themeObject
-        // without a null check.
-        themeObject = GameServices.GetThemeManager().getThemeObject();
-
-        // Applies the current theme immediately, since the event only fires on later changes.
-        onThemeChanged();
-    }
-
-    /// <summary>
-    /// The handler is a static event, so without unsubscribing a destroyed element would stay
-    /// referenced and the next theme change would touch a destroyed component.
-    /// </summary>
-    private void OnDestroy()
-    {
-        ThemeManager.OnThemeChanged -= onThemeChanged;
-    }
-
-    /// <summary>
-    /// Looks the theme up again on every call, so switching themes only requires raising the event;
-    /// the theme asset itself is fetched once in Awake.
-    /// </summary>
-    private void onThemeChanged()
-    {
-        int themeIndex = GameServices.GetThemeManager().GetThemeId();
-        Theme.ThemeStruct theme = themeObject.themes[themeIndex];
-
-        switch (type)
+	public Theme getThemeObject()
+	{
+        if (themeObject == null)
         {
-            // Turning preserveAspect off lets the background sprite stretch to fill the Image's
-            // rect whatever the sprite's proportions.
-            case ThemeElementType.Background:
-                GetComponent<Image>().sprite = theme.backgroundSprite;
-                GetComponent<Image>().preserveAspect = false;
-                break;
-            case ThemeElementType.MainMenu_PlayButton:
-                GetComponent<Image>().color = theme.mainMenu_playButtonColor;
-                break;
-            case ThemeElementType.MainMenu_PlayButton_Text:
-                GetComponent<Text>().color = theme.mainMenu_playButtonTextColor;
-                break;
-            case ThemeElementType.MainMenu_ChallengesButton:
-                GetComponent<Image>().color = theme.mainMenu_challengesButtonColor;
-                break;
-            case ThemeElementType.MainMenu_ChallengesButton_Text:
-                GetComponent<Text>().color = theme.mainMenu_challengesButtonTextColor;
-                break;
-            case ThemeElementType.MainMenu_ShopButton:
-                GetComponent<Image>().color = theme.mainMenu_shopButtonColor;
-                break;
-            case ThemeElementType.MainMenu_ShopButton_Text:
-                // This and several other *_Text cases write to an Image, so the GameObject tagged
-                // with them must carry an Image, not a Text.
-                GetComponent<Image>().color = theme.mainMenu_shopButtonTextColor;
-                break;
-            case ThemeElementType.MainMenu_RemoveAdsButton:
-                GetComponent<Image>().color = theme.mainMenu_removeAdsButtonColor;
-                break;
-            case ThemeElementType.MainMenu_RemoveAdsButton_Text:
-                GetComponent<Image>().color = theme.mainMenu_removeAdsButtonTextColor;
-                break;
-            case ThemeElementType.MainMenu_leaderboardButton:
-                GetComponent<Image>().color = theme.mainMenu_leaderboardButtonColor;
-                break;
-            case ThemeElementType.MainMenu_leaderboardButton_Text:
-                GetComponent<Image>().color = theme.mainMenu_leaderboardButtonTextColor;
-                break;
-            case ThemeElementType.MainMenu_settingsButton:
-                GetComponent<Image>().color = theme.mainMenu_settingsButtonColor;
-                break;
-            case ThemeElementType.MainMenu_settingsButton_Text:
-                GetComponent<Image>().color = theme.mainMenu_settingsButtonTextColor;
-                break;
-            case ThemeElementType.MainMenu_highscoreIcon:
-                GetComponent<Image>().color = theme.mainMenu_highscoreIconColor;
-                break;
-            case ThemeElementType.MainMenu_highscoreText:
-                GetComponent<Text>().color = theme.mainMenu_highscoreTextColor;
-                break;
-            case ThemeElementType.InGame_TopMask:
-                GetComponent<Image>().color = theme.ingame_TopMaskColor;
-                break;
-            case ThemeElementType.Ingame_highscoreIcon:
-                GetComponent<Image>().color = theme.ingame_highscoreIconColor;
-                break;
-            case ThemeElementType.Ingame_highscoreText:
-                GetComponent<Text>().color = theme.ingame_highscoreTextColor;
-                break;
-            case ThemeElementType.Ingame_pauseButton:
-                GetComponent<Image>().color = theme.ingame_pauseButtonColor;
-                break;
-            case ThemeElementType.Ingame_scoreText:
-                GetComponent<Text>().color = theme.ingame_scoreTextColor;
-                break;
-            case ThemeElementType.ChallengesMenu_headerBackground:
-                GetComponent<Image>().color = theme.challengesMenu_headerBackgroundColor;
-                break;
-            case ThemeElementType.ChallengesMenu_titleText:
-                // This case and the other doubly checked ones accept an element with a Text, an
-                // Image, or both, and color whichever exist; with neither present nothing happens.
-                if (GetComponent<Text>() != null)
+            // Cached after the first load. The clone keeps runtime edits off the loaded asset.
+            themeObject = MonoBehaviour.Instantiate(Resources.Load<Theme>("Themes"));
+        }
+		return themeObject;
+	}
+
+	public ThemeManager()
+	{
+		
+	}
+
+	public int GetThemeId()
+	{
+		return GameServices.GetSkinManager().GetSkin().themeId;
+	}
+    public void autoEnableDisableThemes()
+    {
+        string dateFormatInString = "dd MMM yyyy HH:mm";
+        for (int i = 0; i < GameServices.GetSkinManager().GetSkinGenerator().skinData.Length; i++)
+        {
+            var skin = GameServices.GetSkinManager().GetSkinGenerator().skinData[i];
+            // Skins with neither date are never touched.
+            if (skin.startDate != String.Empty || skin.endDate != String.Empty)
+            {
+                string theme = "isSkinAutoEnabledBefore_" + skin.id;//to check if theme had automatically been enabled earlier
+                string themeDisable = "isSkinAutoDisabledBefore_" + skin.id;//to check if theme had automatically been disabled earlier
+
+                DateTime data1;
+                if (skin.startDate != String.Empty)
                 {
-                    GetComponent<Text>().color = theme.challengesMenu_titleTextColor;
+                    // The text must match "dd MMM yyyy HH:mm" exactly, with English month
+                    // abbreviations under the invariant culture, or ParseExact throws. The result
+                    // is compared with local time.
+                    data1 = DateTime.ParseExact(skin.startDate, dateFormatInString, CultureInfo.InvariantCulture);
                 }
-                if (GetComponent<Image>() != null)
+                else
                 {
-                    GetComponent<Image>().color = theme.challengesMenu_titleTextColor;
+                    // A missing start counts as already started and a missing end as never ending.
+                    data1 = DateTime.MinValue;
                 }
-                break;
-            case ThemeElementType.ChallengesMenu_homeButton:
-                // Home buttons reuse the title text color, so changing
-                // challengesMenu_titleTextColor recolors both.
-                GetComponent<Image>().color = theme.challengesMenu_titleTextColor;
-                break;
-            case ThemeElementType.ChallengesMenu_dailyText:
-                if (GetComponent<Text>() != null)
+                DateTime data2;
+                if (skin.endDate != String.Empty)
                 {
-                    GetComponent<Text>().color = theme.challengesMenu_dailyTextColor;
+                    data2 = DateTime.ParseExact(skin.endDate, dateFormatInString, CultureInfo.InvariantCulture);
                 }
-                if (GetComponent<Image>() != null)
+                else
                 {
-                    GetComponent<Image>().color = theme.challengesMenu_dailyTextColor;
+                    data2 = DateTime.MaxValue;
                 }
-                break;
-            case ThemeElementType.ChallengesMenu_levelsText:
-                GetComponent<Text>().color = theme.challengesMenu_levelsTextColor;
-                break;
-            case ThemeElementType.ChallengesMenu_seperator:
-                GetComponent<Image>().color = theme.challengesMenu_seperatorColor;
-                break;
-            case ThemeElementType.SkinMenu_headerBackground:
-                GetComponent<Image>().color = theme.SkinMenu_headerBackgroundColor;
-                break;
-            case ThemeElementType.SkinMenu_titleText:
-                if (GetComponent<Text>() != null)
+
+                // Hidden as a filler before its start; shown from then on, including after the
+                // end.
+                if (DateTime.Compare(DateTime.Now, data1) < 0)
                 {
-                    GetComponent<Text>().color = theme.SkinMenu_titleTextColor;
+                    var item=GameServices.GetSkinManager().GetSkinAtIndex(skin.id); //hide skin item
+                    item.isFiller = true;
+                    GameServices.GetSkinManager().GetSkinGenerator().skinData[skin.id] = item;
                 }
-                if (GetComponent<Image>() != null)
+                else
                 {
-                    GetComponent<Image>().color = theme.SkinMenu_titleTextColor;
+                    var item=GameServices.GetSkinManager().GetSkinAtIndex(skin.id); //display skin item
+                    item.isFiller = false;
+                    GameServices.GetSkinManager().GetSkinGenerator().skinData[skin.id] = item;
                 }
-                break;
-            case ThemeElementType.SkinMenu_homeButton:
-                // Same sharing as in the challenges menu: the home button follows
-                // SkinMenu_titleTextColor.
-                GetComponent<Image>().color = theme.SkinMenu_titleTextColor;
-                break;
-            case ThemeElementType.SkinMenu_skin:
-                GetComponent<Image>().color = theme.SkinMenu_skinColor;
-                break;
-            case ThemeElementType.EndScreen_highscore:
-                if (GetComponent<Text>() != null)
+
+                // Strict comparisons, so a time exactly at the start does nothing. The persisted
+                // flag switches the skin on only once, so a player who later picks another skin is
+                // not forced back.
+                if (DateTime.Compare(DateTime.Now, data1) > 0 && DateTime.Compare(DateTime.Now, data2) < 0 && !GameServices.GetDB().GetBool(theme, false))
                 {
-                    GetComponent<Text>().color = theme.EndScreen_highscoreColor;
+                    //Auto enable theme
+                    GameServices.GetSkinManager().SetSkin(skin.id);
+                    GameServices.GetThemeManager().changeTheme();
+                    GameServices.GetDB().SetBool(theme, true, true);//to automatically enable theme only once
+
+                    Main.GetInstance().GoToMainMenuFromGame();
                 }
-                if (GetComponent<Image>() != null)
+
+                // Reverts only while this skin is still selected, and only once. Falls back to
+                // skin 0 if no hand-picked skin was stored.
+                if (GameServices.GetSkinManager().GetSkinId() == skin.id && DateTime.Compare(DateTime.Now, data2) > 0 && !GameServices.GetDB().GetBool(themeDisable, false))
                 {
-                    GetComponent<Image>().color = theme.EndScreen_highscoreColor;
+                    GameServices.GetSkinManager().SetSkin(GameServices.GetDB().GetInt(GameConfig.LAST_HAND_SELECTED_SKIN_KEY, 0));
+                    GameServices.GetThemeManager().changeTheme();
+                    GameServices.GetDB().SetBool(themeDisable, true, true);
+                    Main.GetInstance().GoToMainMenuFromGame();
                 }
-                break;
-            case ThemeElementType.EndScreen_shopButton:
-                GetComponent<Image>().color = theme.EndScreen_shopButtonColor;
-                break;
-            case ThemeElementType.EndScreen_restartButton:
-                GetComponent<Image>().color = theme.EndScreen_restartButtonColor;
-                break;
-            case ThemeElementType.EndScreen_mainMenuButton:
-                GetComponent<Image>().color = theme.EndScreen_mainMenuButtonColor;
-                break;
-            case ThemeElementType.EndScreen_challengesButton:
-                GetComponent<Image>().color = theme.EndScreen_challengesButtonColor;
-                break;
-            case ThemeElementType.EndScreen_rewardedButton:
-                GetComponent<Image>().color = theme.EndScreen_rewardedButtonColor;
-                break;
-            case ThemeElementType.EndScreen_shopButton_Text:
-                GetComponent<Image>().color = theme.EndScreen_shopButtonTextColor;
-                break;
-            case ThemeElementType.EndScreen_restartButton_Text:
-                GetComponent<Image>().color = theme.EndScreen_restartButtonTextColor;
-                break;
-            case ThemeElementType.EndScreen_mainMenuButton_Text:
-                GetComponent<Image>().color = theme.EndScreen_mainMenuButtonTextColor;
-                break;
-            case ThemeElementType.EndScreen_challengesButton_Text:
-                // Unlike the other end-screen *_Text cases, this one needs a Text component.
-                GetComponent<Text>().color = theme.EndScreen_challengesButtonTextColor;
-                break;
-            case ThemeElementType.EndScreen_shareButton1_Border:
-                GetComponent<Image>().color = theme.EndScreen_shareButton1BorderColor;
-                break;
-            case ThemeElementType.EndScreen_shareButton2_Border:
-                GetComponent<Image>().color = theme.EndScreen_shareButton2BorderColor;
-                break;
-            case ThemeElementType.EndScreen_shareButton3_Border:
-                GetComponent<Image>().color = theme.EndScreen_shareButton3BorderColor;
-                break;
-            case ThemeElementType.PausePopup_headerBackground:
-                GetComponent<Image>().color = theme.PausePopup_headerBackgroundColor;
-                break;
-            case ThemeElementType.PausePopup_titleText:
-                GetComponent<Text>().color = theme.PausePopup_titleTextColor;
-                break;
-            case ThemeElementType.PausePopup_closeButton:
-                GetComponent<Image>().color = theme.PausePopup_closeButtonColor;
-                break;
-            case ThemeElementType.PausePopup_background:
-                GetComponent<Image>().color = theme.PausePopup_backgroundColor;
-                break;
-            case ThemeElementType.PausePopup_volumeButton:
-                GetComponent<Image>().color = theme.PausePopup_volumeButtonColor;
-                break;
-            case ThemeElementType.PausePopup_restartButton:
-                GetComponent<Image>().color = theme.PausePopup_restartButtonColor;
-                break;
-            case ThemeElementType.PausePopup_mainMenuButton:
-                GetComponent<Image>().color = theme.PausePopup_mainMenuButtonColor;
-                break;
-            case ThemeElementType.PausePopup_volumeButton_Text:
-                GetComponent<Image>().color = theme.PausePopup_volumeButtonTextColor;
-                break;
-            case ThemeElementType.PausePopup_restartButton_Text:
-                GetComponent<Image>().color = theme.PausePopup_restartButtonTextColor;
-                break;
-            case ThemeElementType.PausePopup_mainMenuButton_Text:
-                GetComponent<Image>().color = theme.PausePopup_mainMenuButtonTextColor;
-                break;
-            case ThemeElementType.SettingsPopup_headerBackground:
-                GetComponent<Image>().color = theme.SettingsPopup_headerBackgroundColor;
-                break;
-            case ThemeElementType.SettingsPopup_titleText:
-                GetComponent<Text>().color = theme.SettingsPopup_titleTextColor;
-                break;
-            case ThemeElementType.SettingsPopup_closeButton:
-                GetComponent<Image>().color = theme.SettingsPopup_closeButtonColor;
-                break;
-            case ThemeElementType.SettingsPopup_background:
-                GetComponent<Image>().color = theme.SettingsPopup_backgroundColor;
-                break;
-            case ThemeElementType.SettingsPopup_button:
-                GetComponent<Image>().color = theme.SettingsPopup_buttonColor;
-                break;
-            case ThemeElementType.SettingsPopup_buttonText:
-                if (GetComponent<Text>() != null)
-                {
-                    GetComponent<Text>().color = theme.SettingsPopup_buttonTextColor;
-                }
-                if (GetComponent<Image>() != null)
-                {
-                    GetComponent<Image>().color = theme.SettingsPopup_buttonTextColor;
-                }
-                break;
-            case ThemeElementType.CustomPopup_headerBackground:
-                GetComponent<Image>().color = theme.CustomPopup_headerBackgroundColor;
-                break;
-            case ThemeElementType.CustomPopup_titleText:
-                GetComponent<Text>().color = theme.CustomPopup_titleTextColor;
-                break;
-            case ThemeElementType.CustomPopup_closeButton:
-                GetComponent<Image>().color = theme.CustomPopup_closeButtonColor;
-                break;
-            case ThemeElementType.CustomPopup_background:
-                GetComponent<Image>().color = theme.CustomPopup_backgroundColor;
-                break;
-            case ThemeElementType.CustomPopup_context:
-                GetComponent<Text>().color = theme.CustomPopup_contextColor;
-                break;
-            case ThemeElementType.RemoveAdsPopup_headerBackground:
-                GetComponent<Image>().color = theme.RemoveAdsPopup_headerBackgroundColor;
-                break;
-            case ThemeElementType.RemoveAdsPopup_titleText:
-                GetComponent<Text>().color = theme.RemoveAdsPopup_titleTextColor;
-                break;
-            case ThemeElementType.RemoveAdsPopup_closeButton:
-                GetComponent<Image>().color = theme.RemoveAdsPopup_closeButtonColor;
-                break;
-            case ThemeElementType.RemoveAdsPopup_background:
-                GetComponent<Image>().color = theme.RemoveAdsPopup_backgroundColor;
-                break;
-            case ThemeElementType.RemoveAdsPopup_priceText:
-                GetComponent<Text>().color = theme.RemoveAdsPopup_priceTextColor;
-                break;
-            case ThemeElementType.RemoveAdsPopup_button:
-                GetComponent<Image>().color = theme.RemoveAdsPopup_buttonColor;
-                break;
-            case ThemeElementType.RemoveAdsPopup_buttonText:
-                GetComponent<Text>().color = theme.RemoveAdsPopup_buttonTextColor;
-                break;
-            // Types with no case leave the element untouched, so new enum values do nothing until
-            // a case is added here.
-            default:
-                break;
+            }
         }
     }
+    public void Awake() { 
+	}
+	public void Start() { 
+	}
+	public void Destroy() { 
+	}
 }

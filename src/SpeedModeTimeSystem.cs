@@ -1,6 +1,6 @@
 using Entitas;
 
-public class SpeedModeTimeSystyem : IExecuteSystem
+public class SpeedModeTimeSystem : IExecuteSystem
 {
     bool isTimeUp;
 
