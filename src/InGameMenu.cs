@@ -64,7 +64,7 @@ public class InGameMenu : Menu
         StarText.GetComponent<AnimatedText>().SetInt(entity.star.value);
     }
 
-    private void LastCallTrigerred(Group group, Entity entity, int index, IComponent component)
+    private void LastCallTriggered(Group group, Entity entity, int index, IComponent component)
     {
         PauseButton.gameObject.SetActive(false);
         Mask.gameObject.SetActive(false);
@@ -190,7 +190,7 @@ public class InGameMenu : Menu
         Pools.ui.GetGroup(UiMatcher.Score).OnEntityAdded += OnScoreChanged;
         Pools.ui.GetGroup(UiMatcher.HighScore).OnEntityAdded += OnHighScoreChanged;
         Pools.ui.GetGroup(UiMatcher.Star).OnEntityAdded += OnStarChanged;
-        Pools.ui.GetGroup(Matcher.AllOf(UiMatcher.TriggerLastCall)).OnEntityAdded += LastCallTrigerred;
+        Pools.ui.GetGroup(Matcher.AllOf(UiMatcher.TriggerLastCall)).OnEntityAdded += LastCallTriggered;
 
 
         // Set inital values
@@ -249,7 +249,7 @@ public class InGameMenu : Menu
         Pools.ui.GetGroup(UiMatcher.Score).OnEntityAdded -= OnScoreChanged;
         Pools.ui.GetGroup(UiMatcher.HighScore).OnEntityAdded -= OnHighScoreChanged;
         Pools.ui.GetGroup(UiMatcher.Star).OnEntityAdded -= OnStarChanged;
-        Pools.ui.GetGroup(Matcher.AllOf(UiMatcher.TriggerLastCall)).OnEntityAdded -= LastCallTrigerred;
+        Pools.ui.GetGroup(Matcher.AllOf(UiMatcher.TriggerLastCall)).OnEntityAdded -= LastCallTriggered;
 
         // Floating texts are cleared when leaving so none remain over the next screen.
         FloatingTextManager.ClearTexts();

@@ -170,7 +170,7 @@ public class InGameSpeedMenu : MenuSystem.Menu
         }
     }
 
-    private void LastCallTrigerred(Group group, Entity entity, int index, IComponent component)
+    private void LastCallTriggered(Group group, Entity entity, int index, IComponent component)
     {
         PauseButton.gameObject.SetActive(false);
         EndlessInfoText.gameObject.SetActive(true);
@@ -228,7 +228,7 @@ public class InGameSpeedMenu : MenuSystem.Menu
             Pools.ui.GetGroup(UiMatcher.Score).OnEntityAdded += OnScoreChanged;
             Pools.ui.GetGroup(UiMatcher.HighScore).OnEntityAdded += OnHighScoreChanged;
             Pools.ui.GetGroup(UiMatcher.Star).OnEntityAdded += OnStarChanged;
-            Pools.ui.GetGroup(Matcher.AllOf(UiMatcher.TriggerLastCall)).OnEntityAdded += LastCallTrigerred;
+            Pools.ui.GetGroup(Matcher.AllOf(UiMatcher.TriggerLastCall)).OnEntityAdded += LastCallTriggered;
             Pools.core.GetGroup(CoreMatcher.Explosion).OnEntityAdded += OnPieceExplosion;
 
             WaveImage.gameObject.SetActive(true);
@@ -311,7 +311,7 @@ public class InGameSpeedMenu : MenuSystem.Menu
         Pools.ui.GetGroup(UiMatcher.Score).OnEntityAdded -= OnScoreChanged;
         Pools.ui.GetGroup(UiMatcher.HighScore).OnEntityAdded -= OnHighScoreChanged;
         Pools.ui.GetGroup(UiMatcher.Star).OnEntityAdded -= OnStarChanged;
-        Pools.ui.GetGroup(Matcher.AllOf(UiMatcher.TriggerLastCall)).OnEntityAdded -= LastCallTrigerred;
+        Pools.ui.GetGroup(Matcher.AllOf(UiMatcher.TriggerLastCall)).OnEntityAdded -= LastCallTriggered;
         Pools.core.GetGroup(CoreMatcher.Explosion).OnEntityAdded -= OnPieceExplosion;
         // Restores time and hides the countdown in case the menu closes mid-countdown, which would
         // otherwise leave the game frozen.

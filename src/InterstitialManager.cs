@@ -23,18 +23,18 @@ public class InterstitialManager : IProvider
 
     private InterstitialState _state = new InterstitialState();
 
-    public void IntersititialControlAfterEndlessGame(int durationSeconds)
+    public void InterstitialControlAfterEndlessGame(int durationSeconds)
     {
         _state.loseCount++;
         _state.playedSeconds += durationSeconds;
         SaveState();
-        ShowIntersititial();
+        ShowInterstitial();
     }
 
     /// <summary>
     /// A daily challenge ends on the daily reward, so it neither counts nor shows an interstitial.
     /// </summary>
-    public void IntersititialControlAfterChallengeGame(ChallengeType type)
+    public void InterstitialControlAfterChallengeGame(ChallengeType type)
     {
         if (type.Equals(ChallengeType.DAILY))
         {
@@ -42,14 +42,14 @@ public class InterstitialManager : IProvider
         }
         _state.loseCount++;
         SaveState();
-        ShowIntersititial();
+        ShowInterstitial();
     }
 
     /// <summary>
     /// Shows the interstitial when one is due and loaded. A due interstitial that has not loaded
     /// yet is requested, and the counts wait for the next chance.
     /// </summary>
-    public void ShowIntersititial()
+    public void ShowInterstitial()
     {
         if (!AdsAllowed())
         {

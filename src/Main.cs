@@ -126,7 +126,7 @@ public class Main : MonoBehaviour
     // cast truncates, so 59.9 becomes 59.
     int currentDuration = (int) Pools.core.gameState.data.duration;
 
-    GameServices.GetInterstitialManager().IntersititialControlAfterEndlessGame(currentDuration);
+    GameServices.GetInterstitialManager().InterstitialControlAfterEndlessGame(currentDuration);
   }
 
   public void ChallengeGameOver()
@@ -137,7 +137,7 @@ public class Main : MonoBehaviour
     ChallengeType type = Pools.core.challenge.type;
     DestroyChallengeGame(false);
 
-    GameServices.GetInterstitialManager().IntersititialControlAfterChallengeGame(type);
+    GameServices.GetInterstitialManager().InterstitialControlAfterChallengeGame(type);
   }
 
   public void DestroyEndlessGame(bool isRestart)
@@ -231,7 +231,7 @@ public class Main : MonoBehaviour
       StartCoroutine(StartGameWithDelay(EndlessType.NONE, currentLevel, type));
     }
 
-    GameServices.GetInterstitialManager().ShowIntersititial();
+    GameServices.GetInterstitialManager().ShowInterstitial();
   }
 
   private System.Collections.IEnumerator StartGameWithDelay(EndlessType endlessType,

@@ -100,11 +100,11 @@ public class PagedScrollRect : ScrollRect
 
     IEnumerator SnapToPosition(float endNormalizedPosition)
     {
-        float initalNormalizedPosition = horizontalNormalizedPosition;
+        float initialNormalizedPosition = horizontalNormalizedPosition;
 
         // Records the travel direction so the loop can detect overshoot and stop there instead of
         // bouncing back.
-        bool _normalSwipe = endNormalizedPosition - initalNormalizedPosition > 0.0f ? false : true;
+        bool _normalSwipe = endNormalizedPosition - initialNormalizedPosition > 0.0f ? false : true;
         // A new drag sets _isDragging and ends this loop, leaving the user in control.
         while (!_isDragging)
         {

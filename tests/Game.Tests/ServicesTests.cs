@@ -86,17 +86,17 @@ public class ServicesTests : IDisposable
 
         for (int i = 0; i < GameConfig.numberOfLoseThreshold; i++)
         {
-            interstitials.IntersititialControlAfterChallengeGame(ChallengeType.DAILY);
+            interstitials.InterstitialControlAfterChallengeGame(ChallengeType.DAILY);
         }
         EngineLoop.Run(0.1f);
         Assert.Equal(0, shown);
 
-        interstitials.IntersititialControlAfterEndlessGame(GameConfig.durationThreshold);
+        interstitials.InterstitialControlAfterEndlessGame(GameConfig.durationThreshold);
         EngineLoop.Run(0.1f);
         Assert.Equal(1, shown);
 
         GameServices.GetStoreManager().OnBuyRemoveAds();
-        interstitials.IntersititialControlAfterEndlessGame(GameConfig.durationThreshold);
+        interstitials.InterstitialControlAfterEndlessGame(GameConfig.durationThreshold);
         EngineLoop.Run(0.1f);
         Assert.Equal(1, shown);
     }
