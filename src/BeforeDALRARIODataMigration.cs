@@ -36,7 +36,7 @@ public class BeforeDALRARIODataMigration{
 
     private static readonly string BACKUP_KEYSTORAGE = "keys-Persistence";
 	private static readonly string USING_BACKUP_KEY = "usingBackup-Persistence";
-    private Semaphore threadPool;
+    private Semaphore semaphore;
     private bool usingBackup=true;
 
     public BeforeDALRARIODataMigration(){
@@ -45,8 +45,8 @@ public class BeforeDALRARIODataMigration{
 
         // Single-slot semaphore guarding _dataDict and the PlayerPrefs backup reads; every WaitOne
         // must be matched by a Release before checkAndRecoverFromBackup, which waits on it again.
-        threadPool = new Semaphore(initialCount: 1, maximumCount: 1);
-        threadPool.WaitOne();
+        semaphore = new Semaphore(initialCount: 1, maximumCount: 1);
+        semaphore.WaitOne();
         
         //To deal with corrupted file and data rollback feature.
         //When migrating old data, backup component will not have any effect, load all data regardless of the validity
@@ -96,7 +96,7 @@ public class BeforeDALRARIODataMigration{
             }
             // Must be released before checkAndRecoverFromBackup, which blocks on the same
             // semaphore.
-            threadPool.Release();
+            semaphore.Release();
 
             // Runs even on a valid signature; backup entries override loaded keys, but the result
             // is discarded when not corrupted.
@@ -107,7 +107,7 @@ public class BeforeDALRARIODataMigration{
         // Valid signature, do not migrate
         if(!isCorrupted){return;}
 
-        threadPool.WaitOne();
+        semaphore.WaitOne();
 
         // Corrupted path starts from an empty dictionary; only the backup or the flag below can
         // fill it.
@@ -122,14 +122,14 @@ public class BeforeDALRARIODataMigration{
                 _dataDict.Add("is_old_data_migrated","true");
             }else{
                 _dataDict.Add("is_old_data_migrated","false");
-                threadPool.Release();
+                semaphore.Release();
                 return;
             }
-            threadPool.Release();
+            semaphore.Release();
             // Fills the fresh dictionary from the PlayerPrefs backup, if one is flagged.
             checkAndRecoverFromBackup();
         }else{
-            threadPool.Release();
+            semaphore.Release();
         }
 
         // Debug state after loading the backup data.
@@ -228,7 +228,7 @@ public class BeforeDALRARIODataMigration{
 
     // Try to get the old (working) data from our backup system.
 	private void checkAndRecoverFromBackup(){
-		threadPool.WaitOne();
+		semaphore.WaitOne();
 
 		// Check if backup
 		if(PlayerPrefs.HasKey(USING_BACKUP_KEY) && PlayerPrefs.GetInt(USING_BACKUP_KEY)==1){
@@ -250,7 +250,7 @@ public class BeforeDALRARIODataMigration{
 			}
 		}
 
-		threadPool.Release();
+		semaphore.Release();
 	}
 
 	/// <summary>

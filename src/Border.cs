@@ -7,10 +7,10 @@ public class Border : MonoBehaviour {
     {
         // Expects the collider on a child of the entity-linked object; a collider with no parent
         // throws.
-        var rigidbody = col.transform.parent.gameObject.GetEntityLink ().entity;
+        var entity = col.transform.parent.gameObject.GetEntityLink ().entity;
 
         // A target crossing the border ends the game with a new game-over entity.
-        if (rigidbody.isTarget)
+        if (entity.isTarget)
         {
             GameServices.GetAudio().PlayEffect ("OBJECTIVE_FALL", 1f, 1f, false);
             var gameOverEntity = Pools.core.CreateEntity();

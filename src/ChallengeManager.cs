@@ -27,12 +27,12 @@ public class ChallengeManager : IProvider {
     public void LoadChallenges() {
 
         string path = "ChallengeLevels/Challenges";
-        TextAsset pp = Resources.Load(path) as TextAsset;
+        TextAsset textAsset = Resources.Load(path) as TextAsset;
 
-        if (pp == null) {
+        if (textAsset == null) {
             Debug.Log("null");
         }
-        string json = pp.text;
+        string json = textAsset.text;
 
         challengeGenerator = Json.Deserialize<ChallengeGenerator>(json);
 

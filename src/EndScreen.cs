@@ -34,8 +34,8 @@ public class EndScreen : Menu
         GameServices.GetAudio().PlayEffect("UI_TAP");
         // This shares the texture behind the sprite, which is the one ShareScreenReady stored for
         // this slot.
-        var sprite = ShareImages[index].sprite.texture;
-        NativeShare.ShareImage(sprite);
+        var texture = ShareImages[index].sprite.texture;
+        NativeShare.ShareImage(texture);
         GameServices.GetEventManager().SendUI("share");
     }
 
@@ -155,7 +155,7 @@ public class EndScreen : Menu
 
     private int GetNumberOfUnlockedAvailableSkins()
     {
-        int num = 0;
+        int count = 0;
         foreach(KeyValuePair<int, bool> pair in GameServices.GetSkinManager().GetSavedSkinData().savedData)
         {
             // Is this skin currently locked?
@@ -167,12 +167,12 @@ public class EndScreen : Menu
                 // equal to the balance counts.
                 if (price <= Pools.ui.star.value)
                 {
-                    num++;
+                    count++;
                 }
             }
         }
 
-        return num;
+        return count;
     }
 
     private void ShareScreenReady(Dictionary<string,object> parameters)

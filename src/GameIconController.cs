@@ -23,10 +23,10 @@ public class GameIconController : MonoBehaviour
         EnableGameIcons(!GameServices.GetDB().GetBool(SettingsType.ADS_ENABLED, true));
     }
 
-    private void EnableGameIcons(bool b)
+    private void EnableGameIcons(bool active)
     {
         for (var i = 0; i < gameIcons.Length; i++) {
-            gameIcons[i].gameObject.SetActive(b);
+            gameIcons[i].gameObject.SetActive(active);
         }
     }
 

@@ -74,8 +74,8 @@ public class GooglePlayServicesProvider : GameServiceProvider {
 	}
 	
 	public override void SyncPlayerData() {
-        var l = PlayGamesPlatform.Instance.CreateLeaderboard();
-        l.id = _leaderboardID;
-        LoadScoresForLeaderBoard(l);
+        var leaderboard = PlayGamesPlatform.Instance.CreateLeaderboard();
+        leaderboard.id = _leaderboardID;
+        LoadScoresForLeaderBoard(leaderboard);
     }
 }

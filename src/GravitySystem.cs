@@ -34,16 +34,15 @@ public class GravitySystem : IReactiveSystem, ISetPool
     {
         foreach (var entity in entities)
         {               
-            Entity[] gravityGameObject = Pools.core.GetGroup(CoreMatcher.Gravity).GetEntities();
-            float cameraSize = GameConfig.CAMERA_SIZE;
+            Entity[] gravityEntities = Pools.core.GetGroup(CoreMatcher.Gravity).GetEntities();
 
-            for (int i = 0; i < gravityGameObject.Length; i ++)
+            for (int i = 0; i < gravityEntities.Length; i ++)
             {
                 // Pieces stay kinematic until the camera reaches them, and once woken they are
                 // never made kinematic again here.
-                if (gravityGameObject[i].transform.position.y > entity.targetCamera.position.y - cameraSize && gravityGameObject[i].view.gameObject.GetComponent<Rigidbody2D>().isKinematic)
+                if (gravityEntities[i].transform.position.y > entity.targetCamera.position.y - GameConfig.CAMERA_SIZE && gravityEntities[i].view.gameObject.GetComponent<Rigidbody2D>().isKinematic)
                 {
-                    gravityGameObject[i].view.gameObject.GetComponent<Rigidbody2D>().isKinematic = false;
+                    gravityEntities[i].view.gameObject.GetComponent<Rigidbody2D>().isKinematic = false;
                 }
             }
         }

@@ -56,7 +56,7 @@ public class ModeSelectionIndicator : MonoBehaviour, IPointerDownHandler, IPoint
     {
         if (isDragging)
         {
-            int currentPage = (int)(GetComponent<RectTransform>().anchoredPosition.x / pageWidth);
+            int draggedPage = (int)(GetComponent<RectTransform>().anchoredPosition.x / pageWidth);
 
             // Follows the pointer only while its world x is within ±2.7; outside, the page is
             // clamped to the first or last mode.
@@ -64,11 +64,11 @@ public class ModeSelectionIndicator : MonoBehaviour, IPointerDownHandler, IPoint
             {
                 transform.position = new Vector2(Camera.main.ScreenToWorldPoint(Input.mousePosition).x, transform.position.y);
             }
-            else if (currentPage >= modes)
+            else if (draggedPage >= modes)
             {
                 ChangeMode(modes - 1, true);
             }
-            else if (currentPage < 0)
+            else if (draggedPage < 0)
             {
                 ChangeMode(0, true);
             }
@@ -76,17 +76,17 @@ public class ModeSelectionIndicator : MonoBehaviour, IPointerDownHandler, IPoint
     }
 
     /// <summary>
-    /// i must be a valid index into texts, or the scaling below throws. Listeners are told before
+    /// mode must be a valid index into texts, or the scaling below throws. Listeners are told before
     /// the snap starts.
     /// </summary>
-    public void ChangeMode(int i, bool hasAudio = true, float snapSpeed = 40f)
+    public void ChangeMode(int mode, bool hasAudio = true, float snapSpeed = 40f)
     {
         if (hasAudio) GameServices.GetAudio().PlayEffect("MODE_SELECTED", 1f, 1f, false);
         if (OnModeChanged != null)
         {
-            OnModeChanged(i);
+            OnModeChanged(mode);
         }
-        currentPage = i;
+        currentPage = mode;
         if (currentCoroutine != null)
         {
             StopCoroutine(currentCoroutine);
@@ -96,7 +96,7 @@ public class ModeSelectionIndicator : MonoBehaviour, IPointerDownHandler, IPoint
         {
             texts[j].transform.localScale = Vector3.one;
         }
-        texts[i].transform.localScale = Vector3.one*1.2f;
+        texts[mode].transform.localScale = Vector3.one*1.2f;
 
         // StartCoroutine fails on an inactive object, so the snap is skipped; the scale and
         // currentPage still update.

@@ -8,7 +8,7 @@ public interface Notification: IProvider
 {
     void Init();
     bool isEnabled { get; set; }
-    void ToggleNotifications(bool b);
+    void ToggleNotifications(bool enabled);
     void RegisterNotificationService();
     void SetDailyLevelNotifications(double time);
 }

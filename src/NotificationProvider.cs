@@ -130,14 +130,14 @@ public class NotificationProvider : Notification
     /// <summary>
     /// Toggles the notifications on and off.
     /// </summary>
-    /// <param name="val">If set to <c>true</c> value.</param>
-    public void ToggleNotifications(bool val)
+    /// <param name="enabled">If set to <c>true</c> value.</param>
+    public void ToggleNotifications(bool enabled)
     {
         // The setting is written before scheduling, because SendDayNotifications reads it back and
         // would skip scheduling if it were still false.
-        GameServices.GetDB().SetBool(SettingsType.NOTIFICATIONS_ENABLED, val, true);
-        _isEnabled = val;
-        if(val)
+        GameServices.GetDB().SetBool(SettingsType.NOTIFICATIONS_ENABLED, enabled, true);
+        _isEnabled = enabled;
+        if(enabled)
         {
 			SetNotifications();
             if (GameServices.GetDailyChallengeManager() != null)

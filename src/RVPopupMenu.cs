@@ -32,13 +32,13 @@ public class RVPopupMenu : Menu {
         _menuManager.Pop();
         // The game-over entity is taken here and destroyed at the end of this method, before the
         // delayed calls run.
-        Entity endlessGameEntity = Pools.core.GetGroup(CoreMatcher.GameOver).GetSingleEntity();
+        Entity gameOverEntity = Pools.core.GetGroup(CoreMatcher.GameOver).GetSingleEntity();
         Pools.ui.CreateEntity().IsTriggerLastCall(true);
         Pools.core.gameStateEntity.gameState.data.lastCallTriggered = true;
         // The saved game is deleted so the run that just ended cannot be resumed.
         GameServices.GetSaveGameManager().DeleteSavedGame(Pools.ui.endlessInfo.type);
         
-        Camera.main.backgroundColor = new Color(1, 1, 1, 1);
+        Camera.main.backgroundColor = Color.white;
         // The grayscale effect goes from 0 to 1 over 0.4 seconds through ChangeCameraColor.
         LeanTween.value(Main.GetInstance().GetGameModeGameObject(), ChangeCameraColor, 0, 1f, 0.4f);
         Util.DelayedCall(3, () => {
@@ -55,15 +55,15 @@ public class RVPopupMenu : Menu {
                 EventBridge<GameEvent>.PublishEvent(GameEvent.SHARE_SCREEN, new Dictionary<string, object> { { "texture", texture }, { "shareIndex", 0 } });
             });
             ShareScreenManager shareScreenManager1 = ShareScreenManager.Init(Pools.ui.score.value, 2);
-            shareScreenManager1.RenderImageWrapper((Texture2D texture1) => {
-                EventBridge<GameEvent>.PublishEvent(GameEvent.SHARE_SCREEN, new Dictionary<string, object> { { "texture", texture1 }, { "shareIndex", 1 } });
+            shareScreenManager1.RenderImageWrapper((Texture2D texture) => {
+                EventBridge<GameEvent>.PublishEvent(GameEvent.SHARE_SCREEN, new Dictionary<string, object> { { "texture", texture }, { "shareIndex", 1 } });
             });
             ShareScreenManager shareScreenManager2 = ShareScreenManager.Init(Pools.ui.score.value, 3);
-            shareScreenManager2.RenderImageWrapper((Texture2D texture2) => {
-                EventBridge<GameEvent>.PublishEvent(GameEvent.SHARE_SCREEN, new Dictionary<string, object> { { "texture", texture2 }, { "shareIndex", 2 } });
+            shareScreenManager2.RenderImageWrapper((Texture2D texture) => {
+                EventBridge<GameEvent>.PublishEvent(GameEvent.SHARE_SCREEN, new Dictionary<string, object> { { "texture", texture }, { "shareIndex", 2 } });
             });
         });
-        Pools.core.DestroyEntity(endlessGameEntity);
+        Pools.core.DestroyEntity(gameOverEntity);
     }
 
     void OnRewardedVideoClick() {

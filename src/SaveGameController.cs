@@ -337,7 +337,7 @@ public class SaveGameController : MonoBehaviour
     /// </summary>
     private GameSaveData GetGameData()
     {
-        int bubbleProtectionCount = 0;
+        int objectiveCount = 0;
 
         GameSaveData saveGameData = new GameSaveData();
         saveGameData.gameState = new GameStateData();
@@ -405,13 +405,13 @@ public class SaveGameController : MonoBehaviour
 
                 if (pieceData.pieceType.Equals(PieceType.OBJECTIVE))
                 {
-                    bubbleProtectionCount += 1;
+                    objectiveCount += 1;
                 }
             }                
         }
       
 
-        if (bubbleProtectionCount == 0)
+        if (objectiveCount == 0)
         {
             return null;
         }

@@ -112,9 +112,9 @@ public class SettingsMenu : Menu {
     {
         GameServices.GetAudio().PlayEffect("UI_TAP", 1, 1, false);
         GameServices.GetEventManager().SendUI("contact");
-        string email = "Six!%20Support";
+        string subject = "Six!%20Support";
         string body = "User%20ID:%20" + GameServices.GetUserService().GetUserID() + WWW.EscapeURL("\n") + "Version:%20" + AppSettings.version + "(" + AppSettings.buildNumber + ")" + WWW.EscapeURL("\n\n")  + "Type%20your%20message%20here:" + WWW.EscapeURL("\n\n");
-        Application.OpenURL("mailto:support@puzzlestudio.example" + "?subject=" + email + "&body=" + body);
+        Application.OpenURL("mailto:support@puzzlestudio.example" + "?subject=" + subject + "&body=" + body);
     }
     void OnRateUs()
     {

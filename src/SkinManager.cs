@@ -81,9 +81,9 @@ public class SkinManager : IProvider {
     }
 
     private void Init() {
-        var go = Resources.Load<SkinGenerator>("SkinGenerator");
+        var skinGeneratorAsset = Resources.Load<SkinGenerator>("SkinGenerator");
         // Works on a copy so runtime changes stay off the loaded asset.
-        skinGenerator = GameObject.Instantiate(go);
+        skinGenerator = GameObject.Instantiate(skinGeneratorAsset);
 
         if(GameServices.GetDB().HasKey(GameConfig.SKIN_DATA_KEY)) {
             string skinData = GameServices.GetDB().GetString(GameConfig.SKIN_DATA_KEY, string.Empty);

@@ -115,27 +115,27 @@ public class SkinShopMenu : Menu
     {
         // Flips the normalized y so 0 is the top and 1 is the bottom.
         var scrollValue = (value.y - 1) * -1;
-        // finishIndex is the first live row. It is clamped so the window of
+        // firstRow is the first live row. It is clamped so the window of
         // activateButtonCount/rowSize rows never runs past the last column; with fewer rows than
         // the window, every button is already built and it stays 0.
-        var finishIndex = (int)Mathf.Clamp(scrollValue*(columnSize-(activateButtonCount/rowSize/2)), 0, Mathf.Max(0, columnSize-(activateButtonCount/rowSize)));
+        var firstRow = (int)Mathf.Clamp(scrollValue*(columnSize-(activateButtonCount/rowSize/2)), 0, Mathf.Max(0, columnSize-(activateButtonCount/rowSize)));
         // tempMin holds the first live row. Scrolling down frees the rows above and builds the
         // same number of rows below the old window.
-        if(tempMin < finishIndex)
+        if(tempMin < firstRow)
         {
             // The return is delayed a frame, so buttons are not pulled out from under the scroll
             // view during its own value change.
-            StartCoroutine(ReturnButtonsAfterDelay(tempMin*rowSize, finishIndex*rowSize));
-            InitializeButtons((tempMin+(activateButtonCount/rowSize))*rowSize, (finishIndex+(activateButtonCount/rowSize))*rowSize);
-            tempMin = finishIndex;
+            StartCoroutine(ReturnButtonsAfterDelay(tempMin*rowSize, firstRow*rowSize));
+            InitializeButtons((tempMin+(activateButtonCount/rowSize))*rowSize, (firstRow+(activateButtonCount/rowSize))*rowSize);
+            tempMin = firstRow;
         }
-        else  if(tempMin > finishIndex)
+        else  if(tempMin > firstRow)
         {
             // Scrolling up does the mirror step: it frees rows below the new window and builds the
             // rows above the old start.
-            StartCoroutine(ReturnButtonsAfterDelay((finishIndex+(activateButtonCount/rowSize))*rowSize, (tempMin+(activateButtonCount/rowSize))*rowSize));
-            InitializeButtons(finishIndex*rowSize, tempMin*rowSize);
-            tempMin = finishIndex;
+            StartCoroutine(ReturnButtonsAfterDelay((firstRow+(activateButtonCount/rowSize))*rowSize, (tempMin+(activateButtonCount/rowSize))*rowSize));
+            InitializeButtons(firstRow*rowSize, tempMin*rowSize);
+            tempMin = firstRow;
             
         }
     }

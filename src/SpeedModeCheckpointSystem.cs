@@ -105,24 +105,24 @@ public class SpeedModeCheckpointSystem : IInitializeSystem, IReactiveSystem
     int GetCheckpointDistance(int checkpointID)
     {
         int distance = 0;
-        int use = -1;
+        int tierIndex = -1;
 
         for (int i = tier.Length - 1; i >= 0; --i)
         {
             if (checkpointID > tier[i])
             {
-                use = i;
+                tierIndex = i;
                 break;
             }
         }
 
-        if (use > -1)
+        if (tierIndex > -1)
         {
-            for (int i = 1; i <= use; ++i)
+            for (int i = 1; i <= tierIndex; ++i)
             {
                 distance += (tier[i] - tier[i - 1]) * tierDistance[i - 1];
             }
-            distance += (checkpointID - tier[use]) * tierDistance[use];
+            distance += (checkpointID - tier[tierIndex]) * tierDistance[tierIndex];
         }
 
         return distance;

@@ -2,7 +2,7 @@ using Entitas;
 
 public class TutorialPieceSystem : IInitializeSystem
 {
-    int i;
+    int step;
 
     public void Initialize()
     {
@@ -11,10 +11,10 @@ public class TutorialPieceSystem : IInitializeSystem
         foreach (Entity ce in clickableEntities)
         {
             // Only the first three clickable entities, in group order, get steps 1 to 3.
-            if (i < 3)
+            if (step < GameConfig.NUMBER_OF_TUTORIAL_STEPS)
             {
-                i++;
-                ce.AddTutorialPiece(i);
+                step++;
+                ce.AddTutorialPiece(step);
             }
         }
     }
