@@ -17,7 +17,7 @@ public class AnimatedText : MonoBehaviour {
         // Tweens from the number currently shown, so the text must parse as an int or Int32.Parse
         // throws. Only the tween toward the latest targetValue writes, so an older one stops
         // overwriting.
-        LeanTween.value(gameObject, System.Int32.Parse(animatedText.text), (float) value, animDuration).setEase(LeanTweenType.easeInOutQuad).setOnUpdate((float val) => {
+        LeanTween.value(gameObject, System.Int32.Parse(animatedText.text), value, animDuration).setEase(LeanTweenType.easeInOutQuad).setOnUpdate((float val) => {
             if(value != targetValue) return;
             var currentTextVal = System.Int32.Parse(animatedText.text);
             if((value > currentTextVal) && (targetValue> currentTextVal)) {

@@ -46,7 +46,7 @@ public class ChallengeInGameMenu : Menu {
         float animDuration = 0.6f;
         float yValueEnd = 630f;
         float yValueStart = 50;
-        Vector3 startPos = DistanceText.transform.position + new Vector3(0, 0, 0);
+        Vector3 startPos = DistanceText.transform.position;
 
         GameObject star = ObjectPool.GetInstance().GetObject("star");
         star.transform.SetParent(transform);
@@ -55,7 +55,7 @@ public class ChallengeInGameMenu : Menu {
         star.gameObject.SetActive(true);
 
         LeanTween.scale(star.GetComponent<RectTransform>(), Vector3.one * 2f, animDuration / 2).setEase(LeanTweenType.easeOutSine).setOnComplete(() => {
-            LeanTween.scale(star.GetComponent<RectTransform>(), Vector3.one * 1, animDuration / 2).setEase(LeanTweenType.easeInSine);
+            LeanTween.scale(star.GetComponent<RectTransform>(), Vector3.one, animDuration / 2).setEase(LeanTweenType.easeInSine);
         });
         LeanTween.value(star, (float value) => {
             star.transform.localEulerAngles = new Vector3(0f, 0f, value);

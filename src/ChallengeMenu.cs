@@ -489,7 +489,7 @@ public class ChallengeMenu : MenuSystem.Menu
             // 10 with 90 saved entries gives 1 - 9/90 + 0.005 = 0.905. The small offset nudges the
             // view just above that row.
             scrollRect.verticalNormalizedPosition = Mathf.Clamp(
-                1 - (int) (GameServices
+                1 - (GameServices
                               .GetChallengeManager()
                               .GetLastLevel(selectedType) / rowSize) *
                 rowSize / (float) savedHardChallengeData.data.Count +
@@ -505,7 +505,7 @@ public class ChallengeMenu : MenuSystem.Menu
             hardModeTabButton.GetComponent<Image>().color = Color.white;
             hardModeTabText.color = color;
             scrollRect.verticalNormalizedPosition = Mathf.Clamp(
-                1 - (int) (GameServices
+                1 - (GameServices
                                .GetChallengeManager()
                                .GetLastLevel(selectedType) / rowSize) *
                 rowSize / (float) savedChallengeData.data.Count +

@@ -34,8 +34,7 @@ public class GenerateChallenge : MonoBehaviour
             Debug.Log("null");
         } else
         {
-            string data = json.text;
-            challenges = Json.Deserialize<ChallengeGenerator>(data as string);
+            challenges = Json.Deserialize<ChallengeGenerator>(json.text);
         }
 
         if(challenges == null)

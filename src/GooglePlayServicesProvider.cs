@@ -49,7 +49,7 @@ public class GooglePlayServicesProvider : GameServiceProvider {
             GameServices.GetDB().SetBool(INITIAL_AUTH, false, true);
         }
         if(!Social.localUser.authenticated) {
-            Social.localUser.Authenticate((Action<bool>) OnPlayerAuthenticated);
+            Social.localUser.Authenticate(OnPlayerAuthenticated);
         }
     }
 

@@ -137,7 +137,7 @@ public class InGameMenu : Menu
         float animDuration = 0.6f;
 
         // The star starts at the distance text's position.
-        var startPos = DistanceText.transform.position + new Vector3(0f, 0f, 0f);
+        var startPos = DistanceText.transform.position;
 
         GameObject star = ObjectPool.GetInstance().GetObject("star");
         // The star is reparented to this menu so that moveLocal below works in the menu's local

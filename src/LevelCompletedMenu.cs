@@ -58,8 +58,7 @@ public class LevelCompletedMenu : Menu {
 		GameServices.GetAudio ().PlayEffect ("UI_TAP");
 		// Shares whatever sprite ShareImage holds, which is the one built in ShareScreenReady once
 		// that event has arrived.
-		Texture2D shareImage = ShareImage.sprite.texture;
-		NativeShare.ShareImage(shareImage);
+		NativeShare.ShareImage(ShareImage.sprite.texture);
 		GameServices.GetEventManager().SendUI("share");
 	}
 	private void OnStarChanged(Entitas.Group group, Entity entity, int index, IComponent component){

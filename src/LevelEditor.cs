@@ -77,10 +77,9 @@ public class LevelEditor : MonoBehaviour {
 	
 	void Drag () {
 		Vector3 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-		Vector3 p = new Vector3(pos.x, pos.y, 0);
 
         // Snaps to a 1/scaleFactor grid: x = 1.37 gives round(5.48) = 5, so 1.25.
-        p = new Vector3(Mathf.Round(pos.x * scaleFactor)/scaleFactor, Mathf.Round(pos.y * scaleFactor) / scaleFactor, 0);
+        Vector3 p = new Vector3(Mathf.Round(pos.x * scaleFactor)/scaleFactor, Mathf.Round(pos.y * scaleFactor) / scaleFactor, 0);
 
         piece.transform.position = p;
 

@@ -22,8 +22,6 @@ public class LevelManager : MonoBehaviour
             return null;
         }
             
-        string data = json.text;
-        LevelData lvlData = JsonConvert.DeserializeObject<LevelData>(data as string);
-        return lvlData;
+        return JsonConvert.DeserializeObject<LevelData>(json.text);
     }   
 }

@@ -46,8 +46,6 @@ public class PagedScrollRect : ScrollRect
         base.OnEndDrag(eventData);
         _isDragging = false;
 
-        var anchoredPos = Mathf.Abs(_contentRectTransform.anchoredPosition.x);
-
         var startingPageIndex = _pageIndex;
 
         var normalizedDiff = horizontalNormalizedPosition - _startingNormalizedPosition;

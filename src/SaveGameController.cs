@@ -48,8 +48,7 @@ public class SaveGameController : MonoBehaviour
         // field stays null on this path.
         GameSaveData gameSaveData = GameServices.GetSaveGameManager().LoadGame(Pools.ui.endlessInfo.type);
 
-        GameStateData gameStateData = new GameStateData();
-        var gameStateEntity = Pools.core.CreateEntity().AddGameState(gameStateData);
+        var gameStateEntity = Pools.core.CreateEntity().AddGameState(new GameStateData());
 
         GameStateData saveGameData = gameStateEntity.gameState.data;
 
@@ -398,7 +397,7 @@ public class SaveGameController : MonoBehaviour
                 }
                 
                 // Every child with a Piece is assumed to have a Rigidbody2D.
-                pieceData.velocity = new CustomVector3((Vector3)piece.GetComponent<Rigidbody2D>().velocity);
+                pieceData.velocity = new CustomVector3(piece.GetComponent<Rigidbody2D>().velocity);
                 pieceData.angularVelocity = piece.GetComponent<Rigidbody2D>().angularVelocity;
 
                 piecesData.Add(pieceData);

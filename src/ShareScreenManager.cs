@@ -185,7 +185,7 @@ public class ShareScreenManager : MonoBehaviour {
 		//实例化Camera对象
 		GameObject cameraObj = new GameObject ("Screenshot Camera");
 		cameraObj.tag = "Untagged";
-		Camera cameraCom = cameraObj.AddComponent<Camera> () as Camera; //添加Camera
+		Camera cameraCom = cameraObj.AddComponent<Camera> (); //添加Camera
 		// Disabled, so it does not draw each frame and only renders on demand.
 		cameraCom.enabled = false;
 		cameraCom.depth = -1; //设置为负表示不采用任何相机拍摄

@@ -85,7 +85,7 @@ public class SkinShopMenu : Menu
         InitializeButtons(startIndex, finishIndex);
         // Scrolls so the selected skin is near view: 1 is the top, so selected 25 of 100 gives
         // 0.755 after the small downward nudge.
-        scrollRect.verticalNormalizedPosition = Mathf.Clamp(1-((float)selectedSkin/(float)skinGenerator.skinData.Length) + 0.005f, 0, 1);
+        scrollRect.verticalNormalizedPosition = Mathf.Clamp(1-((float)selectedSkin/skinGenerator.skinData.Length) + 0.005f, 0, 1);
     }
     internal override void OnMenuDidAppear()
     {
@@ -236,13 +236,8 @@ public class SkinShopMenu : Menu
     }
     private void SetButton(int index, bool locked)
     {
-        var button = false;
         // Existing buttons keep their look; only empty slots take a new one from the pool.
         if (buttons[index] == null)
-        {
-            button = true;
-        }
-        if (button)
         {
             Button Cellbutton = ObjectPool.GetInstance().GetObject("skinButton").GetComponent<Button>();
             Cellbutton.gameObject.name = "Skin Button " + index;

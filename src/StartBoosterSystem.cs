@@ -6,8 +6,6 @@ using Entitas;
 /// Start booster: clears pieces one band at a time while the ball falls.
 /// </summary>
 public class StartBoosterSystem : IReactiveSystem, IReactiveExecuteSystem {
-	int iteration;
-
 	public StartBoosterSystem () {
 	}
 
@@ -20,9 +18,7 @@ public class StartBoosterSystem : IReactiveSystem, IReactiveExecuteSystem {
 	public void Execute (List<Entity> entities) {
 		foreach (var e in entities) {
 
-			iteration = e.startBooster.iteration;
-
-			ExplodeIteration (iteration);
+			ExplodeIteration (e.startBooster.iteration);
 		}
 	}
 
@@ -37,8 +33,8 @@ public class StartBoosterSystem : IReactiveSystem, IReactiveExecuteSystem {
 		float limitBottom = (GameConfig.START_POINT - 1f - (GameConfig.ITERATION_SIZE * (GameConfig.ITERATION_COUNT - iteration + 1)));
 
 		foreach (var e in pieceEntities) {
-			if (e.view.gameObject.transform.position.y <= (GameConfig.START_POINT - 1f - (GameConfig.ITERATION_SIZE * (GameConfig.ITERATION_COUNT - iteration)))) {
-				if (e.view.gameObject.transform.position.y >= (GameConfig.START_POINT - 1f - (GameConfig.ITERATION_SIZE * (GameConfig.ITERATION_COUNT - iteration + 1)))) {
+			if (e.view.gameObject.transform.position.y <= limitTop) {
+				if (e.view.gameObject.transform.position.y >= limitBottom) {
 					availablePieceEntities.Add (e);
 				}
 			}

@@ -57,7 +57,7 @@ public class ViewController : MonoBehaviour
 	/// The removed ViewComponent arrives as component and is cast from it. Unlinking before
 	/// returning it keeps a reused object from pointing at the old entity.
 	/// </summary>
-	private void OnEntityWithPrefabRemoved(Group @group, Entity entity, int index, IComponent component)
+	private void OnEntityWithPrefabRemoved(Group group, Entity entity, int index, IComponent component)
     {
         ViewComponent view = (ViewComponent)component;
         view.gameObject.Unlink();
@@ -248,15 +248,13 @@ public class ViewController : MonoBehaviour
                 extraEffect.gameObject.SetActive(false);
 
                 float delay = 0.75f;
-                Entity tempEntity = checkpoint;
-
                 LeanTween.delayedCall(delay, delegate ()
                 {
                     // Either entity may already be gone when the delay ends, e.g. when two
                     // checkpoints share the id and both schedule the same collect entity.
-                    if (Pools.core.HasEntity(tempEntity))
+                    if (Pools.core.HasEntity(checkpoint))
                     {
-                        Pools.core.DestroyEntity(tempEntity);
+                        Pools.core.DestroyEntity(checkpoint);
                     }
                     if (Pools.core.HasEntity(entity))
                     {
