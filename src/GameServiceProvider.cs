@@ -104,7 +104,7 @@ public abstract class GameServiceProvider : IGameService
         {
             Dictionary<string, string> eventData = new Dictionary<string, string>();
             eventData.Add("type", "connected");
-            GameServices.GetAnalytics().TrackEvent("gamecenter", eventData);
+            GameServices.GetAnalytics().TrackEvent(GameConfig.ANALYTICS__GAMECENTER, eventData);
             PlayerPrefs.SetInt(CONNECTED, 1);
         }
         EventHandler h = OnAuthenticate;
