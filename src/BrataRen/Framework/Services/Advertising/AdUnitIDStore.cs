@@ -13,13 +13,13 @@ namespace BrataRen.Framework.Services.Advertising
 		/// <summary>
 		/// Screens with a diagonal over 6 inches count as tablets; exactly 6.0 is not a tablet.
 		/// </summary>
-		private const float tabletDiagnolInchesLimit = 6.0f;
+		private const float tabletDiagonalInchesLimit = 6.0f;
 
 		/// <summary>
 		/// Computed once per closed generic type and kept for the rest of the session, since screen
 		/// size is not expected to change.
 		/// </summary>
-		private static bool? _isTableCache;
+		private static bool? _isTabletCache;
 
 		/// <summary>
 		/// Returns wether or not this device meets the tablet profile
@@ -29,11 +29,11 @@ namespace BrataRen.Framework.Services.Advertising
 		{
 			get
 			{
-				if (_isTableCache == null) 
+				if (_isTabletCache == null) 
 				{
-					_isTableCache = DeviceDiagonalSizeInInches ()> tabletDiagnolInchesLimit;
+					_isTabletCache = DeviceDiagonalSizeInInches ()> tabletDiagonalInchesLimit;
 
-					if (_isTableCache.Value) 
+					if (_isTabletCache.Value) 
 					{
 						Debug.Log ("[AdUnitIDStore] We are tablet!");
 					} 
@@ -43,7 +43,7 @@ namespace BrataRen.Framework.Services.Advertising
 					}
 				}
 
-				return _isTableCache.Value;
+				return _isTabletCache.Value;
 			}
 		}
 

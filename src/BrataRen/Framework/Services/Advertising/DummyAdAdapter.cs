@@ -56,19 +56,19 @@ namespace BrataRen.Framework.Services.Advertising
             Log("Enabling rewarded video!");
         }
 
-        public void PrepareRewardedVideo(T adUnitId)
+        public void PrepareRewardedVideo(T unitType)
         {
             Log("Preparing rewarded video!");
 
         }
 
-        public bool CanShowRewardedVideo(T adUnitId)
+        public bool CanShowRewardedVideo(T unitType)
         {
             // Every check reports ready so callers can run their whole ad flow in the editor.
             return true;
         }
 
-        public void ShowRewardedVideo(T adUnitId, bool reloadAfterDismiss = false)
+        public void ShowRewardedVideo(T unitType, bool reloadAfterDismiss = false)
         {
             Log("Showing rewarded video!");
             // Events fire synchronously in shown, dismissed, reward order, before this method
@@ -110,17 +110,17 @@ namespace BrataRen.Framework.Services.Advertising
             return true;
         }
 
-        public void ShowInterstitial(T x, bool reloadAfterDismiss = false)
+        public void ShowInterstitial(T unitType, bool reloadAfterDismiss = false)
         {
-            Log("Showing interstitial of type: " + x);
+            Log("Showing interstitial of type: " + unitType);
             // Event data is always null here, so listeners must handle a null payload.
             FireListeners(AdEvent.INTERSTITIAL_SHOWN, null);
             FireListeners(AdEvent.INTERSTITIAL_DISMISSED, null);
         }
 
-        public void PrepareInterstitial(T x)
+        public void PrepareInterstitial(T unitType)
         {
-            Log("Preparing interstitial of type: " + x);
+            Log("Preparing interstitial of type: " + unitType);
             FireListeners(AdEvent.INTERSTITIAL_LOADED, null);
         }
 

@@ -32,8 +32,8 @@ namespace BrataRen.Framework.Services.Advertising
         bool CanShowInterstitial(T unitType);
         
         void EnableRewardedVideo();
-        void PrepareRewardedVideo(T adUnitId);
-        void ShowRewardedVideo(T adUnitId , bool reloadAfterDismiss = false);
+        void PrepareRewardedVideo(T unitType);
+        void ShowRewardedVideo(T unitType , bool reloadAfterDismiss = false);
         bool IsRewardedVideoLoaded(T unitType);
         bool IsRewardedVideoLoading(T unitType);
         bool CanShowRewardedVideo(T unitType);

@@ -175,75 +175,75 @@ namespace BrataRen.Framework.Services.Advertising
             }
         }
 
-        public void PrepareRewardedVideo(TAdUnitType adUnitId)
+        public void PrepareRewardedVideo(TAdUnitType unitType)
         {
             // This goes through the failure handler so that REWARDED_FAILED listeners still hear
             // about the request even though nothing was asked of the SDK.
             if (!RewardedVideosInitialized)
             {
                 UnityEngine.Debug.LogError("[MoPubAdapter] Can't perform rewarded operations when rewarded videos aren't initialized!");
-                OnRewardedVideoFailed(_adUnitIds[adUnitId]);
+                OnRewardedVideoFailed(_adUnitIds[unitType]);
                 return;
             }
 
-            if (!_rewardedVideoLoading.ContainsKey(adUnitId))
+            if (!_rewardedVideoLoading.ContainsKey(unitType))
             {
-                _rewardedVideoLoading[adUnitId] = false;
+                _rewardedVideoLoading[unitType] = false;
             }
 
             // The loading flag drops duplicate requests, so only one request per unit is in
             // flight. Only a loaded, failed or failed-to-play callback clears it, so a request the
             // SDK never answers blocks every later prepare for that unit.
-            if (!_rewardedVideoLoading[adUnitId])
+            if (!_rewardedVideoLoading[unitType])
             {
-                UnityEngine.Debug.Log("[MoPubAdapter] Preparing rewarded video: '" + adUnitId + "'!");
-                MoPub.requestRewardedVideo(_adUnitIds[adUnitId], null, null, 99999, 99999);
-                _rewardedVideoLoading[adUnitId] = true;
+                UnityEngine.Debug.Log("[MoPubAdapter] Preparing rewarded video: '" + unitType + "'!");
+                MoPub.requestRewardedVideo(_adUnitIds[unitType], null, null, 99999, 99999);
+                _rewardedVideoLoading[unitType] = true;
             }
             else
             {
-                UnityEngine.Debug.LogWarning("[MoPubAdapter] Already loading rewarded video for ad unit: " + adUnitId + "! Skipping prepare request...");
+                UnityEngine.Debug.LogWarning("[MoPubAdapter] Already loading rewarded video for ad unit: " + unitType + "! Skipping prepare request...");
             }
         }
 
-        public bool CanShowRewardedVideo(TAdUnitType adUnitId)
+        public bool CanShowRewardedVideo(TAdUnitType unitType)
         {
             // An empty unit id means no id was defined for this enum value on the current
             // platform.
             return RewardedVideosInitialized &&
-                _adUnitIds[adUnitId] != string.Empty &&
-                _rewardedVideoLoaded.ContainsKey(adUnitId) &&
-                _rewardedVideoLoaded[adUnitId];
+                _adUnitIds[unitType] != string.Empty &&
+                _rewardedVideoLoaded.ContainsKey(unitType) &&
+                _rewardedVideoLoaded[unitType];
         }
 
-        public void ShowRewardedVideo(TAdUnitType adUnitId, bool reloadAfterDismiss = false)
+        public void ShowRewardedVideo(TAdUnitType unitType, bool reloadAfterDismiss = false)
         {
             if (!RewardedVideosInitialized)
             {
                 UnityEngine.Debug.LogError("[MoPubAdapter] Can't perform rewarded operations when rewarded videos aren't initialized!");
-                OnRewardedVideoFailed(_adUnitIds[adUnitId]);
+                OnRewardedVideoFailed(_adUnitIds[unitType]);
                 return;
             }
-            if (_adUnitIds[adUnitId] == string.Empty)
+            if (_adUnitIds[unitType] == string.Empty)
             {
-                UnityEngine.Debug.LogError("[MoPubAdapter] Can't show an empty ad unit! Something went wrong or you never defined a unit for " + adUnitId);
+                UnityEngine.Debug.LogError("[MoPubAdapter] Can't show an empty ad unit! Something went wrong or you never defined a unit for " + unitType);
                 return;
             }
 
             // An unloaded unit triggers a load instead of a show. The caller has to retry the show
             // after REWARDED_LOADED.
-            if (_rewardedVideoLoaded.ContainsKey(adUnitId) && _rewardedVideoLoaded[adUnitId])
+            if (_rewardedVideoLoaded.ContainsKey(unitType) && _rewardedVideoLoaded[unitType])
             {
-                UnityEngine.Debug.Log("[MoPubAdapter] Showing rewarded video: '" + adUnitId + "'!");
-                MoPub.showRewardedVideo(_adUnitIds[adUnitId]);
+                UnityEngine.Debug.Log("[MoPubAdapter] Showing rewarded video: '" + unitType + "'!");
+                MoPub.showRewardedVideo(_adUnitIds[unitType]);
                 // A single flag is shared across all rewarded units, so the last show decides
                 // whether the next close triggers a reload.
                 _loadRewardedVideoOnDismissed = reloadAfterDismiss;
             }
-            else if (!_rewardedVideoLoaded.ContainsKey(adUnitId) || !_rewardedVideoLoaded[adUnitId])
+            else if (!_rewardedVideoLoaded.ContainsKey(unitType) || !_rewardedVideoLoaded[unitType])
             {
-                UnityEngine.Debug.Log("[MoPubAdapter] Can't show rewarded of type " + adUnitId + " as it hasn't been loaded yet, retrying the load...");
-                PrepareRewardedVideo(adUnitId);
+                UnityEngine.Debug.Log("[MoPubAdapter] Can't show rewarded of type " + unitType + " as it hasn't been loaded yet, retrying the load...");
+                PrepareRewardedVideo(unitType);
             }
         }
 
@@ -378,8 +378,8 @@ namespace BrataRen.Framework.Services.Advertising
             {
                 if (_bannerCommandQueue.Count > 0 && !_bannerLock)
                 {
-                    Action lastQueuedAction = _bannerCommandQueue.Dequeue();
-                    lastQueuedAction();
+                    Action nextAction = _bannerCommandQueue.Dequeue();
+                    nextAction();
                     this.DequeueBannerOperation();
                 }
             }
