@@ -13,8 +13,7 @@ namespace BrataRen.Framework.Core.EventSystem
             new Dictionary<string, List<Action<string, Dictionary<string, object>>>>();
 
         /// <summary>
-        /// No caller's use tells what the flag asks for; a listener stays until it is removed
-        /// whatever its value.
+        /// The persistent flag is not read: a listener stays until it is removed, whatever its value.
         /// </summary>
         public static void AddEventListener(string eventType, Action<string, Dictionary<string, object>> handler, bool persistent)
         {

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace BrataRen.Framework.Services.AudioService
 {
     /// <summary>
-    /// Plays the game's effects through AudioSources on one persistent object, while the SFX setting
+    /// Plays the game's effects through one AudioSource on a persistent object, while the SFX setting
     /// is on (a missing setting counts as on). Clips come from Resources "Sounds/&lt;EFFECT&gt;" and are
     /// kept once loaded. Effects play as one-shots on one shared source.
     /// </summary>

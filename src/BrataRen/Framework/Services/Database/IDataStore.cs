@@ -14,7 +14,7 @@ namespace BrataRen.Framework.Services.Database
         int GetInt(object key);
 
         /// <summary>
-        /// When the key is missing: true for a SettingsType key, false otherwise.
+        /// false when the key is missing.
         /// </summary>
         bool GetBool(object key);
 
