@@ -24,7 +24,7 @@ public class NoVideoAvailablePopup: Menu
     
     public void OnClose()
     {
-        GameServices.GetAudio().PlayTEffectType(Effect.UI_TAP);
+        GameServices.GetAudio().PlayEffect(Effect.UI_TAP);
         _menuManager.Pop();
     }
 

@@ -39,7 +39,7 @@ public class ShareScreenMenu : Menu
     void OnShareButton()
     {
         SendUIEvent("share");
-        GameServices.GetAudio().PlayTEffectType(Effect.UI_TAP);
+        GameServices.GetAudio().PlayEffect(Effect.UI_TAP);
         // This relies on ShareScreenReady having set the sprite first.
         var image = shareImage.sprite.texture;
         NativeShare.ShareImage(image);
@@ -48,7 +48,7 @@ public class ShareScreenMenu : Menu
     void OnCloseButton()
     {
         SendUIEvent("close_share");
-        GameServices.GetAudio().PlayTEffectType(Effect.UI_TAP);
+        GameServices.GetAudio().PlayEffect(Effect.UI_TAP);
         _menuManager.Pop();
     }
     

@@ -94,24 +94,5 @@ namespace BrataRen.Framework.Services.AudioService
         }
 
         #endregion
-
-        #region IAudio implementation
-
-        public void PlayTEffectType(Effect effect)
-        {
-            PlayEffect(effect);
-        }
-
-        public void PlayTEffectTypeWithPitch(Effect effect, float pitch)
-        {
-            PlayEffectWithPitch(effect, pitch);
-        }
-
-        public void PlayTEffectTypeWithVolume(Effect effect, float volume)
-        {
-            PlayEffectWithVolume(effect, volume);
-        }
-
-        #endregion
     }
 }

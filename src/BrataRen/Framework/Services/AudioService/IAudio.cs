@@ -31,7 +31,7 @@ namespace BrataRen.Framework.Services.AudioService
     }
 
     /// <summary>
-    /// ShareScreenMenu calls PlayTEffectType through this interface, with Effect.UI_TAP.
+    /// ShareScreenMenu calls PlayEffect through this interface, with Effect.UI_TAP.
     /// </summary>
     public interface IAudio<TEffectType> : IProvider
     {           
@@ -39,20 +39,20 @@ namespace BrataRen.Framework.Services.AudioService
         /// play any effect with pitch 1 .
         /// </summary>
         /// <param name="effect"></param>
-        void PlayTEffectType(TEffectType effect);
+        void PlayEffect(TEffectType effect);
 
         /// <summary>
         /// play any effect with any pitch with volume 1 .
         /// </summary>
         /// <param name="effect"></param>
         /// <param name="pitch"></param>
-        void PlayTEffectTypeWithPitch(TEffectType effect, float pitch);
+        void PlayEffectWithPitch(TEffectType effect, float pitch);
 
         /// <summary>
         /// play any effect with any volume with pitch 1 .
         /// </summary>
         /// <param name="effect"></param>
         /// <param name="volume"></param>
-        void PlayTEffectTypeWithVolume(TEffectType effect, float volume);
+        void PlayEffectWithVolume(TEffectType effect, float volume);
     }
 }
