@@ -111,7 +111,7 @@ public class EndlessGameController : MonoBehaviour
         // Game-over timeline: the grayscale fades from 0 to 1 over 0.4 s, TriggerBlack fires at 3
         // s, and at 3.5 s the result is reported and three share images are rendered. Init
         // variants 1 to 3 are published as shareIndex 0 to 2.
-        Camera.main.backgroundColor = new Color(1,1,1,1);
+        Camera.main.backgroundColor = Color.white;
         LeanTween.value(gameObject, ChangeCameraColor, 0,1,.4f);
         LeanTween.delayedCall(3, () => {
             Camera.main.GetComponent<UnityStandardAssets.ImageEffects.Grayscale>().TriggerBlack();

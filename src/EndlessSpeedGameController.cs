@@ -103,7 +103,7 @@ public class EndlessSpeedGameController : MonoBehaviour
        
             // This uses a shorter timeline than the standard mode: black at 1 s, then at 1.5 s the
             // result is reported and share images 0 to 2 are built.
-            Camera.main.backgroundColor = new Color(1, 1, 1, 1);
+            Camera.main.backgroundColor = Color.white;
             LeanTween.value(gameObject, ChangeCameraColor, 0, 1, .4f);
             LeanTween.delayedCall(1, () => {
                 Camera.main.GetComponent<UnityStandardAssets.ImageEffects.Grayscale>().TriggerBlack();
