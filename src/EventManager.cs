@@ -225,10 +225,10 @@ public class EventManager : IProvider
 
     public void SendUI(string str)
     {
-        Dictionary<string, string> endless = new Dictionary<string, string>();
-        endless.Add("type", str);
+        Dictionary<string, string> ui = new Dictionary<string, string>();
+        ui.Add("type", str);
 
-		GameServices.GetAnalytics().TrackEvent(GameConfig.ANALYTICS__UI, endless);
+		GameServices.GetAnalytics().TrackEvent(GameConfig.ANALYTICS__UI, ui);
     }
 
     public void SendShare(string gameType, int type)
