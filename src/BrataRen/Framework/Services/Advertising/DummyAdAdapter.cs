@@ -22,7 +22,7 @@ namespace BrataRen.Framework.Services.Advertising
 
         private readonly string _prefix = "[DummyAdAdapter] ";
 
-        private void Log(IComparable<string> toPrint)
+        private void Log(string toPrint)
         {
             Debug.Log(_prefix + toPrint);
         } 
